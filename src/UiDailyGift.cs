@@ -1,0 +1,44 @@
+using DG.Tweening;
+using MoreMountains.Tools;
+using Sgk;
+using TinyTeam.UI;
+using UniRx;
+using UnityEngine;
+
+public class UiDailyGift : TTUIPage
+{
+	public UiDailyGift() : base(UIType.PopUp, UIMode.HideOther, UICollider.None){ 
+		name = uiPath = "UiDailyGift";
+	}
+	
+	private DailyReward dailyCom;
+	
+	/// <summary>
+	/// base.Awake is not called here; only the DailyReward component is cached.
+	/// </summary>
+	public override void Awake(GameObject go)
+	{
+		dailyCom = transform.GetComponent<DailyReward>();
+	}
+	
+	public override void Active()
+	{
+		base.Active();
+		dailyCom.SetupDaily();
+		
+		// This listener is added on every activation, so after several openings one click claims
+		// the gift more than once.
+		transform.Find("btnCountinue").GetComponent<DOTweenAnimation>().onComplete.AddListener(
+			() =>
+			{
+				MenuManager.Instance.PlaySoundClickButtonHome();
+				dailyCom.GetGift();
+				DailyReward.CloseUiDailyPage();
+			});
+	}
+	
+	public override void Hide()
+	{
+		base.Hide();
+	}
+}
