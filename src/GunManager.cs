@@ -1,4 +1,5 @@
 using UnityEngine;
+using MoreMountains.Tools;
 
 /// <summary>
 /// Copies the player's gun attributes into the shot controller at Start. This is skipped when the

@@ -5,6 +5,13 @@ using UnityEngine;
 
 public class UILoader : PersistentSingleton<UILoader>
 {
+    // Hands BindUI to TinyTeam's page loading (the surviving instance's).
+    protected override void Awake()
+    {
+        base.Awake();
+        TTUIPage.delegateSyncLoadUI = Instance.BindUI;
+    }
+
     #region MenuUiObject
     [Header("UI-Home-Menu")]
     public GameObject uiBlank;

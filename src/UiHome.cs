@@ -80,7 +80,7 @@ public class UiHome : TTUIPage
             Singleton<MenuManager>.Instance.PlaySoundClickButtonHome();
             if (IronSource.Agent.isRewardedVideoAvailable())
             {
-                PersistentSingleton<AchievementBuffRewarder>.Instance.GetFreeGemWithVideoReward();
+                PersistentSingleton<AchievementBuffRewarder>.Instance.GetFreeGemWithVideoReward(KeyPlaneToWatch.FreeGem);
                 IronSource.Agent.showRewardedVideo();
 
                 FirebaseLogger.LogVideoShowStart(0, "Admob", "Menu", "Get_Free_Gem");

@@ -171,7 +171,7 @@ namespace ZenveZa
             else
             {
                 //defaultdelay
-                this.Delay(x / 1000, () =>
+                this.Delay(x / 1000f, () =>
                 {
                     action.Invoke();
                 });

@@ -1,0 +1,5 @@
+public enum GunType
+{
+    GunStandard,
+    GunWingManSupport
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ZenveZa
+{
+    public abstract class APlayerHealth : MonoBehaviour
+    {
+        public bool playerCanTakeDamage = true;
+    }
+}

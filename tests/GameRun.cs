@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one world per process: tests run one at a time.
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the host does, on a PlayerPrefs file of the test's own, and drives it with the
+/// host's commands; what the game logs is kept in Output.
+/// </summary>
+public static class GameRun {
+
+    static StringWriter output;
+
+    public static string Output { get { return output.ToString (); } }
+
+    /// <summary>A fresh save; `prepare` may write PlayerPrefs before the first scene loads.</summary>
+    public static void Start (Action prepare = null) {
+        Environment.SetEnvironmentVariable ("PLAYERPREFS_PATH", Path.Combine (Path.GetTempPath (), Guid.NewGuid () + ".json"));
+        Restart (prepare);
+    }
+
+    /// <summary>The program started again on the same save.</summary>
+    public static void Restart (Action prepare = null) {
+        output = new StringWriter ();
+        Console.SetOut (output);
+        Engine.Reset ();
+        if (prepare != null) {
+            prepare ();
+            PlayerPrefs.Save ();
+        }
+        Program.Start ();
+    }
+
+    public static void Do (params string[] commands) {
+        foreach (var c in commands) Assert.True (Program.Command (c), c);
+        Assert.DoesNotContain ("\n! ", Output);
+    }
+
+    public static GameObject Find (string path) {
+        return Program.Find (path);
+    }
+}
