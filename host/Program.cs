@@ -51,7 +51,7 @@ public static class Program {
             case "release": Engine.ReleasePointer (); break;
             case "show": Show (); return true;
             case "prefs": PlayerPrefs.Save (); Console.WriteLine (File.ReadAllText (PrefsPath ())); return true;
-            case "quit": return false;
+            case "quit": Application.Quit (); return false;
             default: Console.WriteLine ("! unknown command " + w[0]); return true;
         }
         Engine.Step ();
@@ -79,7 +79,7 @@ public static class Program {
     // A button's onClick, else the onComplete event of a tween component the code listens to.
     static void Click (string path) {
         var go = Find (path);
-        var button = go.GetComponent<Button> ();
+        var button = go.GetComponents<Button> ().FirstOrDefault ();
         if (button != null) {
             button.onClick.Invoke ();
             return;
@@ -99,7 +99,7 @@ public static class Program {
         int dot = target.LastIndexOf ('.');
         var type = AppDomain.CurrentDomain.GetAssemblies ().Select (a => a.GetType (target.Substring (0, dot)))
             .First (t => t != null);
-        var obj = Engine.AllObjects.Select (o => o.GetComponent (type)).FirstOrDefault (c => c != null);
+        var obj = Engine.AllObjects.OrderBy (o => !o.activeInHierarchy).SelectMany (o => o.GetComponents<Component> ()).FirstOrDefault (type.IsInstanceOfType);
         var method = type.GetMethods (BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .First (m => m.Name == target.Substring (dot + 1) && m.GetParameters ().Length == args.Length);
         var values = method.GetParameters ().Select ((p, i) => Convert.ChangeType (args[i], p.ParameterType, Inv)).ToArray ();
@@ -109,7 +109,7 @@ public static class Program {
     // The texts of the open pages.
     static void Show () {
         foreach (var go in Engine.AllObjects.Where (o => o.activeInHierarchy)) {
-            var text = go.GetComponent<Text> ();
+            var text = go.GetComponents<Text> ().FirstOrDefault ();
             if (text != null && !string.IsNullOrEmpty (text.text))
                 Console.WriteLine (PathOf (go.transform) + ": " + text.text.Replace ("\n", " "));
         }

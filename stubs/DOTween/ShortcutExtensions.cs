@@ -46,13 +46,6 @@ namespace DG.Tweening {
         public static Tweener DOVerticalNormalizedPos (this ScrollRect sr, float endValue, float duration, bool snapping = false) {
             return DOTween.To(sr, () => sr.verticalNormalizedPosition, v => sr.verticalNormalizedPosition = v, endValue, duration);
         }
-        // The game's counter shortcut: the text counts from one whole number to another, shown through format if given.
-        public static Tweener DOTextInt (this Text txt, int from, int to, float duration, Func<int, string> format = null) {
-            return DOTween.To(txt, () => from, v => {
-                int n = (int)Math.Round(v);
-                txt.text = format != null ? format(n) : n.ToString();
-            }, to, duration);
-        }
     }
 
     // The component's tween is a plain timed one (delay, then duration); it is made in Awake, kept when done, and raises onComplete.
