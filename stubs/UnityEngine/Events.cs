@@ -1,6 +1,9 @@
-// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent listener lists.
+// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent listener lists, with the
+// listeners wired in the Inspector (scene data: a method of a script on the target, an optional argument).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine.Events {
     public delegate void UnityAction ();
@@ -9,10 +12,32 @@ namespace UnityEngine.Events {
     [Serializable]
     public class UnityEvent {
         [NonSerialized] readonly List<UnityAction> calls = new List<UnityAction> ();
+        // The Inspector's wiring, run before the listeners added in code.
+        public List<PersistentCall> m_Calls = new List<PersistentCall> ();
         public void AddListener (UnityAction call) { calls.Add (call); }
         public void RemoveListener (UnityAction call) { calls.Remove (call); }
         public void RemoveAllListeners () { calls.Clear (); }
-        public void Invoke () { foreach (var c in calls.ToArray ()) c (); }
+        public void Invoke () {
+            foreach (var p in m_Calls.ToArray ()) p.Run ();
+            foreach (var c in calls.ToArray ()) c ();
+        }
+    }
+
+    // A public method of a component on target, called with arg (none when null).
+    [Serializable]
+    public class PersistentCall {
+        public GameObject target;
+        public string method, arg;
+
+        internal void Run () {
+            foreach (var c in target.GetComponents<Component> ()) {
+                var m = Array.Find (c.GetType ().GetMethods (), x => x.Name == method && x.GetParameters ().Length == (arg == null ? 0 : 1));
+                if (m == null) continue;
+                m.Invoke (c, arg == null ? null : new[] { Convert.ChangeType (arg, m.GetParameters ()[0].ParameterType, CultureInfo.InvariantCulture) });
+                return;
+            }
+            Debug.LogWarning ("no method " + method + " on " + target.name);
+        }
     }
 
     [Serializable]

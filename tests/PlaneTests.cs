@@ -1,0 +1,201 @@
+using System;
+using Assets.Plugins.EntityToPlayerPrefs;
+using EasyMobile;
+using TinyTeam.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Issue 11: browsing and buying planes, free plays, upgrades, gem labels and the upgrade badge.
+public class PlaneTests {
+
+    static DataPlayer Player () {
+        var p = new DataPlayer ();
+        PlayerPrefsMapper.Load (p);
+        return p;
+    }
+
+    static DataReleasePlane Plane (int n) {
+        var p = new DataReleasePlane { number = n };
+        PlayerPrefsMapper.Load (p);
+        return p;
+    }
+
+    static string Text (string path) {
+        return GameRun.Find (path).GetComponent<Text> ().text;
+    }
+
+    // Home on a save with these gems and candy (the first start adds 200 candy); more saves what else the test needs.
+    static void Home (int gems, int candy = 0, Action more = null) {
+        GameRun.Start (() => {
+            PlayerPrefs.SetInt ("FirstPlayGame", 1);
+            PlayerPrefsMapper.Save (new DataPlayer { currentGems = gems, currentGemSpecial = candy });
+            more?.Invoke ();
+        });
+    }
+
+    static void Next (int times) {
+        for (int i = 0; i < times; i++) GameRun.Do ("call HomeManager.NextPlane", "wait 0.2");
+    }
+
+    [Fact]
+    public void BrowsingWrapsShowsThePlaneItsLockFreePlaysAndPriceAndSavesIt () {
+        Home (0, 0, () => PlayerPrefsMapper.Save (new DataReleasePlane { number = 3, numberRemains = 2 }));
+        var home = HomeManager.Instance;
+        var buy = BuyPlaneManager.Instance;
+        GameRun.Do ("call HomeManager.PrevPlane", "wait 0.3");
+        Assert.Equal ("FROZEN ACE", Text ("UiHome/namePlane"));
+        Assert.Equal (4, Player ().currentPlane);
+        Assert.True (home.lockPlaneObject.activeSelf && buy.priceSnowNoel.gameObject.activeSelf && buy.buttonReleasePlane.activeSelf);
+        Assert.False (buy.priceCrytalInGame.gameObject.activeSelf);
+        GameRun.Do ("call HomeManager.PrevPlane", "wait 0.3");
+        Assert.Equal ("FREE PLAY: 2", Text ("UiHome/txtNumberReleasePlane"));
+        Assert.Equal (0.85f, home.valueBarDamage.fillAmount, 3);
+        Assert.True (buy.priceCrytalInGame.gameObject.activeSelf && buy.buttonGetFreeGem.activeSelf);
+        Assert.False (home.lockPlaneObject.activeSelf || buy.buttonReleasePlane.activeSelf);
+        GameRun.Do ("key Space", "wait 0.3", "key Space", "wait 0.3");
+        Assert.Equal ("STRIKER", Text ("UiHome/namePlane"));
+        Assert.Equal ("", Text ("UiHome/txtNumberReleasePlane"));
+        Assert.Equal (0, Player ().currentPlane);
+        Assert.False (home.lockPlaneObject.activeSelf || home.groupBtnBuyPlane.activeSelf);
+    }
+
+    [Fact]
+    public void DetailPopupOpensOverHomeAndBackOrEscapeClosesItWithoutTheQuitPrompt () {
+        Home (0);
+        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1.2");
+        Assert.True (GameRun.Find ("UIRoot/UiShopBuyPlane").activeSelf);
+        Assert.Equal (2, MenuManager.GetPage ("UiHome").id);
+        GameRun.Do ("key Escape", "wait 1.5");
+        Assert.DoesNotContain ("ERROR ESCAPE UIHOME", GameRun.Output);
+        Assert.False (GameRun.Find ("UIRoot/UiShopBuyPlane").activeSelf);
+        Assert.Equal (1, MenuManager.GetPage ("UiHome").id);
+        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1.2", "click UiShopBuyPlane/btnOpenShop", "wait 0.5");
+        Assert.Equal (2, MenuManager.GetPage ("UiShop").id);
+        Assert.False (GameRun.Find ("UIRoot/UiShopBuyPlane").activeSelf);
+    }
+
+    [Fact]
+    public void BuyingWithGemsTakesThePriceUnlocksAndSelectsThePlane () {
+        Home (90000);
+        Next (1);
+        GameRun.Do ("call BuyPlaneManager.BuyPlane 0");
+        Assert.Equal (1, PlayerPrefs.GetInt ("BuyedStarterPack"));
+        Next (1);
+        GameRun.Do ("call BuyPlaneManager.BuyPlane 0", "show");
+        Assert.Contains ("UiHome/txtGem: 10,000", GameRun.Output);
+        Assert.True (Plane (1).unlockPlane && Plane (2).unlockPlane);
+        Assert.Equal (new[] { 10000, 2 }, new[] { Player ().currentGems, Player ().currentPlane });
+    }
+
+    [Fact]
+    public void BuyingWithCandyTakesTheSpecialGems () {
+        Home (0, 7800);
+        Next (2);
+        GameRun.Do ("call BuyPlaneManager.BuyPlane 2");
+        Assert.True (Plane (2).unlockPlane);
+        Assert.Equal (new[] { 0, 2 }, new[] { Player ().currentGemSpecial, Player ().currentPlane });
+    }
+
+    [Fact]
+    public void TooFewGemsChangeNothingAndTooFewCandyShowsTheNotice () {
+        Home (49999, 7799);
+        Next (2);
+        GameRun.Do ("call BuyPlaneManager.BuyPlane 0", "call BuyPlaneManager.BuyPlane 2", "wait 0.5");
+        Assert.False (Plane (2).unlockPlane);
+        Assert.Equal (new[] { 49999, 7999 }, new[] { Player ().currentGems, Player ().currentGemSpecial });
+        Assert.Equal ("YOU COLLECT MORE CANDY", MenuManager.Instance.contentNotifyMenu.text);
+    }
+
+    [Fact]
+    public void TheUnpaidStoreLeavesThePlaneLockedAndASucceedingStoreUnlocksIt () {
+        Home (0);
+        Next (2);
+        GameRun.Do ("call BuyPlaneManager.BuyPlane 1");
+        Assert.Contains ("purchase failed (unpaid) RaidenAlpha", GameRun.Output);
+        Assert.False (Plane (2).unlockPlane);
+        IAPManager.StandInSucceeds = true;
+        GameRun.Do ("call BuyPlaneManager.BuyPlane 1");
+        Assert.True (Plane (2).unlockPlane);
+        Assert.Equal (2, Player ().currentPlane);
+    }
+
+    [Fact]
+    public void AVideoGivesThreeFreePlaysAndLevelSelectSpendsOne () {
+        Home (0);
+        Next (2);
+        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1.2", "call BuyPlaneManager.GetReleasePlane", "wait 0.5");
+        Assert.Equal (3, Plane (2).numberRemains);
+        Assert.Equal ("FREE PLAY: 3", Text ("UiHome/txtNumberReleasePlane"));
+        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2", "call SelectLevelManager.TransitionMap Level1", "wait 1");
+        Assert.Equal (2, Plane (2).numberRemains);
+    }
+
+    [Fact]
+    public void ALockedPlaneWithoutFreePlaysIsRefusedAndEventModeSpendsAPlay () {
+        Home (0, 0, () => PlayerPrefsMapper.Save (new DataReleasePlane { number = 1, numberRemains = 1 }));
+        Next (1);
+        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 0.5");
+        Assert.True (GameRun.Find ("UIRoot/UIPopupSelectMode").activeSelf);
+        GameRun.Do ("call SelectModeManager.SpendLeftToPlay");
+        Assert.Equal (0, Plane (1).numberRemains);
+        GameRun.Restart ();
+        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "click UiHome/BoxButton/btnMission", "wait 0.5");
+        Assert.Null (Engine.FindPath ("UIRoot/UIPopupSelectMode"));
+        Assert.Equal ("YOUR PLANE NOT UNLOCK!", MenuManager.Instance.contentNotifyMenu.text);
+        Assert.Null (GameObject.Find ("SelectLevel"));
+    }
+
+    [Fact]
+    public void AnUpgradeTakesItsPriceRaisesTheLevelAndSavesItAndEscapeReturnsHome () {
+        Home (60000);
+        GameRun.Do ("click UiHome/BtnUpgrade", "wait 2", "call UpgradeSystem.RunUpgradeData 0", "wait 1.2", "show");
+        Assert.Contains ("UpgradeSystem/PanelUpgrade/Cannon/Price: 4,100", GameRun.Output);
+        Assert.Contains ("UpgradeSystem/PanelUpgrade/txtGem: 57,950", GameRun.Output);
+        var bar = GameRun.Find ("UpgradeSystem/PanelUpgrade/Cannon/Bar").GetComponentsInChildren<Image> ();
+        Assert.True (bar[9].enabled && !bar[8].enabled);
+        Assert.Equal (new[] { 57950, 1 }, new[] { Player ().currentGems, Player ().indexCannon });
+        var a = new ProgressTargetAchievement { number = 4 };
+        PlayerPrefsMapper.Load (a);
+        Assert.Equal (1, a.valueProgressA);
+        GameRun.Do ("call UpgradeSystem.OpenShopInUpgradeSystem", "wait 0.5");
+        Assert.Equal (5, MenuManager.GetPage ("UiShop").id);
+        Assert.False (UpgradeSystem.Instance.panelUpgradeSys.activeSelf);
+        GameRun.Do ("key Escape", "wait 1.5", "key Escape", "wait 1");
+        Assert.Null (GameObject.Find ("UpgradeSystem"));
+        Assert.True (GameRun.Find ("UIRoot/UiHome").activeSelf);
+    }
+
+    [Fact]
+    public void UpgradesShowTierAndBarRefuseWithoutGemsStopAtTheCapAndReturnToLevelSelect () {
+        Home (2000, 0, () => PlayerPrefsMapper.Save (new DataPlayer { currentGems = 2000, indexCannon = 23, indexWingMan = 10, indexShield = 100 }));
+        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2", "call SelectLevelManager.OpenUpgradeSys", "wait 1", "show");
+        Assert.Contains ("Cannon/Price: 49,200", GameRun.Output);
+        Assert.Contains ("Cannon/Level: 2", GameRun.Output);
+        Assert.Contains ("WingMan/Level: 1", GameRun.Output);
+        Assert.Equal (3, Array.FindAll (GameRun.Find ("UpgradeSystem/PanelUpgrade/Cannon/Bar").GetComponentsInChildren<Image> (), i => i.enabled).Length);
+        Assert.All (GameRun.Find ("UpgradeSystem/PanelUpgrade/WingMan/Bar").GetComponentsInChildren<Image> (), i => Assert.True (i.enabled));
+        Assert.False (UpgradeSystem.Instance.backgroundObject.activeSelf);
+        GameRun.Do ("call UpgradeSystem.RunUpgradeData 5", "wait 0.5");
+        Assert.Equal ("UPGRADE FULL", Text ("PanelNotify/Content"));
+        GameRun.Do ("key Escape", "wait 0.5", "call UpgradeSystem.RunUpgradeData 3", "wait 0.5");
+        Assert.Equal ("UPGRADE FAILED. MORE GEM", Text ("PanelNotify/Content"));
+        Assert.Equal (new[] { 2000, 0, 100 }, new[] { Player ().currentGems, Player ().indexMaxPowerUp, Player ().indexShield });
+        GameRun.Do ("key Escape", "wait 0.5", "key Escape", "wait 1");
+        Assert.Null (GameObject.Find ("UpgradeSystem"));
+        Assert.True (SelectLevelManager.Instance.uISelectLevel.activeSelf);
+    }
+
+    [Fact]
+    public void GemLabelsFollowEveryChangeAndTheBadgeShowsWhenAnUpgradeIsAffordable () {
+        Home (1000);
+        Assert.Same (EffectButtonHome.Instance.spriteNone, EffectButtonHome.Instance.btnUpgrade.sprite);
+        GameRun.Restart (() => PlayerPrefsMapper.Save (new DataPlayer { currentGems = 14550 }));
+        var fx = EffectButtonHome.Instance;
+        Assert.Same (fx.sprSpriteUpgradeReady, fx.btnUpgrade.sprite);
+        GameRun.Do ("click UiHome/BoxButton/btnShop", "wait 0.5", "key Escape", "wait 1.5", "click UiHome/BtnUpgrade", "wait 2",
+            "call UpgradeSystem.RunUpgradeData 0", "wait 0.5");
+        Assert.Equal (3, MenuManager.Instance.listTextGemPlayer.Count);
+        Assert.All (MenuManager.Instance.listTextGemPlayer, t => Assert.Equal ("12,500", t.text));
+    }
+}
