@@ -14,6 +14,13 @@ namespace ZenveZa
             //SKIP AWAKE
         }
 
+        // Mended: a level switched on by EndLevel was never started; the first one is started by SetupDataLevel.
+        protected override void Start()
+        {
+            base.Start();
+            if (EndlessManager.Instance.CountLevel > 0) NextWave();
+        }
+
         public override void EndLevel()
         {
             // With 3 levels, counts 0 and 1 switch to the next level. Only count 2 finishes the
@@ -27,6 +34,8 @@ namespace ZenveZa
             else
             {
                 print("EndLevel x: " + EndlessManager.Instance.CountLevel + " y: " + EndlessManager.Instance.Levels.Length);
+                // Mended: nothing handed the run's score to the endless achievement (key 7).
+                MoreMountains.Tools.PersistentSingleton<AchievementBuffRewarder>.Instance.ProcessAchievementsKey(7, Score);
                 base.EndLevel();
             }
         }

@@ -239,7 +239,8 @@ namespace UnityEngine {
                 var ft = f.FieldType;
                 var v = f.GetValue (target);
                 if (typeof (Object).IsAssignableFrom (ft)) {
-                    if (v == null && (v = Blank (ft, f.Name, queue)) != null) f.SetValue (target, v);
+                    // A field hidden from the Inspector is one the Editor never fills.
+                    if (v == null && !f.IsDefined (typeof (HideInInspector)) && (v = Blank (ft, f.Name, queue)) != null) f.SetValue (target, v);
                 } else if (ft.IsArray || Cloner.IsList (ft)) {
                     if (v == null) f.SetValue (target, ft.IsArray ? Array.CreateInstance (ft.GetElementType (), 0) : Activator.CreateInstance (ft));
                     else if (depth < 5) foreach (var x in (IList)v) if (x != null && Cloner.Plain (x.GetType ())) Fill (x, queue, depth + 1);

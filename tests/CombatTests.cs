@@ -1,0 +1,262 @@
+using System;
+using System.Linq;
+using Chronos;
+using PathologicalGames;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Player = ZenveZa.QuickAccess.Player;
+
+// Level3: four carriers stop at (0,-2.9) just above the plane and each drops an item into its magnet
+// (seed 1: the second drop is a level-up); then two divers fall through x=0 and a shooter fires at x=2.
+public class CombatTests {
+    static void Play (string keys = "") {
+        GameRun.Start (() => {
+            foreach (var k in ("FirstPlayGame=1 Update2.0.4.1=1 AUNLOCPLA=1 DataLevel_2_unlock=1 DataPlayer_0_currentGems=3000 " + keys).Split (' ', StringSplitOptions.RemoveEmptyEntries))
+                PlayerPrefs.SetInt (k.Split ('=')[0], int.Parse (k.Split ('=')[1]));
+            UnityEngine.Random.InitState (1);
+            SkillCallSupport.tweenTimerBomb = null; // a static of the last run's level
+        });
+        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2", "click SelectLevel/Level3", "wait 6", "tap");
+    }
+
+    static PlayerState Ps { get { return Player.gameObject.GetComponent<PlayerState> (); } }
+    static PlayerHealth Ph { get { return Ps.GetComponent<PlayerHealth> (); } }
+    static int Saved (string key) { return PlayerPrefs.GetInt ("DataPlayer_0_" + key); }
+    static string Text (string path) { return GameRun.Find (path).GetComponent<Text> ().text; }
+    static bool Shown (string path) { return GameRun.Find (path).activeInHierarchy; }
+    static GameObject[] Live (string prefix) { return Engine.AllObjects.Where (o => o.activeInHierarchy && o.name.StartsWith (prefix)).ToArray (); }
+    static ZenveZa.BaseEnemy Enemy { get { return ZenveZa.LevelManager.aliveEnemy.Last (); } }
+    static float Clock (string key) { return Timekeeper.instance.Clock (key).localTimeScale; }
+    static void Drop (string item) { PoolManager.Pools["ItemPool"].Spawn (item, Player.transform.position, Quaternion.identity); }
+
+    [Fact]
+    public void LevelUpItemRaisesGunAndBringsWingman () {
+        Play ();
+        GameRun.Do ("wait 4");
+        Assert.Equal (0, Ps.LevelGunNumber);
+        Assert.Empty (Live ("WingMan0"));
+        GameRun.Do ("wait 2");
+        Assert.Contains ("play Nhat_powerup", GameRun.Output);
+        Assert.Equal (1, Ps.LevelGunNumber);
+        Assert.Single (Live ("WingMan0"));
+        Assert.NotEmpty (Live ("WingManBullet"));
+        Assert.Contains (Live ("PlayerBullet"), b => Math.Abs (b.transform.position.x) > 0.1f);
+    }
+
+    [Fact]
+    public void MaxPowerRunsItsTimeAndUpgradesAddDamage () {
+        Play ("ControlMaxPowerUp=1 DataPlayer_0_indexCannon=50 DataPlayer_0_indexWingMan=50");
+        GameRun.Do ("wait 2");
+        Assert.Equal (4, Ps.LevelGunNumber);
+        Assert.Single (Live ("WingMan0"));
+        var trigger = Enemy.GetComponent<EnemyTrigger> ();
+        Assert.Equal (new[] { 10, 14, 18 }, trigger.damageBulletNormal.Take (3));
+        Assert.Equal (12, trigger.damageBulletWingMan);
+        Assert.Equal (8, trigger.damageBulletMissile);
+        GameRun.Do ("wait 4");
+        Assert.Contains ("play PowUp_01", GameRun.Output);
+        Assert.Equal (PlayerState.StateGunLevel.MaxPowerLevel, Ps.stateGunLevel);
+        GameRun.Do ("wait 2.5");
+        Assert.InRange (TimerBarMaxPowerUp.instance.barTimer.fillAmount, 0.01f, 0.3f);
+        GameRun.Do ("wait 3");
+        Assert.Equal (PlayerState.StateGunLevel.Normal, Ps.stateGunLevel);
+        Assert.Equal (4, Ps.LevelGunNumber);
+    }
+
+    [Fact]
+    public void MissilesHomeOnTheEnemyAndDeadZoneReturnsBullets () {
+        Play ();
+        GameRun.Do ("wait 1.5", "drag -3 -4.25", "wait 1.5");
+        Assert.Contains (Live ("PlayerMissile"), m => Math.Abs (m.transform.eulerAngles.z - 90) > 10);
+        Assert.InRange (Enemy.currentHP, 1, 29);
+        Assert.Equal (0, (30 - Enemy.currentHP) % 8);
+        Assert.DoesNotContain (Live ("PlayerBullet"), b => b.transform.position.y > 12.5f);
+        Assert.InRange (Engine.AllObjects.Count (o => o.name.StartsWith ("PlayerBullet")), 1, 6); // ~12 shots, copies reused
+    }
+
+    [Fact]
+    public void ShieldFromStockIsSavedAndBlocksHits () {
+        Play ("DataPlayer_0_currentShield=1");
+        GameRun.Do ("wait 10", "click UIInGame/btnShield");
+        Assert.Equal (0, Saved ("currentShield"));
+        Assert.Equal ("0", Text ("UIInGame/btnShield/txtShield"));
+        Assert.True (Ps.shieldObj.activeSelf);
+        GameRun.Do ("wait 2.5");
+        Assert.InRange (HudManager.Instance.fillbarCooldownShield.fillAmount, 0.1f, 0.4f);
+        Assert.Equal (1, Ph.Live);
+        Assert.DoesNotContain ("ShakeHit", GameRun.Output);
+        GameRun.Do ("wait 2.8");
+        Assert.False (Ps.shieldObj.activeSelf);
+    }
+
+    [Fact]
+    public void ItemsPickedInLevelAreUsedBeforeTheStock () {
+        Play ("DataPlayer_0_currentShield=0 DataPlayer_0_currentSkill=1");
+        GameRun.Do ("wait 1", "click UIInGame/btnShield");
+        Assert.False (Ps.shieldObj.activeSelf);
+        Drop ("Item_Shield1");
+        Drop ("Item_Skill1");
+        GameRun.Do ("wait 0.5", "click UIInGame/btnShield", "click UIInGame/btnSkill", "click UIInGame/btnSkill");
+        Assert.True (Ps.shieldObj.activeSelf);
+        Assert.Equal ("0", Text ("UIInGame/btnShield/txtShieldInGame"));
+        Assert.Equal ("0", Text ("UIInGame/btnSkill/txtSkillInGame"));
+        Assert.Equal (1, Saved ("currentSkill"));
+        GameRun.Do ("wait 1.5", "click UIInGame/btnSkill");
+        Assert.Equal (0, Saved ("currentSkill"));
+    }
+
+    [Fact]
+    public void SkillFromStockHitsEveryEnemyAndClearsBullets () {
+        Play ("DataPlayer_0_currentSkill=1");
+        GameRun.Do ("wait 1.5", "drag -2 -4.25", "wait 13");
+        int hp = Enemy.currentHP;
+        Assert.NotEmpty (Live ("EnemyBullet"));
+        GameRun.Do ("click UIInGame/btnSkill");
+        Assert.Empty (Live ("EnemyBullet"));
+        Assert.Equal (0, Saved ("currentSkill"));
+        GameRun.Do ("wait 0.5");
+        Assert.True (hp - Enemy.currentHP >= 100);
+        Assert.Contains ("Camera shake: ShakeHit", GameRun.Output);
+    }
+
+    [Fact]
+    public void TimeBombSlowsEnemiesAndTimeThenEnds () {
+        Play ("DataPlayer_0_currentPlane=4 DataPlayer_0_currentSkill=1");
+        GameRun.Do ("wait 2", "click UIInGame/btnSkill");
+        Assert.Equal (0.2f, Time.timeScale);
+        Assert.Equal (0.2f, Clock ("Enemy"));
+        GameRun.Do ("click UIInGame/uiTop/btnPause", "click UIPause/btnCountinue", "wait 1");
+        Assert.Equal (0.2f, Time.timeScale);
+        Assert.Equal (1f, Clock ("Player"));
+        GameRun.Do ("wait 16");
+        Assert.Equal (1f, Time.timeScale);
+        Assert.Equal (1f, Clock ("Enemy"));
+    }
+
+    [Fact]
+    public void HitTakesALifeWithProtectionThenDeathOffersContinue () {
+        Play ();
+        GameRun.Do ("wait 1.5", "drag 2 -4.25", "wait 13.5");
+        Assert.Equal (0, Ph.Live);
+        Assert.Contains ("Camera shake: ShakeHit", GameRun.Output);
+        Assert.True (Ps.shieldObj.activeSelf);
+        GameRun.Do ("wait 3");
+        Assert.False (Ps.shieldObj.activeSelf);
+        GameRun.Do ("wait 1");
+        Assert.Contains ("play Explode01", GameRun.Output);
+        GameRun.Do ("wait 4");
+        Assert.True (Shown ("UIContinueReborn"));
+        GameRun.Do ("wait 7");
+        Assert.True (Shown ("UIResult/PanelDefeat"));
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndSettingsWork () {
+        Play ();
+        GameRun.Do ("wait 2", "click UIInGame/uiTop/btnPause");
+        var at = Enemy.transform.position;
+        GameRun.Do ("wait 1");
+        Assert.True (Shown ("UIPause"));
+        Assert.Equal (new[] { 0f, 0f, 0f }, new[] { Time.timeScale, Clock ("Enemy"), Clock ("Player") });
+        Assert.Equal (at, Enemy.transform.position);
+        GameRun.Do ("click UIPause/btnSound", "click UIPause/btnMusic", "click UIPause/btnControlTouch");
+        Assert.Equal (new[] { 1, 1, 1 }, new[] { Saved ("ControlSound"), Saved ("ControlMusic"), Saved ("ControlTypeTouch") });
+        Assert.Equal (ZenveZa.SgkPlayerController.MoveMode.Relative, Player.Move.moveMode);
+        GameRun.Do ("click UIPause/btnCountinue", "wait 1");
+        Assert.False (GameRun.Find ("UIRoot/UIPause").activeSelf);
+        Assert.Equal (1f, Time.timeScale);
+        GameRun.Do ("key Escape", "wait 1");
+        Assert.Equal (0f, Time.timeScale);
+        GameRun.Do ("key Escape", "wait 1");
+        Assert.Equal (1f, Time.timeScale);
+        Engine.SetApplicationPause (true);
+        Assert.Equal (0f, Time.timeScale);
+        GameRun.Do ("click UIPause/btnHome", "wait 3");
+        Assert.True (Shown ("UiHome"));
+    }
+
+    [Fact]
+    public void ReplayFromPauseReloadsTheLevel () {
+        Play ();
+        GameRun.Do ("wait 3", "click UIInGame/uiTop/btnPause", "click UIPause/btnReplay", "wait 6");
+        Assert.Equal ("Level3", SceneManager.GetActiveScene ().name);
+        Assert.Equal (1f, Time.timeScale);
+        Assert.True (Shown ("UIBuyItem"));
+    }
+
+    [Fact]
+    public void ContinueWithGemsRevivesThePlane () {
+        Play ();
+        GameRun.Do ("wait 20");
+        Assert.Equal ("1000", Text ("UIContinueReborn/txtGemReborn"));
+        Assert.Equal (0f, Time.timeScale);
+        GameRun.Do ("click UIContinueReborn/btnAddLive500Gem", "wait 1");
+        Assert.Equal (2000, Saved ("currentGems"));
+        Assert.True (Ps.gameObject.activeSelf);
+        Assert.Equal (0, Ph.Live);
+        Assert.Equal (1f, Time.timeScale);
+        Assert.True (Shown ("UIInGame"));
+        Assert.NotEmpty (Live ("PlayerBullet"));
+    }
+
+    [Fact]
+    public void ContinueOfferRulesByModeGemsAndSecondDeath () {
+        Play ("DataPlayer_0_ControlModeCompain=1 DataLevel_2_ratingStar2=1 DataPlayer_0_currentGems=1200");
+        GameRun.Do ("wait 20");
+        Assert.Equal ("1500", Text ("UIContinueReborn/txtGemReborn"));
+        Assert.False (GameRun.Find ("UIContinueReborn/btnAddLive500Gem").GetComponent<Button> ().interactable);
+        GameRun.Do ("click UIContinueReborn/btnAddLive500Gem", "click UIContinueReborn/btnAddLiveFreeAds", "wait 1");
+        Assert.Equal (1200, Saved ("currentGems"));
+        Assert.True (Ps.gameObject.activeSelf);
+        GameRun.Do ("drag 2 -4.25", "wait 12");
+        Assert.False (GameRun.Find ("UIRoot/UIContinueReborn").activeSelf);
+        Assert.True (Shown ("UIResult/PanelDefeat"));
+        Assert.Equal (1200 + int.Parse (Text ("UIResult/PanelDefeat/txtRsGem")), Saved ("currentGems"));
+    }
+
+    [Fact]
+    public void EscapeOnTheOfferGivesTheLoss () {
+        Play ();
+        GameRun.Do ("wait 20", "key Escape", "wait 3");
+        Assert.True (Shown ("UIResult/PanelDefeat"));
+        Assert.Contains ("play EndGameVicDefeat", GameRun.Output);
+    }
+
+    [Fact]
+    public void FirstPlayRunsTheDemoThenTheMenu () {
+        GameRun.Start ();
+        GameRun.Do ("wait 5");
+        Assert.Equal ("LevelDemo", SceneManager.GetActiveScene ().name);
+        Assert.False (GameRun.Find ("UIRoot/UIInGame").activeSelf);
+        Engine.SetApplicationPause (true);
+        Assert.NotEqual (0f, Time.timeScale);
+        GameRun.Do ("wait 18");
+        Assert.True (Shown ("SumaryEventManager/PanelFirstPlay"));
+        Assert.Equal (1, PlayerPrefs.GetInt ("FirstPlayGame"));
+        Assert.Equal (0, Saved ("currentPlane"));
+        GameRun.Do ("click SumaryEventManager/PanelFirstPlay/btnContinue", "wait 5");
+        Assert.Equal ("STRIKER", Text ("UiHome/namePlane"));
+    }
+}
+public class CombatDbg {
+    [Fact]
+    public void Dbg () {
+        GameRun.Start (() => {
+            foreach (var k in ("FirstPlayGame=1 Update2.0.4.1=1 AUNLOCPLA=1 DataLevel_2_unlock=1 DataPlayer_0_currentGems=3000 " + Environment.GetEnvironmentVariable ("CDBG_KEYS")).Split (' ', StringSplitOptions.RemoveEmptyEntries))
+                PlayerPrefs.SetInt (k.Split ('=')[0], int.Parse (k.Split ('=')[1]));
+            UnityEngine.Random.InitState (1);
+        });
+        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2", "click SelectLevel/Level3", "wait 6", "tap");
+        foreach (var c in (Environment.GetEnvironmentVariable ("CDBG_CMDS") ?? "").Split (';', StringSplitOptions.RemoveEmptyEntries)) GameRun.Do (c);
+        var sb = new System.Text.StringBuilder ();
+        for (int i = 0; i < 44; i++) { if (i == 0 && Environment.GetEnvironmentVariable ("CDBG_FINE") != null) { for (int j = 0; j < 30; j++) { GameRun.Do ("wait 0.1"); sb.AppendLine ("f" + j + " " + string.Join (",", ZenveZa.LevelManager.aliveEnemy.Select (e => e.name + "@" + e.transform.position + " hp" + e.currentHP)) + " missiles " + string.Join (",", Engine.AllObjects.Where (o => o.activeInHierarchy && o.name.StartsWith ("PlayerMissile")).Select (o => o.transform.position + "r" + o.transform.eulerAngles.z))); } }
+            GameRun.Do ("wait 0.5");
+            var ps = Player.gameObject?.GetComponent<PlayerState> ();
+            sb.AppendLine ("t" + (i + 1) * 0.5 + " alive " + string.Join (",", ZenveZa.LevelManager.aliveEnemy.Select (e => e.name + "@" + e.transform.position + " hp" + e.currentHP))
+                + " gun " + ps?.LevelGunNumber + " st " + ps?.stateGunLevel + " live " + ps?.GetComponent<PlayerHealth> ().Live + " pos " + Player.transform?.position + " bar " + TimerBarMaxPowerUp.instance?.barTimer.fillAmount + " ebul " + Engine.AllObjects.Count (o => o.activeInHierarchy && o.name.StartsWith ("EnemyBullet")) + " ts " + Time.timeScale + " pages " + string.Join (",", GameObject.Find ("UIRoot")?.transform.Cast<Transform> ().Where (t => t.gameObject.activeSelf).Select (t => t.name) ?? new string[0]));
+        }
+        System.IO.File.WriteAllText ("/tmp/combat_dbg/out.txt", sb + "\n---\n" + GameRun.Output);
+    }
+}

@@ -1,0 +1,146 @@
+using Assets.Plugins.EntityToPlayerPrefs;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Scene components that move, scroll or fit things: backgrounds, clouds, movers, cameras, credits.
+public class SceneryTests {
+
+    static void Menu () { GameRun.Start (() => PlayerPrefs.SetInt ("FirstPlayGame", 1)); }
+
+    // A returning player with plane 0 and the level open goes to level select and starts the level.
+    static void Level (string name) {
+        GameRun.Start (() => {
+            PlayerPrefs.SetInt ("FirstPlayGame", 1);
+            PlayerPrefs.SetInt ("Update2.0.4.1", 1);
+            PlayerPrefsMapper.Save (new DataReleasePlane { unlockPlane = true });
+            PlayerPrefsMapper.Save (new DataLevel { Number = name[5] - '1', unlock = true });
+        });
+        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2", "click SelectLevel/" + name, "wait 6");
+    }
+
+    // How far a renderer's texture offset moves in the given seconds.
+    static float Scrolled (string name, float seconds) {
+        var m = GameRun.Find (name).GetComponent<Renderer> ().sharedMaterial;
+        float y = m.GetTextureOffset ("_MainTex").y;
+        GameRun.Do ("wait " + seconds);
+        return Mathf.Repeat (m.GetTextureOffset ("_MainTex").y - y, 1f);
+    }
+
+    [Fact]
+    public void LevelBackgroundScrollsAndCloudsRushUntilTheFightThenEaseBack () {
+        Level ("Level1");
+        Assert.Equal (0.05f, Scrolled ("Background", 1), 3);
+        Assert.Equal (0.65f, Scrolled ("Clouds", 1), 3);
+        float decorated = 0;
+        GameRun.Find ("Clouds").GetComponent<Cloud> ().eventDecorate.AddListener (() => decorated = Time.time);
+        GameRun.Do ("tap");
+        float fight = Time.time;
+        Assert.Equal (0.65f, Scrolled ("Clouds", 0.4f) / 0.4f, 2);
+        Assert.InRange (Scrolled ("Clouds", 1), 0.2f, 0.6f);
+        GameRun.Do ("wait 1");
+        Assert.Equal (0.1f, Scrolled ("Clouds", 1), 3);
+        Assert.Equal (0.05f, Scrolled ("Background", 1), 3);
+        Assert.InRange (decorated - fight, 0.9f, 1.1f);
+    }
+
+    [Fact]
+    public void CreditsScrollDownFromTopAndHoldWhileTouched () {
+        Menu ();
+        GameRun.Do ("click BoxButton/ButtonSettings", "click Panel/btnCreate", "wait 1");
+        var bar = GameRun.Find ("SettingsManager/PanelCredit/Scrollbar").GetComponent<Scrollbar> ();
+        float v = bar.value;
+        Assert.InRange (v, 0.93f, 0.98f);
+        GameRun.Do ("drag 0 0", "wait 1");
+        float held = bar.value;
+        Assert.InRange (held, v - 0.01f, v);
+        GameRun.Do ("release", "wait 2");
+        Assert.InRange (bar.value, held - 0.16f, held - 0.14f);
+        GameRun.Do ("call SettingsManager.CloseCredit", "click Panel/btnCreate", "wait 0.5");
+        Assert.InRange (bar.value, 0.98f, 1f);
+    }
+
+    // Screen sizes: 16:9 (default), 18:9, 19.5:9.
+    [Theory]
+    [InlineData (1920, 1f, 0f, 3f, 8f)]
+    [InlineData (2160, 0f, 0f, 4f, 9f)]
+    [InlineData (2340, 0f, -80f, 4f, 9.75f)]
+    public void CanvasAndCamerasFitTheScreenRatio (int height, float match, float top, float planeY, float size) {
+        Screen.height = height;
+        try {
+            Menu ();
+            Assert.Equal (match, GameRun.Find ("Canvas").GetComponent<CanvasScaler> ().matchWidthOrHeight);
+            Assert.Equal (top, ((RectTransform)GameRun.Find ("Canvas/Root").transform).offsetMax.y);
+            Assert.Equal (planeY, GameRun.Find ("CameraPlane").transform.position.y);
+            GameRun.Do ("call FixedWidthCamera.FixCamera");
+            Assert.Equal (size, Camera.main.orthographicSize, 2);
+        } finally {
+            Screen.height = 1920;
+        }
+    }
+
+    [Fact]
+    public void LevelSelectBackgroundScrollsForTheModeMapCameraFollowsTheScrollbarAndFreeGemsPay () {
+        Menu ();
+        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2");
+        Assert.False (GameRun.Find ("SelectLevel/BGHard").activeSelf);
+        var bg = GameRun.Find ("SelectLevel/BGNormal").GetComponent<Image> ().material;
+        float y = bg.GetTextureOffset ("_MainTex").y;
+        GameRun.Do ("wait 1");
+        Assert.Equal (0.05f, bg.GetTextureOffset ("_MainTex").y - y, 3);
+        GameRun.Find ("EnvScrollMap/Scrollbar").GetComponent<Scrollbar> ().value = 0.25f;
+        Assert.Equal (new Vector3 (0, 5, -10), GameRun.Find ("MapCamera").transform.position);
+        Assert.Equal ("+500", GameRun.Find ("EnvScrollMap/txtGemFree").GetComponent<Text> ().text);
+        GameRun.Do ("click EnvScrollMap/btnFreeGem");
+        var p = new DataPlayer ();
+        PlayerPrefsMapper.Load (p);
+        Assert.Equal (500, p.currentGems);
+    }
+
+    [Fact]
+    public void PathPoolIsFilledFromItsPathsAndOnThemSnakeTailsTrailAndTheTurretAimsSpinsAndBlinks () {
+        Level ("Level4");
+        var pool = GameRun.Find ("PathPool").GetComponent<PathologicalGames.SpawnPool> ();
+        // The Inspector button that fills the pool, pressed twice: no duplicates.
+        for (int i = 0; i < 2; i++) typeof (PathPoolingManager).GetMethod ("GeneratePool", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke (pool.GetComponent<PathPoolingManager> (), null);
+        Assert.Equal (new[] { "PathZigzag 15", "PathStraight 15" }, pool._perPrefabPoolOptions.ConvertAll (o => o.prefab.name + " " + o.preloadAmount));
+        GameRun.Do ("tap", "wait 2.5");
+        Assert.Equal (2, pool.transform.childCount);
+        var tail = GameRun.Find ("TurnSnake/Tail1").transform;
+        var head = tail.GetComponent<TailMovment> ().tailTargetObj;
+        Assert.Same (head.parent, tail.parent);
+        Assert.InRange (Vector3.Distance (tail.position, head.position), 0.4f, 1.2f);
+        Assert.True (tail.position.y > head.position.y);
+        var gun = GameRun.Find ("EnemyTurret002/Gun").transform;
+        var d = ZenveZa.QuickAccess.Player.transform.position - gun.position;
+        Assert.Equal (Mathf.Repeat (Mathf.Atan2 (d.y, d.x) * Mathf.Rad2Deg + 90, 360), gun.eulerAngles.z, 2);
+        var ring = GameRun.Find ("EnemyTurret002/Ring").transform;
+        var spr = gun.parent.GetComponent<SpriteRenderer> ();
+        float turn = ring.eulerAngles.z, alpha = spr.color.a;
+        GameRun.Do ("wait 0.4");
+        Assert.Equal (Mathf.Repeat (turn + 36, 360), ring.eulerAngles.z, 0);
+        Assert.NotEqual (alpha, spr.color.a);
+        GameRun.Do ("key Escape", "wait 0.5");
+        var at = tail.position;
+        GameRun.Do ("wait 0.5");
+        Assert.Equal (0f, Time.timeScale);
+        Assert.Equal (at, tail.position);
+        GameRun.Do ("key Escape");
+        Assert.True (Engine.RunUntil (() => !gun.gameObject.activeInHierarchy && !head.gameObject.activeInHierarchy, 10));
+        Assert.Same (head, tail.parent);
+        alpha = spr.color.a;
+        GameRun.Do ("wait 0.1");
+        Assert.Equal (alpha, spr.color.a);
+    }
+
+    [Fact]
+    public void MaxPowerBarStartsShownAndEmptyAndLetsGoWithTheLevel () {
+        Level ("Level1");
+        var bar = TimerBarMaxPowerUp.instance.barTimer;
+        Assert.Same (GameRun.Find ("TimerBarMaxPowerUp").GetComponent<Image> (), bar);
+        Assert.True (bar.gameObject.activeSelf);
+        Assert.Equal (0f, bar.fillAmount);
+        GameRun.Do ("call SetupDataLevel.GoBackMenu", "wait 3");
+        Assert.Null (TimerBarMaxPowerUp.instance);
+    }
+}

@@ -1,0 +1,225 @@
+using System;
+using System.Linq;
+using Assets.Plugins.EntityToPlayerPrefs;
+using EasyMobile;
+using MoreMountains.Tools;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Issue 12: gem shop, home offers, the automatic promo popup, event mode and the event shop.
+public class ShopTests {
+
+    // Home on a save of a played game (no gift due today) with the given player record and saved values.
+    static void Start (DataPlayer p, params (string, object)[] prefs) {
+        GameRun.Start (() => {
+            foreach (var (k, v) in new (string, object)[] { ("Update2.0.4.1", 1), ("FirstPlayGame", 1), ("Bonus_Update", 1) }.Concat (prefs))
+                if (v is int i) PlayerPrefs.SetInt (k, i); else PlayerPrefs.SetString (k, (string)v);
+            PlayerPrefs.SetString ("LastGiftDateTime", DateTime.Now.ToLongDateString ());
+            PlayerPrefsMapper.Save (new DataReleasePlane { number = 0, unlockPlane = true });
+            PlayerPrefsMapper.Save (p);
+        });
+    }
+
+    static DataPlayer Player () {
+        var p = new DataPlayer ();
+        PlayerPrefsMapper.Load (p);
+        return p;
+    }
+
+    static DataReleasePlane Plane (int n) {
+        var p = new DataReleasePlane { number = n };
+        PlayerPrefsMapper.Load (p);
+        return p;
+    }
+
+    static string Text (string path) { return GameRun.Find (path).GetComponent<Text> ().text; }
+    static bool Shown (string path) { var g = Engine.FindPath (path); return g != null && g.activeInHierarchy; }
+    static string Notice { get { return Singleton<MenuManager>.Instance.contentNotifyMenu.text; } }
+    static string Stamp (double seconds) { return DateTime.Now.AddSeconds (seconds).ToBinary ().ToString (); }
+
+    [Fact]
+    public void GemShopFromHomeSellsOnlyWhatTheStorePaysFor () {
+        Start (new DataPlayer { currentGems = 5000 });
+        GameRun.Do ("click UiHome/BoxButton/btnShop", "call ShopManager.OpenShop 2", "call ShopManager.PurchaseGem ItemG1", "wait 1");
+        Assert.True (Shown ("UIRoot/UiShop/MiscShop"));
+        Assert.False (Shown ("UIRoot/UiShop/GemShop"));
+        Assert.Equal (5000, Player ().currentGems);
+        Assert.Equal (0, PlayerPrefs.GetInt ("BuyedFirstRecharge"));
+        IAPManager.StandInSucceeds = true;
+        GameRun.Do ("call ShopManager.PurchaseGem ItemG1", "wait 1");
+        Assert.Equal (15000, Player ().currentGems);
+        Assert.Equal ("15,000", Text ("UIRoot/UiShop/txtGem"));
+        Assert.Equal ("YOU RECEIVED 10,000 GEMS", Text ("UIRoot/UiShop/Notify/txtContent"));
+        Assert.Equal (1, PlayerPrefs.GetInt ("BuyedFirstRecharge"));
+        GameRun.Do ("click UiShop/BACK", "wait 1");
+        Assert.True (Shown ("UIRoot/UiHome"));
+        Assert.False (Shown ("UIRoot/UiShop"));
+    }
+
+    [Fact]
+    public void ShopBackReturnsToThePageThatOpenedIt () {
+        Start (new DataPlayer ());
+        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1", "click UiShopBuyPlane/btnOpenShop", "click UiShop/BACK");
+        Assert.True (Shown ("UIRoot/UiShopBuyPlane"));
+        Assert.True (Shown ("UIRoot/UiHome"));
+        GameRun.Do ("click UiShopBuyPlane/BACK", "wait 1", "click UiHome/BoxButton/btnAchievement", "click UiAchievement/btnOpenShop", "click UiShop/BACK");
+        Assert.True (Shown ("UIRoot/UiAchievement"));
+        GameRun.Do ("click UiAchievement/BACK", "click UiHome/BtnUpgrade", "wait 2", "call UpgradeSystem.OpenShopInUpgradeSystem", "click UiShop/BACK");
+        Assert.True (Singleton<UpgradeSystem>.Instance.panelUpgradeSys.activeInHierarchy);
+        GameRun.Do ("call UpgradeSystem.CloseUpgradeSystem", "wait 1", "click UiHome/BoxButton/btnMission", "wait 2", "call SelectLevelManager.OpenShopInLevel", "click UiShop/BACK");
+        Assert.True (Singleton<SelectLevelManager>.Instance.uISelectLevel.activeInHierarchy);
+        Assert.False (Shown ("UIRoot/UiShop"));
+    }
+
+    [Fact]
+    public void ShopPacksGrantTheirGoodsAndKeepThemOverARestart () {
+        Start (new DataPlayer ());
+        IAPManager.StandInSucceeds = true;
+        GameRun.Do ("click UiHome/BoxButton/btnShop", "call ShopManager.PurchasePack unlockpurpleraiderwithbonus");
+        Assert.True (Plane (2).unlockPlane);
+        Assert.False (Plane (3).unlockPlane);
+        GameRun.Do ("call ShopManager.PurchasePack ItemP3", "call ShopManager.PurchasePack ItemP1", "call ShopManager.PurchasePack ItemP4",
+            "call ShopManager.PurchaseMisc doublegem", "call ShopManager.PurchaseMisc onemorelives", "wait 1");
+        Assert.Equal ("THREE LIVES EVERY LEVEL", Text ("UIRoot/UiShop/Notify/txtContent"));
+        GameRun.Restart ();
+        var p = Player ();
+        Assert.Equal (new[] { 35000, 15, 15, 110 }, new[] { p.currentGems, p.currentShield, p.currentSkill, p.indexCannon });
+        Assert.True (Plane (4).unlockPlane);
+        Assert.Equal (new[] { 1, 1, 1, 1 }, new[] { "BuyedStarterPack", "AUNLOCPLA", "ControlDoubleGem", "ControlOneMoreLives" }.Select (k => PlayerPrefs.GetInt (k)));
+    }
+
+    [Fact]
+    public void HomeOffersShowByFlagsAndFirstRechargeGivesItsGiftOnce () {
+        Start (new DataPlayer (), ("BuyedFirstRecharge", 1), ("SpecialOfferSaleOff", 2));
+        Assert.True (Shown ("UIRoot/UiHome/btnStarterPack"));
+        Assert.StartsWith ("07:59:", Text ("UIRoot/UiHome/btnSpecialOffers/txtTimer"));
+        Singleton<SaleoffManager>.Instance.OpenPopupOthers (GameRun.Find ("UIRoot/UiHome/PopupOffers/FirstRecharge"));
+        GameRun.Do ("wait 1");
+        Assert.True (Shown ("UIRoot/UiHome/PopupOffers/FirstRecharge"));
+        GameRun.Do ("call SaleoffManager.GetFirstRecharge", "wait 1");
+        var p = Player ();
+        Assert.Equal (new[] { 10000, 5, 5, 2 }, new[] { p.currentGems, p.currentShield, p.currentSkill, PlayerPrefs.GetInt ("BuyedFirstRecharge") });
+        Assert.False (Shown ("UIRoot/UiHome/btnFirstRecharge"));
+        Assert.False (Shown ("UIRoot/UiHome/PopupOffers"));
+    }
+
+    [Fact]
+    public void OffersFollowTheStoreTheTimerAndTheFirstRechargeFlag () {
+        Start (new DataPlayer (), ("SpecialOfferSaleOff", 2), ("RunSpecialOfferTimer", 1), ("getRandomIndexSpecialOffer", 0));
+        GameRun.Do ("call SaleoffManager.OpenPopupSpecialOffer", "wait 1", "call SaleoffManager.SelectPurchasePackSaleOff sale50gempack1");
+        Assert.True (Shown ("UIRoot/UiHome/PopupOffers/Offer3"));
+        Assert.Equal (0, Player ().currentGems);
+        IAPManager.StandInSucceeds = true;
+        GameRun.Do ("call SaleoffManager.SelectPurchasePackSaleOff sale50gempack1", "call SaleoffManager.PurchaseStarterPack", "wait 1");
+        Assert.Equal (85000, Player ().currentGems);
+        Assert.True (Plane (1).unlockPlane);
+        Assert.Equal (1, PlayerPrefs.GetInt ("VertifyDay2Day3"));
+        Assert.False (Shown ("UIRoot/UiHome/PopupOffers"));
+        Assert.False (Shown ("UIRoot/UiHome/btnSpecialOffers"));
+        Assert.False (Shown ("UIRoot/UiHome/btnStarterPack"));
+        UnityEngine.Random.InitState (0); // draws 4: no deal
+        GameRun.Do ("call SaleoffManager.OpenPopupBestDeal", "wait 1");
+        Assert.False (Shown ("UIRoot/UiHome/PopupOffers"));
+        UnityEngine.Random.InitState (1); // draws 1
+        GameRun.Do ("call SaleoffManager.OpenPopupBestDeal", "wait 1");
+        Assert.True (Shown ("UIRoot/UiHome/PopupOffers/Offer4"));
+
+        Start (new DataPlayer (), ("SpecialOfferSaleOff", 3), ("RunSpecialOfferTimer", 1), ("timerSpecialOffers", Stamp (-1)));
+        Assert.False (Shown ("UIRoot/UiHome/btnSpecialOffers"));
+        Singleton<SaleoffManager>.Instance.OpenPopupOthers (GameRun.Find ("UIRoot/UiHome/PopupOffers/FirstRecharge"));
+        GameRun.Do ("wait 1", "call SaleoffManager.GetFirstRecharge", "wait 1");
+        Assert.True (Shown ("UIRoot/UiShop/GemShop"));
+        Assert.Equal (0, Player ().currentGems);
+    }
+
+    [Fact]
+    public void PromoPopupAfterDeathsShowsStarterPackThenSpecialOffer () {
+        Start (new DataPlayer (), ("SpecialOfferSaleOff", 2), ("getRandomIndexSpecialOffer", 1));
+        var auto = PersistentSingleton<PopupAutoManager>.Instance;
+        auto.numberDeadInSession = 2;
+        GameRun.Do ("click UiHome/BoxButton/btnShop", "click UiShop/BACK", "wait 2");
+        Assert.True (Shown ("UIRoot/UiHome/PopupOffers/StarterPack"));
+        Assert.Equal (1, auto.numberDeadInSession);
+        auto.numberDeadInSession = 3;
+        GameRun.Do ("call SaleoffManager.ShowNotifyMenuIdleClose", "click UiHome/BoxButton/btnShop", "click UiShop/BACK", "wait 2");
+        Assert.True (Shown ("UIRoot/UiHome/PopupOffers/Offer4"));
+        Assert.Equal (0, auto.numberDeadInSession);
+    }
+
+    [Fact]
+    public void EventModeSpendsATicketAndLoadsTheEventLevel () {
+        Start (new DataPlayer (), ("NumberLeftSelectNewMode", 3));
+        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1");
+        Assert.Equal ("3/3", Text ("UIRoot/UIPopupSelectMode/txtLeft"));
+        GameRun.Do ("call SelectModeManager.SpendLeftToPlay", "wait 1");
+        Assert.Equal (2, PlayerPrefs.GetInt ("NumberLeftSelectNewMode"));
+        Assert.Equal ("LevelEvent", SceneManager.GetActiveScene ().name);
+    }
+
+    [Fact]
+    public void EventModeTicketsComeFromTimerGemsAndAdsAndNeedAUsablePlane () {
+        Start (new DataPlayer { currentPlane = 1 });
+        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1");
+        Assert.Equal ("YOUR PLANE NOT UNLOCK!", Notice);
+        Assert.False (Shown ("UIRoot/UIPopupSelectMode"));
+        GameRun.Restart (() => PlayerPrefsMapper.Save (new DataReleasePlane { number = 1, numberRemains = 2 }));
+        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1", "call SelectModeManager.SpendLeftToPlay");
+        Assert.Equal (1, Plane (1).numberRemains);
+        Assert.Equal (0, PlayerPrefs.GetInt ("NumberLeftSelectNewMode"));
+
+        Start (new DataPlayer { currentGems = 1500 }, ("NumberLeftSelectNewMode", 0), ("unbisedTimeLeftNumber", Stamp (300)));
+        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1");
+        Assert.Equal ("0/3", Text ("UIRoot/UIPopupSelectMode/txtLeft"));
+        Assert.True (Shown ("UIRoot/UIPopupSelectMode/Buttons/btnSpendGemToPlay"));
+        GameRun.Do ("call SelectModeManager.SpendGemToPlay", "call SelectModeManager.ViewAdsToPlay");
+        Assert.Equal ("2/3", Text ("UIRoot/UIPopupSelectMode/txtLeft"));
+        Assert.Equal (500, Player ().currentGems);
+        GameRun.Do ("call SelectModeManager.SpendGemToPlay", "wait 1");
+        Assert.True (Shown ("UIRoot/UiShop"));
+
+        Start (new DataPlayer (), ("NumberLeftSelectNewMode", 1), ("unbisedTimeLeftNumber", Stamp (-1)));
+        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1");
+        Assert.Equal ("2/3", Text ("UIRoot/UIPopupSelectMode/txtLeft"));
+        Assert.StartsWith ("00:09:5", Text ("UIRoot/UIPopupSelectMode/txtTimer"));
+        Assert.Equal (2, PlayerPrefs.GetInt ("NumberLeftSelectNewMode"));
+    }
+
+    [Fact]
+    public void EventShopSellsTheFrozenAceForCandyAndTheCandyStaysPaid () {
+        Start (new DataPlayer { currentGemSpecial = 12500 });
+        GameRun.Do ("call SaleoffManager.OpenEventShopUI", "wait 1");
+        Assert.Equal ("12500", Text ("UIRoot/UIEventShop/txtCandy"));
+        Assert.StartsWith ("20d23:59:", Text ("UIRoot/UIEventShop/txtTimer"));
+        GameRun.Do ("call ShopEventManager.BuyPlaneFrozenAce", "wait 1");
+        Assert.Equal ("500", Text ("UIRoot/UIEventShop/txtCandy"));
+        Assert.Equal ("PURCHASED FROZEN ACE SUCCESS", Notice);
+        Assert.False (Shown ("UIRoot/UIEventShop/btnBuyPlane"));
+        GameRun.Restart ();
+        Assert.Equal (500, Player ().currentGemSpecial);
+        Assert.True (Plane (4).unlockPlane);
+    }
+
+    [Fact]
+    public void EventShopTakesCandyOnlyWhenThereIsEnoughAndEndsAfterTwentyOneDays () {
+        Start (new DataPlayer { currentGemSpecial = 1500 });
+        GameRun.Do ("call SaleoffManager.OpenEventShopUI", "call ShopEventManager.BuyPlaneFrozenAce", "wait 1");
+        Assert.Equal ("YOU COLLECT MORE CANDY OR CHECK INTERNET", Notice);
+        GameRun.Do ("call ShopEventManager.BuyShield", "call ShopEventManager.BuyGem", "wait 1");
+        GameRun.Do ("call ShopEventManager.BuySkill", "wait 1");
+        Assert.Equal ("YOU COLLECT MORE CANDY", Notice);
+        GameRun.Do ("call ShopEventManager.BuyPackGemSpecialOne");
+        var p = Player ();
+        Assert.Equal (new[] { 0, 10000, 10, 0 }, new[] { p.currentGemSpecial, p.currentGems, p.currentShield, p.currentSkill });
+        IAPManager.StandInSucceeds = true;
+        GameRun.Do ("call ShopEventManager.BuyPackGemSpecialTwo", "call ShopEventManager.BuyPackUnlockNewPlaneEvent");
+        Assert.Equal (12000, Player ().currentGemSpecial);
+        Assert.True (Plane (4).unlockPlane);
+
+        Start (new DataPlayer (), ("SetupTimerEvent2", 1), ("timerEvent", Stamp (-1)));
+        GameRun.Do ("call SaleoffManager.OpenEventShopUI", "wait 1");
+        Assert.Equal ("EXPERIED", Text ("UIRoot/UIEventShop/txtTimer"));
+        Assert.False (GameRun.Find ("UIRoot/UiHome/btnEvent").activeSelf);
+    }
+}
