@@ -49,6 +49,8 @@ public static class Program {
             case "tap": Engine.Tap (); break;
             case "drag": Engine.HoldPointer (new Vector3 (float.Parse (w[1], Inv), float.Parse (w[2], Inv), 0)); break;
             case "release": Engine.ReleasePointer (); break;
+            case "pause": Engine.SetApplicationPause (true); break;
+            case "resume": Engine.SetApplicationPause (false); break;
             case "show": Show (); return true;
             case "prefs": PlayerPrefs.Save (); Console.WriteLine (File.ReadAllText (PrefsPath ())); return true;
             case "quit": Application.Quit (); return false;
@@ -81,6 +83,7 @@ public static class Program {
         var go = Find (path);
         var button = go.GetComponents<Button> ().FirstOrDefault ();
         if (button != null) {
+            if (!button.interactable) throw new Exception (path + " is not interactable");
             button.onClick.Invoke ();
             return;
         }
@@ -102,7 +105,8 @@ public static class Program {
         var obj = Engine.AllObjects.OrderBy (o => !o.activeInHierarchy).SelectMany (o => o.GetComponents<Component> ()).FirstOrDefault (type.IsInstanceOfType);
         var method = type.GetMethods (BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .First (m => m.Name == target.Substring (dot + 1) && m.GetParameters ().Length == args.Length);
-        var values = method.GetParameters ().Select ((p, i) => Convert.ChangeType (args[i], p.ParameterType, Inv)).ToArray ();
+        var values = method.GetParameters ().Select ((p, i) => p.ParameterType == typeof (GameObject)
+            ? Find (args[i]) : Convert.ChangeType (args[i], p.ParameterType, Inv)).ToArray ();
         method.Invoke (method.IsStatic ? null : obj, values);
     }
 

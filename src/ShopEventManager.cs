@@ -178,7 +178,7 @@ public class ShopEventManager : Singleton<ShopEventManager>
         if (gemSpecial >= 12000)
         {
             PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGemSpecial -= 12000;
-            PersistentSingleton<DataEntitySys>.Instance.SaveEntityPlayer(); // mended: the candy paid was never saved
+            PersistentSingleton<DataEntitySys>.Instance.SaveEntityPlayer();
             
             DataReleasePlane dataReleasePlane = new DataReleasePlane {number = 4, unlockPlane = true};
                 

@@ -27,6 +27,7 @@ public static class GameRun {
         output = new StringWriter ();
         Console.SetOut (output);
         Engine.Reset ();
+        UnityEngine.Random.InitState (0);
         if (prepare != null) {
             prepare ();
             PlayerPrefs.Save ();

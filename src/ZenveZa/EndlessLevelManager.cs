@@ -14,7 +14,7 @@ namespace ZenveZa
             //SKIP AWAKE
         }
 
-        // Mended: a level switched on by EndLevel was never started; the first one is started by SetupDataLevel.
+        // A level switched on by EndLevel starts its first wave; the first one is started by SetupDataLevel.
         protected override void Start()
         {
             base.Start();
@@ -34,7 +34,7 @@ namespace ZenveZa
             else
             {
                 print("EndLevel x: " + EndlessManager.Instance.CountLevel + " y: " + EndlessManager.Instance.Levels.Length);
-                // Mended: nothing handed the run's score to the endless achievement (key 7).
+                // The run's score goes to the endless achievement (key 7).
                 MoreMountains.Tools.PersistentSingleton<AchievementBuffRewarder>.Instance.ProcessAchievementsKey(7, Score);
                 base.EndLevel();
             }
