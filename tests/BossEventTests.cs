@@ -4,13 +4,13 @@ using Assets.Plugins.EntityToPlayerPrefs;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 using ZenveZa;
 
 public class BossEventTests {
 
     static void Until (Func<bool> done, float seconds = 30) { Assert.True (Engine.RunUntil (done, seconds)); }
 
-    static string Text (string path) { return GameRun.Find (path).GetComponent<Text> ().text; }
 
     // Event mode from the home page, today's gift taken, no ticket due.
     static void StartEvent (int tickets = 3) {

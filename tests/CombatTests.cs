@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 using Player = ZenveZa.QuickAccess.Player;
 
 // Level3: four carriers stop at (0,-2.9) just above the plane and each drops an item into its magnet
@@ -24,7 +25,6 @@ public class CombatTests {
     static PlayerState Ps { get { return Player.gameObject.GetComponent<PlayerState> (); } }
     static PlayerHealth Ph { get { return Ps.GetComponent<PlayerHealth> (); } }
     static int Saved (string key) { return PlayerPrefs.GetInt ("DataPlayer_0_" + key); }
-    static string Text (string path) { return GameRun.Find (path).GetComponent<Text> ().text; }
     static bool Shown (string path) { return GameRun.Find (path).activeInHierarchy; }
     static GameObject[] Live (string prefix) { return Engine.AllObjects.Where (o => o.activeInHierarchy && o.name.StartsWith (prefix)).ToArray (); }
     static ZenveZa.BaseEnemy Enemy { get { return ZenveZa.LevelManager.aliveEnemy.Last (); } }

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using Assets.Plugins.EntityToPlayerPrefs;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in is one world per process: tests run one at a time.
@@ -43,4 +45,13 @@ public static class GameRun {
     public static GameObject Find (string path) {
         return Program.Find (path);
     }
+
+    public static string Text (string path) { return Find (path).GetComponent<Text> ().text; }
+
+    /// <summary>The entity as saved.</summary>
+    public static T Load<T> (T entity) { PlayerPrefsMapper.Load (entity); return entity; }
+
+    public static DataPlayer Player () { return Load (new DataPlayer ()); }
+
+    public static DataReleasePlane Plane (int n) { return Load (new DataReleasePlane { number = n }); }
 }

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 using ZenveZa;
 using Player = ZenveZa.QuickAccess.Player;
 
@@ -29,7 +30,6 @@ public class LevelTests {
 
     static void Select () { GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2"); }
     static void Shop (string level = "Level1") { Select (); GameRun.Do ("click SelectLevel/" + level, "wait 6"); }
-    static string Text (string path) { return GameRun.Find (path).GetComponent<Text> ().text; }
     static bool Shown (string path) { return GameRun.Find (path).activeInHierarchy; }
     static string Scene { get { return SceneManager.GetActiveScene ().name; } }
     static DataPlayer Saved () { var p = new DataPlayer (); PlayerPrefsMapper.Load (p); return p; }

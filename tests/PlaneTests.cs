@@ -5,25 +5,10 @@ using TinyTeam.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 // Issue 11: browsing and buying planes, free plays, upgrades, gem labels and the upgrade badge.
 public class PlaneTests {
-
-    static DataPlayer Player () {
-        var p = new DataPlayer ();
-        PlayerPrefsMapper.Load (p);
-        return p;
-    }
-
-    static DataReleasePlane Plane (int n) {
-        var p = new DataReleasePlane { number = n };
-        PlayerPrefsMapper.Load (p);
-        return p;
-    }
-
-    static string Text (string path) {
-        return GameRun.Find (path).GetComponent<Text> ().text;
-    }
 
     // Home on a save with these gems and candy (the first start adds 200 candy); more saves what else the test needs.
     static void Home (int gems, int candy = 0, Action more = null) {

@@ -3,14 +3,13 @@ using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 // Menu jobs of issue 13: video rewards, buff, achievements, daily missions, settings, quit.
 public class RewardTests {
 
     static string T (string path) { return GameRun.Find (path).GetComponent<Text> ().text; }
 
-    static T Load<T> (T e) { PlayerPrefsMapper.Load (e); return e; }
-    static DataPlayer Player () { return Load (new DataPlayer ()); }
     static ProgressTargetAchievement Row (int n) { return Load (new ProgressTargetAchievement { number = n }); }
     static bool Done (int n) { return Load (new MissionDataEntity { number = n }).complete; }
 

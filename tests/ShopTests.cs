@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 // Issue 12: gem shop, home offers, the automatic promo popup, event mode and the event shop.
 public class ShopTests {
@@ -22,19 +23,6 @@ public class ShopTests {
         });
     }
 
-    static DataPlayer Player () {
-        var p = new DataPlayer ();
-        PlayerPrefsMapper.Load (p);
-        return p;
-    }
-
-    static DataReleasePlane Plane (int n) {
-        var p = new DataReleasePlane { number = n };
-        PlayerPrefsMapper.Load (p);
-        return p;
-    }
-
-    static string Text (string path) { return GameRun.Find (path).GetComponent<Text> ().text; }
     static bool Shown (string path) { var g = Engine.FindPath (path); return g != null && g.activeInHierarchy; }
     static string Notice { get { return Singleton<MenuManager>.Instance.contentNotifyMenu.text; } }
     static string Stamp (double seconds) { return DateTime.Now.AddSeconds (seconds).ToBinary ().ToString (); }

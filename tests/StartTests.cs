@@ -3,21 +3,10 @@ using Assets.Plugins.EntityToPlayerPrefs;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static GameRun;
 
 // The start: Preload -> LoadingScene -> Menu, the first-run save migration and the daily gift.
 public class StartTests {
-
-    static DataPlayer Player () {
-        var p = new DataPlayer { number = 0 };
-        PlayerPrefsMapper.Load (p);
-        return p;
-    }
-
-    static DataReleasePlane Plane (int n) {
-        var p = new DataReleasePlane { number = n };
-        PlayerPrefsMapper.Load (p);
-        return p;
-    }
 
     static string Today { get { return DateTime.Now.ToLongDateString (); } }
 
