@@ -11,11 +11,7 @@ namespace Chronos {
         static Singleton () { Engine.OnReset += () => _instance = null; }
 
         public static T instance {
-            get {
-                if (_instance == null) _instance = FindObjectOfType<T>();
-                if (_instance == null) _instance = new GameObject(typeof(T).Name).AddComponent<T>();
-                return _instance;
-            }
+            get { return Engine.FindOrMake(ref _instance); }
         }
     }
 

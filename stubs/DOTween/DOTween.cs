@@ -49,11 +49,7 @@ namespace DG.Tweening {
 
         internal static void Add (Tween t) {
             tweens.Add(t);
-            if (runner == null) {
-                var go = new GameObject("[DOTween]");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                runner = go.AddComponent<Runner>();
-            }
+            Engine.Runner(ref runner, "[DOTween]");
         }
 
         class Runner : MonoBehaviour {

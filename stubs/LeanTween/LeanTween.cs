@@ -12,11 +12,7 @@ public class LeanTween : MonoBehaviour {
 
     public static void delayedCall (float delayTime, Action callback) {
         calls.Add(new Call { left = delayTime, action = callback, frame = Time.frameCount });
-        if (runner == null) {
-            var go = new GameObject("~LeanTween");
-            DontDestroyOnLoad(go);
-            runner = go.AddComponent<LeanTween>();
-        }
+        Engine.Runner(ref runner, "~LeanTween");
     }
 
     void Update () {

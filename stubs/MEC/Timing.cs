@@ -21,11 +21,7 @@ namespace MovementEffects {
 
         // Runs the first step at once, like MEC, then one step each frame the resume time has come.
         public static IEnumerator<float> RunCoroutine (IEnumerator<float> coroutine, string tag) {
-            if (runner == null) {
-                var go = new GameObject("~Timing");
-                DontDestroyOnLoad(go);
-                runner = go.AddComponent<Timing>();
-            }
+            Engine.Runner(ref runner, "~Timing");
             var r = new Routine { e = coroutine, tag = tag, frame = Time.frameCount };
             routines.Add(r);
             Step(r);

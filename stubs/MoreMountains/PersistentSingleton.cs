@@ -8,11 +8,7 @@ namespace MoreMountains.Tools {
         static PersistentSingleton () { Engine.OnReset += () => _instance = null; }
 
         public static T Instance {
-            get {
-                if (_instance == null) _instance = FindObjectOfType<T>();
-                if (_instance == null) _instance = new GameObject(typeof(T).Name).AddComponent<T>();
-                return _instance;
-            }
+            get { return Engine.FindOrMake(ref _instance); }
         }
 
         protected virtual void Awake () {

@@ -10,11 +10,7 @@ public class UbhSingletonMonoBehavior<T> : MonoBehaviour where T : MonoBehaviour
     static UbhSingletonMonoBehavior () { Engine.OnReset += () => _instance = null; }
 
     public static T instance {
-        get {
-            if (_instance == null) _instance = FindObjectOfType<T>();
-            if (_instance == null) _instance = new GameObject(typeof(T).Name).AddComponent<T>();
-            return _instance;
-        }
+        get { return Engine.FindOrMake(ref _instance); }
     }
 }
 

@@ -60,13 +60,7 @@ namespace UniRx {
 
         static MainThreadDispatcher () { Engine.OnReset += () => { subs.Clear(); owned.Clear(); }; }
 
-        internal static void Ensure () {
-            if (runner == null) {
-                var go = new GameObject("~MainThreadDispatcher");
-                DontDestroyOnLoad(go);
-                runner = go.AddComponent<MainThreadDispatcher>();
-            }
-        }
+        internal static void Ensure () { Engine.Runner(ref runner, "~MainThreadDispatcher"); }
 
         void Update () {
             foreach (var o in owned.ToArray()) {

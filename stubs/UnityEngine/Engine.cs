@@ -9,6 +9,23 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
     public static class Engine {
+        // A singleton's live component: the cached one, else the scene's, else one made on a new object.
+        internal static T FindOrMake<T> (ref T cached) where T : Component {
+            if (cached == null) cached = Object.FindObjectOfType<T> ();
+            if (cached == null) cached = new GameObject (typeof (T).Name).AddComponent<T> ();
+            return cached;
+        }
+
+        // A library's hidden runner: made on first use, kept across scene loads, made again once destroyed.
+        internal static T Runner<T> (ref T cached, string name) where T : Component {
+            if (cached == null) {
+                var go = new GameObject (name);
+                Object.DontDestroyOnLoad (go);
+                cached = go.AddComponent<T> ();
+            }
+            return cached;
+        }
+
         internal const float Frame = 1f / 30f;
         internal static readonly List<GameObject> objects = new List<GameObject> ();
         internal static readonly List<Component> comps = new List<Component> ();
