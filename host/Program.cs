@@ -62,7 +62,7 @@ public static class Program {
     }
 
     static string PrefsPath () {
-        return Environment.GetEnvironmentVariable ("PLAYERPREFS_PATH") ?? "playerprefs.json";
+        return PlayerPrefs.PathName;
     }
 
     public static string PathOf (Transform t) {

@@ -1,5 +1,6 @@
 /// <summary>
 /// Named only by BuyPlaneManager's "using static"; nothing in it is read.
 /// </summary>
-public static class DailyRewardController {
+public static class DailyRewardController
+{
 }

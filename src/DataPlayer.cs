@@ -5,7 +5,8 @@ using Assets.Plugins.EntityToPlayerPrefs;
 /// under its number.
 /// </summary>
 [System.Serializable]
-public class DataPlayer {
+public class DataPlayer
+{
     public int number;
     [PlayerPrefsField] public int currentGems;
     [PlayerPrefsField] public int currentGemSpecial;
@@ -24,5 +25,5 @@ public class DataPlayer {
     [PlayerPrefsField] public int indexShield;
 
     [PlayerPrefsEntityId]
-    public string Id { get { return number.ToString (); } }
+    public string Id { get { return number.ToString(); } }
 }

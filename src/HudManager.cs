@@ -44,7 +44,10 @@ public class HudManager : Singleton<HudManager>
     public static int NumberMaxPowerUpReceived;
     public List<ParticleSystem> praiseObject;
     public static int gameState = -1;
-    public static class GameState { public const int Defeat = 1, Victory = 2; }
+    public static class GameState
+    {
+        public const int Victory = 2;
+    }
 
     private void Start()
     {

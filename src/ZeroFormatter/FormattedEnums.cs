@@ -1,57 +1,71 @@
 // Enums formatted by ZeroFormatter.DynamicObjectSegments; each underlying type is the one its formatter writes.
-public enum MyGlobal {
+public enum MyGlobal
+{
     A,
     B
 }
 
-namespace Sandbox.Shared {
-    public enum StandardEnum {
+namespace Sandbox.Shared
+{
+    public enum StandardEnum
+    {
         A,
         B
     }
 
-    public class InnerClassA {
-        public enum InnerEnum {
+    public class InnerClassA
+    {
+        public enum InnerEnum
+        {
             A,
             B
         }
     }
 
-    public class InnerClassB {
-        public enum InnerEnum {
+    public class InnerClassB
+    {
+        public enum InnerEnum
+        {
             A,
             B
         }
     }
 
-    public enum OutSideEnum {
+    public enum OutSideEnum
+    {
         A,
         B
     }
 
-    public enum InsideEnum {
+    public enum InsideEnum
+    {
         A,
         B
     }
 
-    public enum Sex : sbyte {
+    public enum Sex : sbyte
+    {
         Male,
         Female
     }
 
-    public enum CharacterType {
+    public enum CharacterType
+    {
         A,
         B
     }
 }
 
-namespace Sandbox.Shared.Bar {
-    public enum MogeMoge {
+namespace Sandbox.Shared.Bar
+{
+    public enum MogeMoge
+    {
         A,
         B
     }
 
-    public enum MogeMoge2 {
+    public enum MogeMoge2
+    {
         A,
         B
     }

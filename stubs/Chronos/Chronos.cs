@@ -133,8 +133,3 @@ namespace Chronos {
         }
     }
 }
-
-namespace ChronosExtension {
-    // The game imports this namespace without using any of its members.
-    internal static class Marker { }
-}

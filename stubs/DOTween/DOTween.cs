@@ -9,17 +9,10 @@ namespace DG.Tweening.Core {
     public delegate void DOSetter<in T> (T value);
 }
 
-namespace DG.Tweening.Plugins.Options { internal static class UsedByImportOnly { } }
-
 namespace DG.Tweening {
     public delegate void TweenCallback ();
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum Ease {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce,
-        Flash, InFlash, OutFlash, InOutFlash
-    }
+    public enum Ease { Unset, Linear, OutQuad, Flash }
 
     public interface IDOTweenInit { IDOTweenInit SetCapacity (int tweenersCapacity, int sequencesCapacity); }
 
@@ -141,31 +134,8 @@ namespace DG.Tweening {
         internal override void Startup () { base.Startup(); set = init?.Invoke(this); }
         internal override void Apply (float p, int loop) { set?.Invoke(Eval(ease, p) + loop); }
 
-        static float Eval (Ease e, float t) {
-            if (e == Ease.Linear || e >= Ease.Flash) return t;
-            if (e == Ease.Unset) e = Ease.OutQuad;
-            int f = ((int)e - 2) / 3, k = ((int)e - 2) % 3;
-            if (k == 0) return In(f, t);
-            if (k == 1) return 1 - In(f, 1 - t);
-            return t < .5f ? In(f, 2 * t) / 2 : 1 - In(f, 2 - 2 * t) / 2;
-        }
-
-        // The "In" curve of each family: Sine, Quad, Cubic, Quart, Quint, Expo, Circ, Elastic, Back, Bounce.
-        static float In (int f, float t) {
-            switch (f) {
-                case 0: return 1 - MathF.Cos(t * MathF.PI / 2);
-                case 5: return t <= 0 ? 0 : MathF.Pow(2, 10 * t - 10);
-                case 6: return 1 - MathF.Sqrt(1 - t * t);
-                case 7: return t <= 0 || t >= 1 ? t : -MathF.Pow(2, 10 * t - 10) * MathF.Sin((10 * t - 10.75f) * MathF.PI * 2 / 3);
-                case 8: return t * t * (2.70158f * t - 1.70158f);
-                case 9:
-                    t = 1 - t;
-                    float b = t < 1 / 2.75f ? 7.5625f * t * t : t < 2 / 2.75f ? 7.5625f * (t -= 1.5f / 2.75f) * t + .75f
-                        : t < 2.5f / 2.75f ? 7.5625f * (t -= 2.25f / 2.75f) * t + .9375f : 7.5625f * (t -= 2.625f / 2.75f) * t + .984375f;
-                    return 1 - b;
-                default: return MathF.Pow(t, f + 1);
-            }
-        }
+        // Linear and Flash run evenly; OutQuad (also for Unset, DOTween's default) slows to the end.
+        static float Eval (Ease e, float t) { return e == Ease.Linear || e == Ease.Flash ? t : 1 - (1 - t) * (1 - t); }
     }
 
     public class Sequence : Tween {

@@ -37,7 +37,7 @@ namespace DG.Tweening {
         public static Tweener DOColor (this Image img, Color endValue, float duration) {
             return new Tweener(img, duration, t => {
                 Color s = img.color, e = endValue;
-                return p => img.color = new Color(s.r + (e.r - s.r) * p, s.g + (e.g - s.g) * p, s.b + (e.b - s.b) * p, s.a + (e.a - s.a) * p);
+                return p => img.color = Color.Lerp(s, e, p);
             });
         }
         public static Tweener DOFillAmount (this Image img, float endValue, float duration) {

@@ -1,8 +1,7 @@
-// Stand-in for EntityToPlayerPrefs: saves/loads an entity's [PlayerPrefsField] members through PlayerPrefs,
+// Stand-in for EntityToPlayerPrefs: saves/loads an entity's [PlayerPrefsField] int and bool members through PlayerPrefs,
 // each under the key "<type name>_<id>_<member name>" (id = the [PlayerPrefsEntityId] member).
 using System;
 using System.Reflection;
-using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Assets.Plugins.EntityToPlayerPrefs {
@@ -28,9 +27,9 @@ namespace Assets.Plugins.EntityToPlayerPrefs {
                 string key = type.Name + "_" + id + "_" + m.Name;
                 var f = m as FieldInfo;
                 var t = f != null ? f.FieldType : ((PropertyInfo)m).PropertyType;
-                if (save) Write(key, t, Get(m, e));
+                if (save) PlayerPrefs.SetInt(key, Convert.ToInt32(Get(m, e)));
                 else if (PlayerPrefs.HasKey(key)) {
-                    var v = Read(key, t);
+                    object v = t == typeof(bool) ? PlayerPrefs.GetInt(key) != 0 : PlayerPrefs.GetInt(key);
                     if (f != null) f.SetValue(e, v); else ((PropertyInfo)m).SetValue(e, v);
                 }
             }
@@ -38,22 +37,6 @@ namespace Assets.Plugins.EntityToPlayerPrefs {
 
         static object Get (MemberInfo m, object e) {
             return m is FieldInfo f ? f.GetValue(e) : ((PropertyInfo)m).GetValue(e);
-        }
-
-        static void Write (string key, Type t, object v) {
-            if (t == typeof(int) || t == typeof(bool) || t.IsEnum) PlayerPrefs.SetInt(key, Convert.ToInt32(v));
-            else if (t == typeof(float)) PlayerPrefs.SetFloat(key, (float)v);
-            else if (t == typeof(string)) PlayerPrefs.SetString(key, (string)v);
-            else PlayerPrefs.SetString(key, JsonConvert.SerializeObject(v));
-        }
-
-        static object Read (string key, Type t) {
-            if (t == typeof(int)) return PlayerPrefs.GetInt(key);
-            if (t == typeof(bool)) return PlayerPrefs.GetInt(key) != 0;
-            if (t.IsEnum) return Enum.ToObject(t, PlayerPrefs.GetInt(key));
-            if (t == typeof(float)) return PlayerPrefs.GetFloat(key);
-            if (t == typeof(string)) return PlayerPrefs.GetString(key);
-            return JsonConvert.DeserializeObject(PlayerPrefs.GetString(key), t);
         }
     }
 }

@@ -65,9 +65,3 @@ public static class IronSourceEvents {
         onInterstitialAdClosedEvent?.Invoke();
     }
 }
-
-namespace IronSourceJSON {
-    // Only so the game's `using IronSourceJSON;` resolves.
-    public static class Json {
-    }
-}

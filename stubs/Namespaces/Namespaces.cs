@@ -7,7 +7,11 @@ namespace Facebook.Unity { internal static class UsedByImportOnly { } }
 namespace RSUtils { internal static class UsedByImportOnly { } }
 namespace BulletEngine { internal static class UsedByImportOnly { } }
 namespace ChronosExtension { internal static class UsedByImportOnly { } }
-namespace Sandbox { internal static class UsedByImportOnly { } }
 namespace Sandbox.Common { internal static class UsedByImportOnly { } }
 namespace Sandbox.Level { internal static class UsedByImportOnly { } }
 namespace Sgk { internal static class UsedByImportOnly { } }
+namespace DG.Tweening.Plugins.Options { internal static class UsedByImportOnly { } }
+namespace Plugins.TinyTeam.UI { internal static class UsedByImportOnly { } }
+namespace Spine.Unity.Examples { internal static class UsedByImportOnly { } }
+namespace IronSourceJSON { internal static class UsedByImportOnly { } }
+namespace UnityEngine.Serialization { internal static class UsedByImportOnly { } }

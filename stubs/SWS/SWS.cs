@@ -24,16 +24,13 @@ namespace SWS {
     }
 
     public class splineMove : MonoBehaviour {
-        public enum LoopType { none, loop, pingPong }
-
         public PathManager pathContainer;
         public float speed = 5f;
         public DG.Tweening.Ease easeType = DG.Tweening.Ease.Linear;
-        public LoopType loopType = LoopType.none;
         public List<UnityEvent> events = new List<UnityEvent>();
 
         Vector3[] pts;
-        int next, dir;
+        int next;
         bool moving, paused;
         float pauseLeft;
 
@@ -50,20 +47,17 @@ namespace SWS {
             while (events.Count < pts.Length) events.Add(new UnityEvent());
             transform.position = pts[0];
             next = 0;
-            dir = 1;
             moving = true;
             paused = false;
         }
 
         public void Stop () { moving = false; }
 
-        // Pauses for seconds of game time, or until Resume when 0.
+        // Pauses for seconds of game time (0: until the next StartMove).
         public void Pause (float seconds = 0f) {
             paused = true;
             pauseLeft = seconds;
         }
-
-        public void Resume () { paused = false; }
 
         public void ChangeSpeed (float value) { speed = value; }
 
@@ -74,7 +68,7 @@ namespace SWS {
                 return;
             }
             float d = speed * Time.deltaTime;
-            for (int n = 0; moving && !paused && n <= pts.Length; n++) {
+            while (moving && !paused) {
                 float dist = Vector3.Distance(transform.position, pts[next]);
                 if (dist > d) {
                     transform.position = Vector3.MoveTowards(transform.position, pts[next], d);
@@ -82,12 +76,9 @@ namespace SWS {
                 }
                 d -= dist;
                 transform.position = pts[next];
-                int reached = next;
-                if (next + dir >= 0 && next + dir < pts.Length) next += dir;
-                else if (loopType == LoopType.none || pts.Length < 2) moving = false;
-                else if (loopType == LoopType.loop) next = 0;
-                else next += dir = -dir;
-                if (reached < events.Count) events[reached].Invoke();
+                int reached = next++;
+                if (next == pts.Length) moving = false;
+                events[reached].Invoke();
             }
         }
     }

@@ -2,10 +2,10 @@
 using System;
 
 namespace Sirenix.OdinInspector {
-    public enum InlineEditorModes { GUIOnly, GUIAndHeader, GUIAndPreview, SmallPreview, LargePreview, FullEditor }
-    public enum ButtonSizes { Small = 0, Medium = 22, Large = 31, Gigantic = 62 }
-    public enum InfoMessageType { None, Info, Warning, Error }
-    public enum TitleAlignments { Left, Centered, Right, Split }
+    public enum InlineEditorModes { SmallPreview }
+    public enum ButtonSizes { Small }
+    public enum InfoMessageType { Info, Warning }
+    public enum TitleAlignments { Left }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class BoxGroupAttribute : Attribute {

@@ -14,13 +14,7 @@ namespace TinyTeam.UI {
         static TTUIRoot instance;
         public Transform root { get { return transform; } }
 
-        internal static TTUIRoot Instance {
-            get {
-                if (instance == null) instance = FindObjectOfType<TTUIRoot>();
-                if (instance == null) instance = new GameObject("UIRoot").AddComponent<TTUIRoot>();
-                return instance;
-            }
-        }
+        internal static TTUIRoot Instance { get { return Engine.FindOrMake(ref instance, "UIRoot"); } }
     }
 
     public class TTUIPage {
@@ -96,5 +90,3 @@ namespace TinyTeam.UI {
         public static void ClearNodes () { currentPageNodes.Clear(); }
     }
 }
-
-namespace Plugins.TinyTeam.UI { internal static class UsedByImportOnly { } }

@@ -109,7 +109,6 @@ public class UbhShotCtrl : MonoBehaviour {
         public float m_afterDelay;
     }
 
-    public bool m_loop = true;
     public List<ShotInfo> m_shotList = new List<ShotInfo>();
     Coroutine routine;
 
@@ -130,7 +129,7 @@ public class UbhShotCtrl : MonoBehaviour {
                 float d = m_shotList[i].m_afterDelay;
                 yield return d > 0f ? new WaitForSeconds(d) : null;
             }
-        } while (m_loop && m_shotList.Count > 0);
+        } while (m_shotList.Count > 0);
         routine = null;
     }
 }

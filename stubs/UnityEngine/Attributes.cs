@@ -14,7 +14,3 @@ namespace UnityEngine {
         public int order { get; set; }
     }
 }
-
-namespace UnityEngine.Serialization {
-    public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute (string oldName) { } }
-}

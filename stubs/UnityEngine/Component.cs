@@ -15,12 +15,6 @@ namespace UnityEngine {
         public T GetComponentInChildren<T> (bool includeInactive = false) { return go.GetComponentInChildren<T> (includeInactive); }
         public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return go.GetComponentsInChildren<T> (includeInactive); }
         public T GetComponentInParent<T> () { return go.GetComponentInParent<T> (); }
-        public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-            go.SendMessage (methodName, value, options);
-        }
-        public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-            go.BroadcastMessage (methodName, value, options);
-        }
     }
 
     public class Behaviour : Component {
@@ -41,20 +35,10 @@ namespace UnityEngine {
         internal bool awoken, enabledCalled, started;
 
         public Coroutine StartCoroutine (IEnumerator routine) { return Coroutine.Start (this, routine); }
-        public void StopCoroutine (IEnumerator routine) { Coroutine.Stop (c => c.owner == this && c.stack.Contains (routine)); }
         public void StopCoroutine (Coroutine routine) { Coroutine.Stop (c => c == routine); }
-        public void StopAllCoroutines () { Coroutine.Stop (c => c.owner == this); }
 
         public static void print (object message) { Debug.Log (message); }
     }
 
-    public class ScriptableObject : Object {
-        public static T CreateInstance<T> () where T : ScriptableObject { return (T)CreateInstance (typeof (T)); }
-        public static ScriptableObject CreateInstance (Type type) {
-            var so = (ScriptableObject)Cloner.Create (type);
-            Engine.Send (so, "Awake");
-            Engine.Send (so, "OnEnable");
-            return so;
-        }
-    }
+    public class ScriptableObject : Object { }
 }

@@ -12,31 +12,6 @@ namespace UnityEngine {
         public WaitForSeconds (float seconds) { this.seconds = seconds; }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext () { return keepWaiting; }
-        public virtual void Reset () { }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction {
-        float until = -1;
-        public float waitTime;
-        public WaitForSecondsRealtime (float time) { waitTime = time; }
-        public override bool keepWaiting {
-            get {
-                if (until < 0) until = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < until - 1e-4f) return true;
-                until = -1;
-                return false;
-            }
-        }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction {
-        readonly Func<bool> predicate;
-        public WaitUntil (Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate (); } }
-    }
-
     public sealed class Coroutine : YieldInstruction {
         internal static readonly List<Coroutine> all = new List<Coroutine> ();
         internal MonoBehaviour owner;

@@ -10,9 +10,9 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine {
     public static class Engine {
         // A singleton's live component: the cached one, else the scene's, else one made on a new object.
-        internal static T FindOrMake<T> (ref T cached) where T : Component {
+        internal static T FindOrMake<T> (ref T cached, string name = null) where T : Component {
             if (cached == null) cached = Object.FindObjectOfType<T> ();
-            if (cached == null) cached = new GameObject (typeof (T).Name).AddComponent<T> ();
+            if (cached == null) cached = new GameObject (name ?? typeof (T).Name).AddComponent<T> ();
             return cached;
         }
 

@@ -15,7 +15,6 @@ namespace UnityEngine.Events {
         // The Inspector's wiring, run before the listeners added in code.
         public List<PersistentCall> m_Calls = new List<PersistentCall> ();
         public void AddListener (UnityAction call) { calls.Add (call); }
-        public void RemoveListener (UnityAction call) { calls.Remove (call); }
         public void RemoveAllListeners () { calls.Clear (); }
         public void Invoke () {
             foreach (var p in m_Calls.ToArray ()) p.Run ();
@@ -44,7 +43,6 @@ namespace UnityEngine.Events {
     public class UnityEvent<T0> {
         [NonSerialized] readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>> ();
         public void AddListener (UnityAction<T0> call) { calls.Add (call); }
-        public void RemoveListener (UnityAction<T0> call) { calls.Remove (call); }
         public void RemoveAllListeners () { calls.Clear (); }
         public void Invoke (T0 arg0) { foreach (var c in calls.ToArray ()) c (arg0); }
     }

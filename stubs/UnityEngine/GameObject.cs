@@ -101,18 +101,10 @@ namespace UnityEngine {
             return default (T);
         }
 
-        public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-            if (!activeInHierarchy) return;
-            bool got = false;
-            foreach (var c in comps.OfType<MonoBehaviour> ().ToList ())
-                if (Engine.Method (c.GetType (), methodName) != null) { got = true; Engine.Send (c, methodName, value); }
-            if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError ("SendMessage " + methodName + " has no receiver!");
+        public void BroadcastMessage (string methodName, SendMessageOptions options) {
+            foreach (var g in Tree (false))
+                foreach (var c in g.comps.OfType<MonoBehaviour> ().ToList ()) Engine.Send (c, methodName);
         }
-        public void SendMessage (string methodName, SendMessageOptions options) { SendMessage (methodName, null, options); }
-        public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-            foreach (var g in Tree (false)) g.SendMessage (methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
-        public void BroadcastMessage (string methodName, SendMessageOptions options) { BroadcastMessage (methodName, null, options); }
 
         public static GameObject Find (string name) {
             if (name.Contains ("/")) {
@@ -121,7 +113,6 @@ namespace UnityEngine {
             }
             return Engine.objects.FirstOrDefault (o => o.name == name && o.activeInHierarchy);
         }
-        public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
         public static GameObject FindGameObjectWithTag (string tag) {
             return Engine.objects.FirstOrDefault (o => o.tag == tag && o.activeInHierarchy);
         }

@@ -32,14 +32,8 @@ namespace UnityEngine {
         public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object {
             return (T)Cloner.Clone (original, null, true, position, rotation);
         }
-        public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
-            return (T)Cloner.Clone (original, parent, true, position, rotation);
-        }
         public static T Instantiate<T> (T original, Transform parent) where T : Object {
             return (T)Cloner.Clone (original, parent, false, null, null);
-        }
-        public static T Instantiate<T> (T original, Transform parent, bool instantiateInWorldSpace) where T : Object {
-            return (T)Cloner.Clone (original, parent, instantiateInWorldSpace, null, null);
         }
 
         public static void Destroy (Object obj, float t = 0) {
@@ -53,6 +47,5 @@ namespace UnityEngine {
 
         public static T FindObjectOfType<T> () where T : Object { return (T)FindObjectOfType (typeof (T)); }
         public static Object FindObjectOfType (Type type) { return Engine.Find (type, false).FirstOrDefault (); }
-        public static T[] FindObjectsOfType<T> () where T : Object { return Engine.Find (typeof (T), false).Cast<T> ().ToArray (); }
     }
 }

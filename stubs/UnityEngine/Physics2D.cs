@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics: colliders that send trigger enter/exit on overlap, and bodies moved by velocity.
+// Stand-in for Unity's 2D physics: colliders that send trigger enter on overlap, and bodies moved by velocity.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -79,11 +79,6 @@ namespace UnityEngine {
             foreach (var (a, b) in now.Where (p => !touching.Contains (p)).ToList ()) {
                 if (!a.destroyed && a.gameObject.activeInHierarchy) Tell (a, b, "OnTriggerEnter2D");
                 if (!b.destroyed && b.gameObject.activeInHierarchy) Tell (b, a, "OnTriggerEnter2D");
-            }
-            foreach (var (a, b) in touching.Where (p => !now.Contains (p)).ToList ()) {
-                if (a.destroyed || b.destroyed || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) continue;
-                Tell (a, b, "OnTriggerExit2D");
-                Tell (b, a, "OnTriggerExit2D");
             }
             touching.Clear ();
             touching.UnionWith (now);

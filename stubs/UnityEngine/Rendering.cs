@@ -41,8 +41,7 @@ namespace UnityEngine {
 
     public class ParticleSystem : Component {
         [SerializeField] float duration = 1;
-        public bool isPlaying { get; private set; }
-        public void Play (bool withChildren = true) { isPlaying = true; }
+        public void Play (bool withChildren = true) { }
         public MainModule main { get { return new MainModule { ps = this }; } }
         public struct MainModule {
             internal ParticleSystem ps;

@@ -8,19 +8,16 @@ namespace UnityEngine {
     public static class Time {
         internal static double timeD, unscaledD;
         public static float time { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)unscaledD; } }
         public static float realtimeSinceStartup { get { return (float)unscaledD; } }
         public static float deltaTime { get; private set; } = Engine.Frame;
         public static float unscaledDeltaTime { get { return Engine.Frame; } }
         public static float timeScale { get; set; } = 1;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
         internal static void Reset () {
             timeD = unscaledD = 0;
             frameCount = 0;
             timeScale = 1;
-            fixedDeltaTime = 0.02f;
             deltaTime = Engine.Frame;
         }
         internal static void Advance () {
@@ -32,18 +29,16 @@ namespace UnityEngine {
     }
 
     public static class Input {
-        internal static HashSet<KeyCode> pending = new HashSet<KeyCode> (), down = new HashSet<KeyCode> (), up = new HashSet<KeyCode> ();
+        internal static HashSet<KeyCode> pending = new HashSet<KeyCode> (), down = new HashSet<KeyCode> ();
         internal static bool held, tap, cur, prev;
         public static Vector3 mousePosition { get; internal set; }
 
         internal static void Reset () {
             pending.Clear ();
             down.Clear ();
-            up.Clear ();
             held = tap = cur = prev = false;
         }
         internal static void Advance () {
-            up = down;
             down = pending;
             pending = new HashSet<KeyCode> ();
             prev = cur;
@@ -52,18 +47,15 @@ namespace UnityEngine {
         }
         public static bool GetKeyDown (KeyCode key) { return down.Contains (key); }
         public static bool GetKey (KeyCode key) { return down.Contains (key); }
-        public static bool GetKeyUp (KeyCode key) { return up.Contains (key); }
         public static bool GetMouseButtonDown (int button) { return button == 0 && cur && !prev; }
         public static bool GetMouseButton (int button) { return button == 0 && cur; }
         public static bool GetMouseButtonUp (int button) { return button == 0 && !cur && prev; }
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
     public static class Application {
         public static int targetFrameRate { get; set; } = 30;
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static void OpenURL (string url) { Debug.Log ("OpenURL " + url); }
         public static void Quit () {
@@ -75,7 +67,7 @@ namespace UnityEngine {
     public static class PlayerPrefs {
         static JObject data;
         static JObject Data { get { if (data == null) Load (); return data; } }
-        static string PathName { get { return Environment.GetEnvironmentVariable ("PLAYERPREFS_PATH") ?? "playerprefs.json"; } }
+        public static string PathName { get { return Environment.GetEnvironmentVariable ("PLAYERPREFS_PATH") ?? "playerprefs.json"; } }
 
         internal static void Load () {
             data = File.Exists (PathName) ? JObject.Parse (File.ReadAllText (PathName)) : new JObject ();
@@ -84,19 +76,13 @@ namespace UnityEngine {
 
         static void Set (string key, JToken value) { Data[key] = value; Save (); }
         public static void SetInt (string key, int value) { Set (key, value); }
-        public static void SetFloat (string key, float value) { Set (key, value); }
         public static void SetString (string key, string value) { Set (key, value); }
         public static int GetInt (string key, int defaultValue = 0) {
             return Data[key]?.Type == JTokenType.Integer ? (int)Data[key] : defaultValue;
-        }
-        public static float GetFloat (string key, float defaultValue = 0) {
-            return Data[key]?.Type == JTokenType.Float ? (float)Data[key] : defaultValue;
         }
         public static string GetString (string key, string defaultValue = "") {
             return Data[key]?.Type == JTokenType.String ? (string)Data[key] : defaultValue;
         }
         public static bool HasKey (string key) { return Data[key] != null; }
-        public static void DeleteKey (string key) { Data.Remove (key); Save (); }
-        public static void DeleteAll () { Data.RemoveAll (); Save (); }
     }
 }

@@ -7,18 +7,12 @@ using System.Linq;
 namespace UnityEngine {
     public class AsyncOperation : YieldInstruction {
         internal Action run;
-        Action<AsyncOperation> done;
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed {
-            add { if (isDone) value (this); else done += value; }
-            remove { done -= value; }
-        }
         internal void Finish () {
             progress = 1;
             isDone = true;
-            done?.Invoke (this);
         }
     }
 }
@@ -26,7 +20,6 @@ namespace UnityEngine {
 namespace UnityEngine.SceneManagement {
     internal class SceneInfo {
         internal string name;
-        internal int index = -1;
     }
 
     public enum LoadSceneMode { Single, Additive }
@@ -34,7 +27,6 @@ namespace UnityEngine.SceneManagement {
     public struct Scene {
         internal SceneInfo info;
         public string name { get { return info?.name; } }
-        public int buildIndex { get { return info?.index ?? -1; } }
     }
 
     public static class SceneManager {
@@ -106,7 +98,7 @@ namespace UnityEngine.SceneManagement {
                 foreach (var g in Roots (s => s != ddol)) Engine.DestroyNow (g);
                 loaded.Clear ();
             }
-            var scene = new SceneInfo { name = name, index = BuildScenes ().IndexOf (name) };
+            var scene = new SceneInfo { name = name };
             loaded.Add (scene);
             if (mode == LoadSceneMode.Single) active = scene;
             Loader.BuildScene (doc, scene);

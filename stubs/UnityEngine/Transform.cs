@@ -17,7 +17,6 @@ namespace UnityEngine {
         static float Div (float a, float b) { return b == 0 ? 0 : a / b; }
         static Vector3 Div (Vector3 a, Vector3 b) { return new Vector3 (Div (a.x, b.x), Div (a.y, b.y), Div (a.z, b.z)); }
 
-        public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
         public Vector3 lossyScale { get { return parentT == null ? ls : Mul (parentT.lossyScale, ls); } }

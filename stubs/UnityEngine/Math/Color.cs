@@ -8,8 +8,6 @@ namespace UnityEngine {
         public Color (float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static Color white => new Color(1, 1, 1);
-        public static Color black => new Color(0, 0, 0);
-        public static Color clear => new Color(0, 0, 0, 0);
 
         public static Color Lerp (Color x, Color y, float t) {
             t = Mathf.Clamp01(t);

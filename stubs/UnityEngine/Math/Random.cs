@@ -1,7 +1,7 @@
-// Stand-in for UnityEngine.Random: seeded, deterministic random numbers.
+// Stand-in for UnityEngine.Random: seeded from the clock at launch, as Unity is, or from RANDOM_SEED.
 namespace UnityEngine {
     public static class Random {
-        static System.Random rng = new System.Random(0);
+        static System.Random rng = new System.Random(int.TryParse(System.Environment.GetEnvironmentVariable("RANDOM_SEED"), out int seed) ? seed : System.Environment.TickCount);
 
         public static void InitState (int seed) { rng = new System.Random(seed); }
 

@@ -12,28 +12,17 @@ namespace UnityEngine {
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
         public static Vector2 up => new Vector2(0, 1);
-        public static Vector2 down => new Vector2(0, -1);
-        public static Vector2 left => new Vector2(-1, 0);
-        public static Vector2 right => new Vector2(1, 0);
 
         public float sqrMagnitude => x * x + y * y;
         public float magnitude => MathF.Sqrt(sqrMagnitude);
         public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public static float Distance (Vector2 a, Vector2 b) { return (a - b).magnitude; }
-        public static float Dot (Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-        public static Vector2 Lerp (Vector2 a, Vector2 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
-        public static Vector2 LerpUnclamped (Vector2 a, Vector2 b, float t) { return a + (b - a) * t; }
-        public static Vector2 MoveTowards (Vector2 a, Vector2 b, float d) { return Vector3.MoveTowards(a, b, d); }
 
         public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator - (Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator - (Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator * (Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator * (float d, Vector2 a) { return a * d; }
         public static Vector2 operator / (Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-        public static bool operator == (Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
-        public static bool operator != (Vector2 a, Vector2 b) { return !(a == b); }
         public static implicit operator Vector3 (Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2 (Vector3 v) { return new Vector2(v.x, v.y); }
 
