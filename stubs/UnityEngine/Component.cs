@@ -10,7 +10,6 @@ namespace UnityEngine {
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool CompareTag (string t) { return go.tag == t; }
         public T GetComponent<T> () { return go.GetComponent<T> (); }
-        public Component GetComponent (Type t) { return go.GetComponent (t); }
         public T[] GetComponents<T> () { return go.GetComponents<T> (); }
         public T GetComponentInChildren<T> (bool includeInactive = false) { return go.GetComponentInChildren<T> (includeInactive); }
         public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return go.GetComponentsInChildren<T> (includeInactive); }
@@ -38,6 +37,7 @@ namespace UnityEngine {
         public void StopCoroutine (Coroutine routine) { Coroutine.Stop (c => c == routine); }
 
         public static void print (object message) { Debug.Log (message); }
+
     }
 
     public class ScriptableObject : Object { }

@@ -14,7 +14,6 @@ namespace UnityEngine {
         internal SceneInfo home;
         public string tag = "Untagged";
 
-        public GameObject () : this ("New Game Object") { }
         public GameObject (string name, params Type[] components) {
             this.name = name;
             template = Engine.limbo > 0;
@@ -25,7 +24,6 @@ namespace UnityEngine {
             foreach (var t in components) AddComponent (t);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return tr; } }
         public bool activeSelf { get { return self; } }
         public bool activeInHierarchy { get { return !destroyed && Chain && !tr.root.gameObject.template; } }

@@ -19,7 +19,7 @@ namespace UnityEngine {
 
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
-        public Vector3 lossyScale { get { return parentT == null ? ls : Mul (parentT.lossyScale, ls); } }
+        internal Vector3 lossyScale { get { return parentT == null ? ls : Mul (parentT.lossyScale, ls); } }
         public Vector3 position {
             get { return parentT == null ? lp : parentT.TransformPoint (lp); }
             set { lp = parentT == null ? value : parentT.InverseTransformPoint (value); }
