@@ -43,7 +43,6 @@ namespace UnityEngine.Events {
     public class UnityEvent<T0> {
         [NonSerialized] readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>> ();
         public void AddListener (UnityAction<T0> call) { calls.Add (call); }
-        public void RemoveAllListeners () { calls.Clear (); }
         public void Invoke (T0 arg0) { foreach (var c in calls.ToArray ()) c (arg0); }
     }
 }

@@ -5,8 +5,6 @@ namespace UnityEngine {
 
         public static void InitState (int seed) { rng = new System.Random(seed); }
 
-        public static float value => (float)rng.NextDouble();
-
         // int: max exclusive; float: both ends included
         public static int Range (int min, int max) { return max > min ? rng.Next(min, max) : min; }
         public static float Range (float min, float max) { return min + (max - min) * (float)(rng.Next(0, 16777217) / 16777216.0); }
