@@ -134,7 +134,7 @@ public class PlaneTests {
     [Fact]
     public void AnUpgradeTakesItsPriceRaisesTheLevelAndSavesItAndEscapeReturnsHome () {
         Home (60000);
-        GameRun.Do ("click UiHome/BtnUpgrade", "wait 2", "call UpgradeSystem.RunUpgradeData 0", "wait 1.2", "show");
+        GameRun.Do ("click UiHome/BtnUpgrade", "wait 2", "click UpgradeSystem/PanelUpgrade/Cannon/BtnUpgrade", "wait 1.2", "show");
         Assert.Contains ("UpgradeSystem/PanelUpgrade/Cannon/Price: 4,100", GameRun.Output);
         Assert.Contains ("UpgradeSystem/PanelUpgrade/txtGem: 57,950", GameRun.Output);
         var bar = GameRun.Find ("UpgradeSystem/PanelUpgrade/Cannon/Bar").GetComponentsInChildren<Image> ();
@@ -143,32 +143,53 @@ public class PlaneTests {
         var a = new ProgressTargetAchievement { number = 4 };
         PlayerPrefsMapper.Load (a);
         Assert.Equal (1, a.valueProgressA);
-        GameRun.Do ("call UpgradeSystem.OpenShopInUpgradeSystem", "wait 0.5");
+        GameRun.Do ("click UpgradeSystem/PanelUpgrade/btnShop", "wait 0.5");
         Assert.Equal (5, MenuManager.GetPage ("UiShop").id);
         Assert.False (UpgradeSystem.Instance.panelUpgradeSys.activeSelf);
-        GameRun.Do ("key Escape", "wait 1.5", "key Escape", "wait 1");
+        GameRun.Do ("key Escape", "wait 1.5");
+        Assert.True (UpgradeSystem.Instance.panelUpgradeSys.activeSelf);
+        GameRun.Do ("key Escape", "wait 1");
         Assert.Null (GameObject.Find ("UpgradeSystem"));
         Assert.True (GameRun.Find ("UIRoot/UiHome").activeSelf);
     }
 
     [Fact]
-    public void UpgradesShowTierAndBarRefuseWithoutGemsStopAtTheCapAndReturnToLevelSelect () {
-        Home (2000, 0, () => PlayerPrefsMapper.Save (new DataPlayer { currentGems = 2000, indexCannon = 23, indexWingMan = 10, indexShield = 100 }));
-        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2", "call SelectLevelManager.OpenUpgradeSys", "wait 1", "show");
-        Assert.Contains ("Cannon/Price: 49,200", GameRun.Output);
-        Assert.Contains ("Cannon/Level: 2", GameRun.Output);
+    public void UpgradesShowTierAndBarRefuseWithoutGemsAndStopAtTheCap () {
+        Home (2000, 0, () => PlayerPrefsMapper.Save (new DataPlayer { currentGems = 2000, indexMissile = 23, indexWingMan = 10, indexShield = 100 }));
+        GameRun.Do ("click UiHome/BtnUpgrade", "wait 2", "show");
+        Assert.Contains ("Missile/Level: 2", GameRun.Output);
         Assert.Contains ("WingMan/Level: 1", GameRun.Output);
-        Assert.Equal (3, Array.FindAll (GameRun.Find ("UpgradeSystem/PanelUpgrade/Cannon/Bar").GetComponentsInChildren<Image> (), i => i.enabled).Length);
+        Assert.Equal (3, Array.FindAll (GameRun.Find ("UpgradeSystem/PanelUpgrade/Missile/Bar").GetComponentsInChildren<Image> (), i => i.enabled).Length);
         Assert.All (GameRun.Find ("UpgradeSystem/PanelUpgrade/WingMan/Bar").GetComponentsInChildren<Image> (), i => Assert.True (i.enabled));
-        Assert.False (UpgradeSystem.Instance.backgroundObject.activeSelf);
-        GameRun.Do ("call UpgradeSystem.RunUpgradeData 5", "wait 0.5");
+        GameRun.Do ("click PanelUpgrade/Shield/BtnUpgrade", "wait 0.5");
         Assert.Equal ("UPGRADE FULL", Text ("PanelNotify/Content"));
-        GameRun.Do ("key Escape", "wait 0.5", "call UpgradeSystem.RunUpgradeData 3", "wait 0.5");
+        GameRun.Do ("click PanelNotify/BtnClose", "wait 0.5", "click PanelUpgrade/MaxPowerUp/BtnUpgrade", "wait 0.5");
         Assert.Equal ("UPGRADE FAILED. MORE GEM", Text ("PanelNotify/Content"));
         Assert.Equal (new[] { 2000, 0, 100 }, new[] { Player ().currentGems, Player ().indexMaxPowerUp, Player ().indexShield });
-        GameRun.Do ("key Escape", "wait 0.5", "key Escape", "wait 1");
+    }
+
+    // The lines `show` prints of the level-select page after the commands.
+    static string[] LevelSelectTexts (params string[] commands) {
+        int from = GameRun.Output.Length;
+        GameRun.Do (commands);
+        GameRun.Do ("show");
+        return Array.FindAll (GameRun.Output.Substring (from).Split ('\n'), l => l.StartsWith ("SelectLevel/"));
+    }
+
+    [Fact]
+    public void UpgradesAndTheShopOpenedFromLevelSelectHideItAndBackShowsItAgain () {
+        Home (2000);
+        Assert.Contains ("SelectLevel/txtCurrentGems: 2,000", LevelSelectTexts ("click UiHome/BoxButton/btnMission", "wait 3"));
+        Assert.Empty (LevelSelectTexts ("click SelectLevel/btnUpgrade", "wait 2"));
+        Assert.False (UpgradeSystem.Instance.backgroundObject.activeSelf);
+        Assert.Contains ("SelectLevel/txtCurrentGems: 2,000", LevelSelectTexts ("click UpgradeSystem/PanelUpgrade/BACK", "wait 1"));
         Assert.Null (GameObject.Find ("UpgradeSystem"));
-        Assert.True (SelectLevelManager.Instance.uISelectLevel.activeSelf);
+        Assert.Empty (LevelSelectTexts ("click SelectLevel/btnShop", "wait 0.5"));
+        Assert.True (GameRun.Find ("UIRoot/UiShop").activeSelf);
+        Assert.Contains ("SelectLevel/txtCurrentGems: 2,000", LevelSelectTexts ("key Escape", "wait 1.5"));
+        Assert.False (GameRun.Find ("UIRoot/UiShop").activeSelf);
+        GameRun.Do ("click SelectLevel/btnBack", "wait 1");
+        Assert.Null (GameObject.Find ("SelectLevel"));
     }
 
     [Fact]

@@ -119,16 +119,20 @@ public class RewardTests {
         Home ();
         GameRun.Restart (() => { PlayerPrefs.SetInt ("KeyMission", 3); PlayerPrefs.SetInt ("KeyStatusMission", 2); });
         GameRun.Do ("click BoxButton/btnMission", "wait 3");
-        Assert.Equal ("Finish without being shot down", T ("txtContentMission"));
-        GameRun.Do ("call MissionManager.GetRewardDailyMission", "wait 1");
+        Assert.Equal ("Finish without being shot down", T ("SelectLevel/PanelMission/txtContentMission"));
+        GameRun.Do ("click PanelMission/btnGetReward", "wait 1");
         Assert.Equal (800, Player ().currentGems);
         Assert.Equal ("800", T ("SelectLevel/txtCurrentGems"));
+        Assert.False (GameRun.Find ("SelectLevel/PanelMission").activeSelf);
         Assert.True (Done (3));
         int next = PlayerPrefs.GetInt ("KeyMission");
         Assert.NotEqual (3, next);
         Assert.Equal (1, PlayerPrefs.GetInt ("KeyStatusMission"));
-        Assert.Equal (MissionManager.Instance.dataMission.missionDailys[next].contentMission, MissionManager.descriptionMission);
-        GameRun.Do ("call MissionManager.GetRewardDailyMission");
+        GameRun.Do ("click SelectLevel/MissionManager", "wait 1");
+        Assert.Equal (MissionManager.Instance.dataMission.missionDailys[next].contentMission, T ("PanelMission/txtContentMission"));
+        Assert.False (GameRun.Find ("SelectLevel/PanelMission/btnGetReward").activeSelf);
+        GameRun.Do ("click PanelMission/btnClose", "wait 1");
+        Assert.False (GameRun.Find ("SelectLevel/PanelMission").activeSelf);
         Assert.Equal (800, Player ().currentGems);
     }
 

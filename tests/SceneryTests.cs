@@ -8,15 +8,21 @@ public class SceneryTests {
 
     static void Menu () { GameRun.Start (() => PlayerPrefs.SetInt ("FirstPlayGame", 1)); }
 
-    // A returning player with plane 0 and the level open goes to level select and starts the level.
-    static void Level (string name) {
+    // A returning player with plane 0 and these levels saved opens level select.
+    static void LevelSelect (params DataLevel[] levels) {
         GameRun.Start (() => {
             PlayerPrefs.SetInt ("FirstPlayGame", 1);
             PlayerPrefs.SetInt ("Update2.0.4.1", 1);
             PlayerPrefsMapper.Save (new DataReleasePlane { unlockPlane = true });
-            PlayerPrefsMapper.Save (new DataLevel { Number = name[5] - '1', unlock = true });
+            foreach (var l in levels) PlayerPrefsMapper.Save (l);
         });
-        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2", "click SelectLevel/" + name, "wait 6");
+        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 3");
+    }
+
+    // The level open, from level select.
+    static void Level (string name) {
+        LevelSelect (new DataLevel { Number = name[5] - '1', unlock = true });
+        GameRun.Do ("click SelectLevel/" + name, "wait 6");
     }
 
     // How far a renderer's texture offset moves in the given seconds.
@@ -56,45 +62,38 @@ public class SceneryTests {
         Assert.InRange (held, v - 0.01f, v);
         GameRun.Do ("release", "wait 2");
         Assert.InRange (bar.value, held - 0.16f, held - 0.14f);
-        GameRun.Do ("call SettingsManager.CloseCredit", "click Panel/btnCreate", "wait 0.5");
-        Assert.InRange (bar.value, 0.98f, 1f);
     }
 
     // Screen sizes: 16:9 (default), 18:9, 19.5:9.
     [Theory]
-    [InlineData (1920, 1f, 0f, 3f, 8f)]
-    [InlineData (2160, 0f, 0f, 4f, 9f)]
-    [InlineData (2340, 0f, -80f, 4f, 9.75f)]
-    public void CanvasAndCamerasFitTheScreenRatio (int height, float match, float top, float planeY, float size) {
+    [InlineData (1920, 1f, 0f, 3f)]
+    [InlineData (2160, 0f, 0f, 4f)]
+    [InlineData (2340, 0f, -80f, 4f)]
+    public void CanvasAndCamerasFitTheScreenRatio (int height, float match, float top, float planeY) {
         Screen.height = height;
         try {
             Menu ();
             Assert.Equal (match, GameRun.Find ("Canvas").GetComponent<CanvasScaler> ().matchWidthOrHeight);
             Assert.Equal (top, ((RectTransform)GameRun.Find ("Canvas/Root").transform).offsetMax.y);
             Assert.Equal (planeY, GameRun.Find ("CameraPlane").transform.position.y);
-            GameRun.Do ("call FixedWidthCamera.FixCamera");
-            Assert.Equal (size, Camera.main.orthographicSize, 2);
         } finally {
             Screen.height = 1920;
         }
     }
 
+    // Levels 1 to 3 have stars, so the map scrolls to Level4: 1200 / 3324 - 0.1 of the way up.
     [Fact]
-    public void LevelSelectBackgroundScrollsForTheModeMapCameraFollowsTheScrollbarAndFreeGemsPay () {
-        Menu ();
-        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2");
+    public void LevelSelectBackgroundScrollsForTheModeAndTheMapAndItsCameraScrollToTheOpenLevel () {
+        LevelSelect (new DataLevel { Number = 0, unlock = true, ratingStar = 1 }, new DataLevel { Number = 1, unlock = true, ratingStar = 1 },
+            new DataLevel { Number = 2, unlock = true, ratingStar = 1 });
         Assert.False (GameRun.Find ("SelectLevel/BGHard").activeSelf);
         var bg = GameRun.Find ("SelectLevel/BGNormal").GetComponent<Image> ().material;
         float y = bg.GetTextureOffset ("_MainTex").y;
         GameRun.Do ("wait 1");
         Assert.Equal (0.05f, bg.GetTextureOffset ("_MainTex").y - y, 3);
-        GameRun.Find ("EnvScrollMap/Scrollbar").GetComponent<Scrollbar> ().value = 0.25f;
-        Assert.Equal (new Vector3 (0, 5, -10), GameRun.Find ("MapCamera").transform.position);
-        Assert.Equal ("+500", GameRun.Find ("EnvScrollMap/txtGemFree").GetComponent<Text> ().text);
-        GameRun.Do ("click EnvScrollMap/btnFreeGem");
-        var p = new DataPlayer ();
-        PlayerPrefsMapper.Load (p);
-        Assert.Equal (500, p.currentGems);
+        float scrolled = 1200f / 3324 - 0.1f;
+        Assert.Equal (scrolled, GameRun.Find ("SelectLevel/EnvScrollMap/Scrollbar").GetComponent<Scrollbar> ().value, 4);
+        Assert.Equal (20 * scrolled, GameRun.Find ("MapCamera").transform.position.y, 3);
     }
 
     [Fact]

@@ -49,15 +49,11 @@ public class ShopTests {
     [Fact]
     public void ShopBackReturnsToThePageThatOpenedIt () {
         Start (new DataPlayer ());
-        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1", "click UiShopBuyPlane/btnOpenShop", "click UiShop/BACK");
+        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1.2", "click UiShopBuyPlane/btnOpenShop", "wait 1.2", "click UiShop/BACK", "wait 1.2");
         Assert.True (Shown ("UIRoot/UiShopBuyPlane"));
         Assert.True (Shown ("UIRoot/UiHome"));
-        GameRun.Do ("click UiShopBuyPlane/BACK", "wait 1", "click UiHome/BoxButton/btnAchievement", "click UiAchievement/btnOpenShop", "click UiShop/BACK");
+        GameRun.Do ("click UiShopBuyPlane/BACK", "wait 1.2", "click UiHome/BoxButton/btnAchievement", "click UiAchievement/btnOpenShop", "wait 1.2", "click UiShop/BACK", "wait 1.2");
         Assert.True (Shown ("UIRoot/UiAchievement"));
-        GameRun.Do ("click UiAchievement/BACK", "click UiHome/BtnUpgrade", "wait 2", "call UpgradeSystem.OpenShopInUpgradeSystem", "click UiShop/BACK");
-        Assert.True (Singleton<UpgradeSystem>.Instance.panelUpgradeSys.activeInHierarchy);
-        GameRun.Do ("call UpgradeSystem.CloseUpgradeSystem", "wait 1", "click UiHome/BoxButton/btnMission", "wait 2", "call SelectLevelManager.OpenShopInLevel", "click UiShop/BACK");
-        Assert.True (Singleton<SelectLevelManager>.Instance.uISelectLevel.activeInHierarchy);
         Assert.False (Shown ("UIRoot/UiShop"));
     }
 

@@ -33,8 +33,14 @@ namespace UnityEngine.UI {
             set { v = Mathf.Clamp01 (value); onValueChanged.Invoke (v); }
         }
     }
+    // Scrolling moves its vertical scrollbar with it.
     public class ScrollRect : Behaviour {
-        public float verticalNormalizedPosition;
+        float v;
+        public Scrollbar verticalScrollbar;
+        public float verticalNormalizedPosition {
+            get { return v; }
+            set { v = value; if (verticalScrollbar != null) verticalScrollbar.value = value; }
+        }
     }
     public class CanvasScaler : Behaviour {
         public float matchWidthOrHeight;
