@@ -4,9 +4,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static class Program {
@@ -44,7 +42,6 @@ public static class Program {
         switch (w[0]) {
             case "wait": Engine.Run (float.Parse (w[1], Inv)); return true;
             case "click": Click (w[1]); break;
-            case "call": Call (w[1], w.Skip (2).ToArray ()); break;
             case "key": Engine.PressKey (Enum.Parse<KeyCode> (w[1])); break;
             case "tap": Engine.Tap (); break;
             case "drag": Engine.HoldPointer (new Vector3 (float.Parse (w[1], Inv), float.Parse (w[2], Inv), 0)); break;
@@ -78,36 +75,12 @@ public static class Program {
         return go;
     }
 
-    // A button's onClick, else the onComplete event of a tween component the code listens to.
+    // A button's onClick.
     static void Click (string path) {
-        var go = Find (path);
-        var button = go.GetComponents<Button> ().FirstOrDefault ();
-        if (button != null) {
-            if (!button.interactable) throw new Exception (path + " is not interactable");
-            button.onClick.Invoke ();
-            return;
-        }
-        foreach (var c in go.GetComponents<Component> ()) {
-            var f = c.GetType ().GetField ("onComplete");
-            if (f != null && f.GetValue (c) is UnityEvent e) {
-                e.Invoke ();
-                return;
-            }
-        }
-        throw new Exception (path + " has nothing to click");
-    }
-
-    // A public method that a button's Inspector wiring would call: Type.Method args.
-    static void Call (string target, string[] args) {
-        int dot = target.LastIndexOf ('.');
-        var type = AppDomain.CurrentDomain.GetAssemblies ().Select (a => a.GetType (target.Substring (0, dot)))
-            .First (t => t != null);
-        var obj = Engine.AllObjects.OrderBy (o => !o.activeInHierarchy).SelectMany (o => o.GetComponents<Component> ()).FirstOrDefault (type.IsInstanceOfType);
-        var method = type.GetMethods (BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-            .First (m => m.Name == target.Substring (dot + 1) && m.GetParameters ().Length == args.Length);
-        var values = method.GetParameters ().Select ((p, i) => p.ParameterType == typeof (GameObject)
-            ? Find (args[i]) : Convert.ChangeType (args[i], p.ParameterType, Inv)).ToArray ();
-        method.Invoke (method.IsStatic ? null : obj, values);
+        var button = Find (path).GetComponents<Button> ().FirstOrDefault ();
+        if (button == null) throw new Exception (path + " has no button");
+        if (!button.interactable) throw new Exception (path + " is not interactable");
+        button.onClick.Invoke ();
     }
 
     // The texts of the open pages.

@@ -236,9 +236,8 @@ public class SelectModeManager : Singleton<SelectModeManager>
         {
             PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems -= 1000;
             DataEntitySys.Instance.SaveEntityPlayer();
-            // The gem-bought ticket is not written to PlayerPrefs here, so it is saved only by a
-            // later write of the count.
             numberLeftSelectNewMode++;
+            PlayerPrefs.SetInt("NumberLeftSelectNewMode", numberLeftSelectNewMode);
             CheckLeftNumber();
         }
         else
@@ -264,6 +263,7 @@ public class SelectModeManager : Singleton<SelectModeManager>
         if (this.gameObject.activeInHierarchy)
         {
             numberLeftSelectNewMode++;
+            PlayerPrefs.SetInt("NumberLeftSelectNewMode", numberLeftSelectNewMode);
             CheckLeftNumber();
         }
     }

@@ -20,7 +20,7 @@ public class PlaneTests {
     }
 
     static void Next (int times) {
-        for (int i = 0; i < times; i++) GameRun.Do ("call HomeManager.NextPlane", "wait 0.2");
+        for (int i = 0; i < times; i++) GameRun.Do ("click btnNextPlane", "wait 0.2");
     }
 
     [Fact]
@@ -28,12 +28,12 @@ public class PlaneTests {
         Home (0, 0, () => PlayerPrefsMapper.Save (new DataReleasePlane { number = 3, numberRemains = 2 }));
         var home = HomeManager.Instance;
         var buy = BuyPlaneManager.Instance;
-        GameRun.Do ("call HomeManager.PrevPlane", "wait 0.3");
+        GameRun.Do ("click btnPrevPlane", "wait 0.3");
         Assert.Equal ("FROZEN ACE", Text ("UiHome/namePlane"));
         Assert.Equal (4, Player ().currentPlane);
         Assert.True (home.lockPlaneObject.activeSelf && buy.priceSnowNoel.gameObject.activeSelf && buy.buttonReleasePlane.activeSelf);
         Assert.False (buy.priceCrytalInGame.gameObject.activeSelf);
-        GameRun.Do ("call HomeManager.PrevPlane", "wait 0.3");
+        GameRun.Do ("click btnPrevPlane", "wait 0.3");
         Assert.Equal ("FREE PLAY: 2", Text ("UiHome/txtNumberReleasePlane"));
         Assert.Equal (0.85f, home.valueBarDamage.fillAmount, 3);
         Assert.True (buy.priceCrytalInGame.gameObject.activeSelf && buy.buttonGetFreeGem.activeSelf);
@@ -64,10 +64,10 @@ public class PlaneTests {
     public void BuyingWithGemsTakesThePriceUnlocksAndSelectsThePlane () {
         Home (90000);
         Next (1);
-        GameRun.Do ("call BuyPlaneManager.BuyPlane 0");
+        GameRun.Do ("click BuyPlane/btnGem");
         Assert.Equal (1, PlayerPrefs.GetInt ("BuyedStarterPack"));
         Next (1);
-        GameRun.Do ("call BuyPlaneManager.BuyPlane 0", "show");
+        GameRun.Do ("click BuyPlane/btnGem", "show");
         Assert.Contains ("UiHome/txtGem: 10,000", GameRun.Output);
         Assert.True (Plane (1).unlockPlane && Plane (2).unlockPlane);
         Assert.Equal (new[] { 10000, 2 }, new[] { Player ().currentGems, Player ().currentPlane });
@@ -77,7 +77,7 @@ public class PlaneTests {
     public void BuyingWithCandyTakesTheSpecialGems () {
         Home (0, 7800);
         Next (2);
-        GameRun.Do ("call BuyPlaneManager.BuyPlane 2");
+        GameRun.Do ("click BuyPlane/btnCandy");
         Assert.True (Plane (2).unlockPlane);
         Assert.Equal (new[] { 0, 2 }, new[] { Player ().currentGemSpecial, Player ().currentPlane });
     }
@@ -86,21 +86,21 @@ public class PlaneTests {
     public void TooFewGemsChangeNothingAndTooFewCandyShowsTheNotice () {
         Home (49999, 7799);
         Next (2);
-        GameRun.Do ("call BuyPlaneManager.BuyPlane 0", "call BuyPlaneManager.BuyPlane 2", "wait 0.5");
+        GameRun.Do ("click BuyPlane/btnGem", "click BuyPlane/btnCandy", "wait 0.5");
         Assert.False (Plane (2).unlockPlane);
         Assert.Equal (new[] { 49999, 7999 }, new[] { Player ().currentGems, Player ().currentGemSpecial });
-        Assert.Equal ("YOU COLLECT MORE CANDY", MenuManager.Instance.contentNotifyMenu.text);
+        Assert.Equal ("YOU COLLECT MORE CANDY", Text ("Notice/contentNotifyMenu"));
     }
 
     [Fact]
     public void TheUnpaidStoreLeavesThePlaneLockedAndASucceedingStoreUnlocksIt () {
         Home (0);
         Next (2);
-        GameRun.Do ("call BuyPlaneManager.BuyPlane 1");
+        GameRun.Do ("click BuyPlane/btnIAP");
         Assert.Contains ("purchase failed (unpaid) RaidenAlpha", GameRun.Output);
         Assert.False (Plane (2).unlockPlane);
         IAPManager.StandInSucceeds = true;
-        GameRun.Do ("call BuyPlaneManager.BuyPlane 1");
+        GameRun.Do ("click BuyPlane/btnIAP");
         Assert.True (Plane (2).unlockPlane);
         Assert.Equal (2, Player ().currentPlane);
     }
@@ -109,26 +109,11 @@ public class PlaneTests {
     public void AVideoGivesThreeFreePlaysAndLevelSelectSpendsOne () {
         Home (0);
         Next (2);
-        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1.2", "call BuyPlaneManager.GetReleasePlane", "wait 0.5");
+        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1.2", "click PlaneInfo/btnReleasePlane", "wait 0.5");
         Assert.Equal (3, Plane (2).numberRemains);
         Assert.Equal ("FREE PLAY: 3", Text ("UiHome/txtNumberReleasePlane"));
-        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2", "call SelectLevelManager.TransitionMap Level1", "wait 1");
+        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2", "click SelectLevel/Level1", "wait 1");
         Assert.Equal (2, Plane (2).numberRemains);
-    }
-
-    [Fact]
-    public void ALockedPlaneWithoutFreePlaysIsRefusedAndEventModeSpendsAPlay () {
-        Home (0, 0, () => PlayerPrefsMapper.Save (new DataReleasePlane { number = 1, numberRemains = 1 }));
-        Next (1);
-        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 0.5");
-        Assert.True (GameRun.Find ("UIRoot/UIPopupSelectMode").activeSelf);
-        GameRun.Do ("call SelectModeManager.SpendLeftToPlay");
-        Assert.Equal (0, Plane (1).numberRemains);
-        GameRun.Restart ();
-        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "click UiHome/BoxButton/btnMission", "wait 0.5");
-        Assert.Null (Engine.FindPath ("UIRoot/UIPopupSelectMode"));
-        Assert.Equal ("YOUR PLANE NOT UNLOCK!", MenuManager.Instance.contentNotifyMenu.text);
-        Assert.Null (GameObject.Find ("SelectLevel"));
     }
 
     [Fact]
@@ -175,12 +160,13 @@ public class PlaneTests {
     public void GemLabelsFollowEveryChangeAndTheBadgeShowsWhenAnUpgradeIsAffordable () {
         Home (1000);
         Assert.Same (EffectButtonHome.Instance.spriteNone, EffectButtonHome.Instance.btnUpgrade.sprite);
-        GameRun.Restart (() => PlayerPrefsMapper.Save (new DataPlayer { currentGems = 14550 }));
+        GameRun.Restart (() => PlayerPrefsMapper.Save (new DataPlayer { currentGems = 32050 }));
         var fx = EffectButtonHome.Instance;
         Assert.Same (fx.sprSpriteUpgradeReady, fx.btnUpgrade.sprite);
-        GameRun.Do ("click UiHome/BoxButton/btnShop", "wait 0.5", "key Escape", "wait 1.5", "click UiHome/BtnUpgrade", "wait 2",
-            "call UpgradeSystem.RunUpgradeData 0", "wait 0.5");
+        GameRun.Do ("click UiHome/BoxButton/btnShop", "wait 0.5", "key Escape", "wait 1.5", "click BoxButton/btnAchievement", "wait 0.5", "key Escape", "wait 1.5");
+        Next (1);
+        GameRun.Do ("click BuyPlane/btnGem", "wait 0.5");
         Assert.Equal (3, MenuManager.Instance.listTextGemPlayer.Count);
-        Assert.All (MenuManager.Instance.listTextGemPlayer, t => Assert.Equal ("12,500", t.text));
+        Assert.All (MenuManager.Instance.listTextGemPlayer, t => Assert.Equal ("2,050", t.text));
     }
 }

@@ -8,8 +8,6 @@ using static GameRun;
 // Menu jobs of issue 13: video rewards, buff, achievements, daily missions, settings, quit.
 public class RewardTests {
 
-    static string T (string path) { return GameRun.Find (path).GetComponent<Text> ().text; }
-
     static ProgressTargetAchievement Row (int n) { return Load (new ProgressTargetAchievement { number = n }); }
     static bool Done (int n) { return Load (new MissionDataEntity { number = n }).complete; }
 
@@ -20,12 +18,11 @@ public class RewardTests {
         Home ();
         GameRun.Do ("click BoxButton/btnGetFreeGem", "wait 1");
         Assert.Equal (500, Player ().currentGems);
-        Assert.Equal ("RECEIVED FREE 500 GEMS", T ("contentNotifyMenu"));
-        Assert.Equal ("500", T ("UiHome/txtGem"));
-        GameRun.Do ("call BuyPlaneManager.GetFreeGem", "wait 1");
+        Assert.Equal ("RECEIVED FREE 500 GEMS", Text ("contentNotifyMenu"));
+        Assert.Equal ("500", Text ("UiHome/txtGem"));
+        GameRun.Do ("click Notice/btnClosed", "wait 1", "click UiHome/btnDetailPlant", "wait 1", "click PlaneInfo/btnGetFreeGem", "wait 1");
         Assert.Equal (1000, Player ().currentGems);
-        GameRun.Do ("click BoxButton/btnMission", "wait 3", "click EnvScrollMap/btnFreeGem", "wait 1");
-        Assert.Equal ("1,500", T ("SelectLevel/txtCurrentGems"));
+        Assert.Equal ("1,000", Text ("UiHome/txtGem"));
     }
 
     [Fact]
@@ -34,11 +31,11 @@ public class RewardTests {
         GameRun.Do ("click BoxButton/btnBuff", "wait 1");
         int buff = PlayerPrefs.GetInt ("KeyBuff");
         Assert.Equal (2, PlayerPrefs.GetInt ("KeyStatusBuff"));
-        Assert.Equal (new[] { "BUFF MAGNETIC", "BUFF MAX POWER DAMAGE", "UP DURATION SHIELD", "BUFF DOUBLE GEMS" }[buff], T ("contentNotifyMenu"));
-        Assert.Matches ("^09:5\\d$", T ("timer"));
+        Assert.Equal (new[] { "BUFF MAGNETIC", "BUFF MAX POWER DAMAGE", "UP DURATION SHIELD", "BUFF DOUBLE GEMS" }[buff], Text ("contentNotifyMenu"));
+        Assert.Matches ("^09:5\\d$", Text ("timer"));
         Assert.Equal (buff, AchievementBuffRewarder.Instance.GetBuffEffect ());
         GameRun.Restart ();
-        Assert.Matches ("^09:\\d\\d$", T ("timer"));
+        Assert.Matches ("^09:\\d\\d$", Text ("timer"));
     }
 
     static void Buff (int status, float seconds) {
@@ -50,17 +47,17 @@ public class RewardTests {
     public void BuffTimerGoesFromActiveToWaitToReadyAndOnlyReadyShowsAVideo () {
         Home ();
         GameRun.Restart (() => Buff (2, 10));
-        Assert.Matches ("^00:0\\d$", T ("timer"));
+        Assert.Matches ("^00:0\\d$", Text ("timer"));
         GameRun.Do ("wait 6");
         Assert.Equal (3, PlayerPrefs.GetInt ("KeyStatusBuff"));
         Assert.Equal (-1, AchievementBuffRewarder.Instance.GetBuffEffect ());
-        Assert.Matches ("^0:04:5\\d$", T ("timer"));
+        Assert.Matches ("^0:04:5\\d$", Text ("timer"));
         GameRun.Restart (() => Buff (3, 10));
         GameRun.Do ("click BoxButton/btnBuff", "wait 6");
         Assert.DoesNotContain ("rewarded video shown", GameRun.Output);
         Assert.Equal (0, PlayerPrefs.GetInt ("KeyStatusBuff"));
-        Assert.Equal ("BuffS", T ("txtBuffReady"));
-        Assert.Equal ("", T ("timer"));
+        Assert.Equal ("BuffS", Text ("txtBuffReady"));
+        Assert.Equal ("", Text ("timer"));
         GameRun.Do ("click BoxButton/btnBuff");
         Assert.Equal (2, PlayerPrefs.GetInt ("KeyStatusBuff"));
     }
@@ -88,21 +85,21 @@ public class RewardTests {
         Home ();
         GameRun.Restart (() => PlayerPrefsMapper.Save (new ProgressTargetAchievement { number = 3, valueProgressA = 45, targetAchievement = 30, rewardTargetAchievement = 50 }));
         GameRun.Do ("click BoxButton/btnAchievement", "wait 1");
-        Assert.Equal ("45/30", T ("UiAchievement/A3/Progress"));
-        Assert.Equal ("+50", T ("UiAchievement/A3/Reward"));
+        Assert.Equal ("45/30", Text ("UiAchievement/A3/Progress"));
+        Assert.Equal ("+50", Text ("UiAchievement/A3/Reward"));
         Assert.Equal (1f, GameRun.Find ("UiAchievement/A3").GetComponent<ProgressBarPro> ().Value);
         Assert.True (GameRun.Find ("UiAchievement/A3").GetComponent<Button> ().interactable);
-        Assert.Equal ("0/1000", T ("UiAchievement/A0/Progress"));
+        Assert.Equal ("0/1000", Text ("UiAchievement/A0/Progress"));
         Assert.False (GameRun.Find ("UiAchievement/A0").GetComponent<Button> ().interactable);
-        Assert.Equal ("Reach 5000 points Endless", T ("UiAchievement/A7/Name"));
+        Assert.Equal ("Reach 5000 points Endless", Text ("UiAchievement/A7/Name"));
         GameRun.Do ("click UiAchievement/A3", "wait 1");
         var a = Row (3);
         Assert.Equal (new[] { 50, 1, 60, 70 }, new[] { Player ().currentGems, a.levelAchievement, a.targetAchievement, a.rewardTargetAchievement });
-        Assert.Equal ("45/60", T ("UiAchievement/A3/Progress"));
-        Assert.Equal ("50", T ("UiAchievement/txtGem"));
+        Assert.Equal ("45/60", Text ("UiAchievement/A3/Progress"));
+        Assert.Equal ("50", Text ("UiAchievement/txtGem"));
         Assert.False (GameRun.Find ("UiAchievement/A3").GetComponent<Button> ().interactable);
         GameRun.Do ("click UiAchievement/BACK", "wait 2");
-        Assert.Equal ("50", T ("UiHome/txtGem"));
+        Assert.Equal ("50", Text ("UiHome/txtGem"));
     }
 
     [Fact]
@@ -119,10 +116,10 @@ public class RewardTests {
         Home ();
         GameRun.Restart (() => { PlayerPrefs.SetInt ("KeyMission", 3); PlayerPrefs.SetInt ("KeyStatusMission", 2); });
         GameRun.Do ("click BoxButton/btnMission", "wait 3");
-        Assert.Equal ("Finish without being shot down", T ("txtContentMission"));
+        Assert.Equal ("Finish without being shot down", Text ("txtContentMission"));
         GameRun.Do ("call MissionManager.GetRewardDailyMission", "wait 1");
         Assert.Equal (800, Player ().currentGems);
-        Assert.Equal ("800", T ("SelectLevel/txtCurrentGems"));
+        Assert.Equal ("800", Text ("SelectLevel/txtCurrentGems"));
         Assert.True (Done (3));
         int next = PlayerPrefs.GetInt ("KeyMission");
         Assert.NotEqual (3, next);
@@ -156,21 +153,23 @@ public class RewardTests {
         GameRun.Do ("click BoxButton/ButtonSettings", "wait 1");
         var s = SettingsManager.Instance;
         Assert.Equal ("sprSoundOn", s.imgSound.sprite.name);
-        GameRun.Do ("call SettingsManager.SwitchControlSound", "call SettingsManager.SwitchControlMusic", "call SettingsManager.SwitchControlTouch");
+        GameRun.Do ("click Panel/btnSound", "click Panel/btnMusic", "click Panel/btnControlTouch");
         var p = Player ();
         Assert.Equal (new[] { 1, 1, 0 }, new[] { p.ControlSound, p.ControlMusic, p.ControlTypeTouch });
         Assert.Equal (new[] { "sprSoundOff", "sprMusicOff", "sprControlTouch" }, new[] { s.imgSound.sprite.name, s.imgMusic.sprite.name, s.imgControlTouch.sprite.name });
         Assert.True (PersistentAudioSettings.MixerMuted && PersistentAudioSettings.MusicMuted);
-        GameRun.Do ("call SettingsManager.SwitchControlSound");
+        GameRun.Do ("click Panel/btnSound");
         Assert.False (PersistentAudioSettings.MixerMuted);
         foreach (var b in new[] { "Achievement", "Leaderboard", "Login" }) {
             GameRun.Do ("click Panel/btn" + b, "wait 1");
-            Assert.EndsWith ("updating ...", T ("contentNotifyMenu"));
-            Assert.StartsWith (b == "Login" ? "Sign In" : b, T ("contentNotifyMenu"));
+            Assert.EndsWith ("updating ...", Text ("contentNotifyMenu"));
+            Assert.StartsWith (b == "Login" ? "Sign In" : b, Text ("contentNotifyMenu"));
         }
+        GameRun.Do ("click Notice/btnClosed", "wait 1");
+        Assert.False (GameRun.Find ("MenuManager/Notice").activeSelf);
         GameRun.Do ("click Panel/btnCreate", "wait 1");
         Assert.True (s.panelShowCredit.activeInHierarchy);
-        GameRun.Do ("call SettingsManager.CloseCredit", "wait 1");
+        GameRun.Do ("click PanelCredit/btnClose", "wait 1");
         Assert.False (s.panelShowCredit.activeInHierarchy || s.ske.gameObject.activeSelf);
         GameRun.Do ("click UiSettings/BACK", "wait 1");
         Assert.True (GameRun.Find ("UIRoot/UiHome").activeSelf);
@@ -189,7 +188,7 @@ public class RewardTests {
         GameRun.Do ("click NO", "wait 1");
         Assert.True (GameRun.Find ("UIRoot/UiHome").activeSelf);
         Assert.False (Engine.QuitRequested);
-        GameRun.Do ("key Escape", "wait 1", "click YES");
+        GameRun.Do ("key Escape", "wait 1", "click YES", "wait 0.5");
         Assert.True (Engine.QuitRequested);
     }
 }

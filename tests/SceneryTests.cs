@@ -48,7 +48,7 @@ public class SceneryTests {
     public void CreditsScrollDownFromTopAndHoldWhileTouched () {
         Menu ();
         GameRun.Do ("click BoxButton/ButtonSettings", "click Panel/btnCreate", "wait 1");
-        var bar = GameRun.Find ("SettingsManager/PanelCredit/Scrollbar").GetComponent<Scrollbar> ();
+        var bar = GameRun.Find ("UiSettings/PanelCredit/Scrollbar").GetComponent<Scrollbar> ();
         float v = bar.value;
         Assert.InRange (v, 0.93f, 0.98f);
         GameRun.Do ("drag 0 0", "wait 1");
@@ -56,7 +56,7 @@ public class SceneryTests {
         Assert.InRange (held, v - 0.01f, v);
         GameRun.Do ("release", "wait 2");
         Assert.InRange (bar.value, held - 0.16f, held - 0.14f);
-        GameRun.Do ("call SettingsManager.CloseCredit", "click Panel/btnCreate", "wait 0.5");
+        GameRun.Do ("click PanelCredit/btnClose", "click Panel/btnCreate", "wait 0.5");
         Assert.InRange (bar.value, 0.98f, 1f);
     }
 

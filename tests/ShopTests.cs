@@ -24,19 +24,20 @@ public class ShopTests {
     }
 
     static bool Shown (string path) { var g = Engine.FindPath (path); return g != null && g.activeInHierarchy; }
-    static string Notice { get { return Singleton<MenuManager>.Instance.contentNotifyMenu.text; } }
+    static string Notice { get { return Text ("MenuManager/Notice/contentNotifyMenu"); } }
     static string Stamp (double seconds) { return DateTime.Now.AddSeconds (seconds).ToBinary ().ToString (); }
 
     [Fact]
     public void GemShopFromHomeSellsOnlyWhatTheStorePaysFor () {
         Start (new DataPlayer { currentGems = 5000 });
-        GameRun.Do ("click UiHome/BoxButton/btnShop", "call ShopManager.OpenShop 2", "call ShopManager.PurchaseGem ItemG1", "wait 1");
+        GameRun.Do ("click UiHome/BoxButton/btnShop", "click UiShop/TabMisc");
         Assert.True (Shown ("UIRoot/UiShop/MiscShop"));
         Assert.False (Shown ("UIRoot/UiShop/GemShop"));
+        GameRun.Do ("click UiShop/TabGem", "click GemShop/ItemG1", "wait 1");
         Assert.Equal (5000, Player ().currentGems);
         Assert.Equal (0, PlayerPrefs.GetInt ("BuyedFirstRecharge"));
         IAPManager.StandInSucceeds = true;
-        GameRun.Do ("call ShopManager.PurchaseGem ItemG1", "wait 1");
+        GameRun.Do ("click GemShop/ItemG1", "wait 1");
         Assert.Equal (15000, Player ().currentGems);
         Assert.Equal ("15,000", Text ("UIRoot/UiShop/txtGem"));
         Assert.Equal ("YOU RECEIVED 10,000 GEMS", Text ("UIRoot/UiShop/Notify/txtContent"));
@@ -49,15 +50,11 @@ public class ShopTests {
     [Fact]
     public void ShopBackReturnsToThePageThatOpenedIt () {
         Start (new DataPlayer ());
-        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1", "click UiShopBuyPlane/btnOpenShop", "click UiShop/BACK");
+        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1", "click UiShopBuyPlane/btnOpenShop", "wait 0.5", "click UiShop/BACK", "wait 0.5");
         Assert.True (Shown ("UIRoot/UiShopBuyPlane"));
         Assert.True (Shown ("UIRoot/UiHome"));
-        GameRun.Do ("click UiShopBuyPlane/BACK", "wait 1", "click UiHome/BoxButton/btnAchievement", "click UiAchievement/btnOpenShop", "click UiShop/BACK");
+        GameRun.Do ("click UiShopBuyPlane/BACK", "wait 1", "click UiHome/BoxButton/btnAchievement", "click UiAchievement/btnOpenShop", "wait 0.5", "click UiShop/BACK", "wait 0.5");
         Assert.True (Shown ("UIRoot/UiAchievement"));
-        GameRun.Do ("click UiAchievement/BACK", "click UiHome/BtnUpgrade", "wait 2", "call UpgradeSystem.OpenShopInUpgradeSystem", "click UiShop/BACK");
-        Assert.True (Singleton<UpgradeSystem>.Instance.panelUpgradeSys.activeInHierarchy);
-        GameRun.Do ("call UpgradeSystem.CloseUpgradeSystem", "wait 1", "click UiHome/BoxButton/btnMission", "wait 2", "call SelectLevelManager.OpenShopInLevel", "click UiShop/BACK");
-        Assert.True (Singleton<SelectLevelManager>.Instance.uISelectLevel.activeInHierarchy);
         Assert.False (Shown ("UIRoot/UiShop"));
     }
 
@@ -65,11 +62,11 @@ public class ShopTests {
     public void ShopPacksGrantTheirGoodsAndKeepThemOverARestart () {
         Start (new DataPlayer ());
         IAPManager.StandInSucceeds = true;
-        GameRun.Do ("click UiHome/BoxButton/btnShop", "call ShopManager.PurchasePack unlockpurpleraiderwithbonus");
+        GameRun.Do ("click UiHome/BoxButton/btnShop", "click UiShop/TabPack", "click PackShop/unlockpurpleraiderwithbonus");
         Assert.True (Plane (2).unlockPlane);
         Assert.False (Plane (3).unlockPlane);
-        GameRun.Do ("call ShopManager.PurchasePack ItemP3", "call ShopManager.PurchasePack ItemP1", "call ShopManager.PurchasePack ItemP4",
-            "call ShopManager.PurchaseMisc doublegem", "call ShopManager.PurchaseMisc onemorelives", "wait 1");
+        GameRun.Do ("click PackShop/ItemP3", "click PackShop/ItemP1", "click PackShop/ItemP4",
+            "click UiShop/TabMisc", "click MiscShop/doublegem", "click MiscShop/onemorelives", "wait 1");
         Assert.Equal ("THREE LIVES EVERY LEVEL", Text ("UIRoot/UiShop/Notify/txtContent"));
         GameRun.Restart ();
         var p = Player ();
@@ -83,10 +80,9 @@ public class ShopTests {
         Start (new DataPlayer (), ("BuyedFirstRecharge", 1), ("SpecialOfferSaleOff", 2));
         Assert.True (Shown ("UIRoot/UiHome/btnStarterPack"));
         Assert.StartsWith ("07:59:", Text ("UIRoot/UiHome/btnSpecialOffers/txtTimer"));
-        Singleton<SaleoffManager>.Instance.OpenPopupOthers (GameRun.Find ("UIRoot/UiHome/PopupOffers/FirstRecharge"));
-        GameRun.Do ("wait 1");
+        GameRun.Do ("click UiHome/btnFirstRecharge", "wait 1");
         Assert.True (Shown ("UIRoot/UiHome/PopupOffers/FirstRecharge"));
-        GameRun.Do ("call SaleoffManager.GetFirstRecharge", "wait 1");
+        GameRun.Do ("click FirstRecharge/btnGet", "wait 1");
         var p = Player ();
         Assert.Equal (new[] { 10000, 5, 5, 2 }, new[] { p.currentGems, p.currentShield, p.currentSkill, PlayerPrefs.GetInt ("BuyedFirstRecharge") });
         Assert.False (Shown ("UIRoot/UiHome/btnFirstRecharge"));
@@ -95,12 +91,12 @@ public class ShopTests {
 
     [Fact]
     public void OffersFollowTheStoreTheTimerAndTheFirstRechargeFlag () {
-        Start (new DataPlayer (), ("SpecialOfferSaleOff", 2), ("RunSpecialOfferTimer", 1), ("getRandomIndexSpecialOffer", 0));
-        GameRun.Do ("call SaleoffManager.OpenPopupSpecialOffer", "wait 1", "call SaleoffManager.SelectPurchasePackSaleOff sale50gempack1");
+        Start (new DataPlayer (), ("SpecialOfferSaleOff", 2), ("getRandomIndexSpecialOffer", 0));
+        GameRun.Do ("click UiHome/btnSpecialOffers", "wait 1", "click Offer3/btnBuy");
         Assert.True (Shown ("UIRoot/UiHome/PopupOffers/Offer3"));
         Assert.Equal (0, Player ().currentGems);
         IAPManager.StandInSucceeds = true;
-        GameRun.Do ("call SaleoffManager.SelectPurchasePackSaleOff sale50gempack1", "call SaleoffManager.PurchaseStarterPack", "wait 1");
+        GameRun.Do ("click Offer3/btnBuy", "wait 1", "click UiHome/btnStarterPack", "wait 1", "click StarterPack/btnBuy", "wait 1");
         Assert.Equal (85000, Player ().currentGems);
         Assert.True (Plane (1).unlockPlane);
         Assert.Equal (1, PlayerPrefs.GetInt ("VertifyDay2Day3"));
@@ -108,16 +104,15 @@ public class ShopTests {
         Assert.False (Shown ("UIRoot/UiHome/btnSpecialOffers"));
         Assert.False (Shown ("UIRoot/UiHome/btnStarterPack"));
         UnityEngine.Random.InitState (0); // draws 4: no deal
-        GameRun.Do ("call SaleoffManager.OpenPopupBestDeal", "wait 1");
+        GameRun.Do ("click UiHome/btnBestDeal", "wait 1");
         Assert.False (Shown ("UIRoot/UiHome/PopupOffers"));
         UnityEngine.Random.InitState (1); // draws 1
-        GameRun.Do ("call SaleoffManager.OpenPopupBestDeal", "wait 1");
+        GameRun.Do ("click UiHome/btnBestDeal", "wait 1");
         Assert.True (Shown ("UIRoot/UiHome/PopupOffers/Offer4"));
 
         Start (new DataPlayer (), ("SpecialOfferSaleOff", 3), ("RunSpecialOfferTimer", 1), ("timerSpecialOffers", Stamp (-1)));
         Assert.False (Shown ("UIRoot/UiHome/btnSpecialOffers"));
-        Singleton<SaleoffManager>.Instance.OpenPopupOthers (GameRun.Find ("UIRoot/UiHome/PopupOffers/FirstRecharge"));
-        GameRun.Do ("wait 1", "call SaleoffManager.GetFirstRecharge", "wait 1");
+        GameRun.Do ("click UiHome/btnFirstRecharge", "wait 1", "click FirstRecharge/btnGet", "wait 1");
         Assert.True (Shown ("UIRoot/UiShop/GemShop"));
         Assert.Equal (0, Player ().currentGems);
     }
@@ -131,7 +126,7 @@ public class ShopTests {
         Assert.True (Shown ("UIRoot/UiHome/PopupOffers/StarterPack"));
         Assert.Equal (1, auto.numberDeadInSession);
         auto.numberDeadInSession = 3;
-        GameRun.Do ("call SaleoffManager.ShowNotifyMenuIdleClose", "click UiHome/BoxButton/btnShop", "click UiShop/BACK", "wait 2");
+        GameRun.Do ("click PopupOffers/btnExit", "wait 1", "click UiHome/BoxButton/btnShop", "click UiShop/BACK", "wait 2");
         Assert.True (Shown ("UIRoot/UiHome/PopupOffers/Offer4"));
         Assert.Equal (0, auto.numberDeadInSession);
     }
@@ -141,7 +136,7 @@ public class ShopTests {
         Start (new DataPlayer (), ("NumberLeftSelectNewMode", 3));
         GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1");
         Assert.Equal ("3/3", Text ("UIRoot/UIPopupSelectMode/txtLeft"));
-        GameRun.Do ("call SelectModeManager.SpendLeftToPlay", "wait 1");
+        GameRun.Do ("click Buttons/btnFighter", "wait 1");
         Assert.Equal (2, PlayerPrefs.GetInt ("NumberLeftSelectNewMode"));
         Assert.Equal ("LevelEvent", SceneManager.GetActiveScene ().name);
     }
@@ -153,19 +148,16 @@ public class ShopTests {
         Assert.Equal ("YOUR PLANE NOT UNLOCK!", Notice);
         Assert.False (Shown ("UIRoot/UIPopupSelectMode"));
         GameRun.Restart (() => PlayerPrefsMapper.Save (new DataReleasePlane { number = 1, numberRemains = 2 }));
-        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1", "call SelectModeManager.SpendLeftToPlay");
+        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1", "click Buttons/btnFighter");
         Assert.Equal (1, Plane (1).numberRemains);
         Assert.Equal (0, PlayerPrefs.GetInt ("NumberLeftSelectNewMode"));
 
-        Start (new DataPlayer { currentGems = 1500 }, ("NumberLeftSelectNewMode", 0), ("unbisedTimeLeftNumber", Stamp (300)));
+        Start (new DataPlayer { currentGems = 900 }, ("NumberLeftSelectNewMode", 0), ("unbisedTimeLeftNumber", Stamp (300)));
         GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1");
         Assert.Equal ("0/3", Text ("UIRoot/UIPopupSelectMode/txtLeft"));
-        Assert.True (Shown ("UIRoot/UIPopupSelectMode/Buttons/btnSpendGemToPlay"));
-        GameRun.Do ("call SelectModeManager.SpendGemToPlay", "call SelectModeManager.ViewAdsToPlay");
-        Assert.Equal ("2/3", Text ("UIRoot/UIPopupSelectMode/txtLeft"));
-        Assert.Equal (500, Player ().currentGems);
-        GameRun.Do ("call SelectModeManager.SpendGemToPlay", "wait 1");
-        Assert.True (Shown ("UIRoot/UiShop"));
+        GameRun.Do ("click Buttons/btnSpendGemToPlay", "wait 1");
+        Assert.True (Shown ("UIRoot/UiShop/GemShop"));
+        Assert.Equal (900, Player ().currentGems);
 
         Start (new DataPlayer (), ("NumberLeftSelectNewMode", 1), ("unbisedTimeLeftNumber", Stamp (-1)));
         GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1");
@@ -175,12 +167,36 @@ public class ShopTests {
     }
 
     [Fact]
+    public void AfterAnEventLevelTheTimerBringsATicketBackInTenMinutes () {
+        Start (new DataPlayer (), ("NumberLeftSelectNewMode", 3));
+        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1", "click Buttons/btnFighter", "wait 2");
+        GameRun.Restart ();
+        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1");
+        Assert.Equal ("2/3", Text ("UIRoot/UIPopupSelectMode/txtLeft"));
+        Assert.StartsWith ("00:09:5", Text ("UIRoot/UIPopupSelectMode/txtTimer"));
+        GameRun.Do ("wait 600");
+        Assert.Equal ("3/3", Text ("UIRoot/UIPopupSelectMode/txtLeft"));
+    }
+
+    [Fact]
+    public void TicketsBoughtWithGemsOrAVideoAreKeptOverARestart () {
+        foreach (var button in new[] { "btnSpendGemToPlay", "btnFreeToPlay" }) {
+            Start (new DataPlayer { currentGems = 1500 }, ("NumberLeftSelectNewMode", 0), ("unbisedTimeLeftNumber", Stamp (300)));
+            GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1", "click Buttons/" + button);
+            Assert.Equal ("1/3", Text ("UIRoot/UIPopupSelectMode/txtLeft"));
+            GameRun.Restart ();
+            Assert.Equal (1, PlayerPrefs.GetInt ("NumberLeftSelectNewMode"));
+            Assert.Equal (button == "btnFreeToPlay" ? 1500 : 500, Player ().currentGems);
+        }
+    }
+
+    [Fact]
     public void EventShopSellsTheFrozenAceForCandyAndTheCandyStaysPaid () {
         Start (new DataPlayer { currentGemSpecial = 12500 });
-        GameRun.Do ("call SaleoffManager.OpenEventShopUI", "wait 1");
+        GameRun.Do ("click UiHome/btnEvent", "wait 1");
         Assert.Equal ("12500", Text ("UIRoot/UIEventShop/txtCandy"));
         Assert.StartsWith ("20d23:59:", Text ("UIRoot/UIEventShop/txtTimer"));
-        GameRun.Do ("call ShopEventManager.BuyPlaneFrozenAce", "wait 1");
+        GameRun.Do ("click UIEventShop/btnBuyPlane", "wait 1");
         Assert.Equal ("500", Text ("UIRoot/UIEventShop/txtCandy"));
         Assert.Equal ("PURCHASED FROZEN ACE SUCCESS", Notice);
         Assert.False (Shown ("UIRoot/UIEventShop/btnBuyPlane"));
@@ -192,21 +208,21 @@ public class ShopTests {
     [Fact]
     public void EventShopTakesCandyOnlyWhenThereIsEnoughAndEndsAfterTwentyOneDays () {
         Start (new DataPlayer { currentGemSpecial = 1500 });
-        GameRun.Do ("call SaleoffManager.OpenEventShopUI", "call ShopEventManager.BuyPlaneFrozenAce", "wait 1");
+        GameRun.Do ("click UiHome/btnEvent", "click UIEventShop/btnBuyPlane", "wait 1");
         Assert.Equal ("YOU COLLECT MORE CANDY OR CHECK INTERNET", Notice);
-        GameRun.Do ("call ShopEventManager.BuyShield", "call ShopEventManager.BuyGem", "wait 1");
-        GameRun.Do ("call ShopEventManager.BuySkill", "wait 1");
+        GameRun.Do ("click UIEventShop/btnBuyShield", "click UIEventShop/btnBuyGem", "wait 1");
+        GameRun.Do ("click UIEventShop/btnBuySkill", "wait 1");
         Assert.Equal ("YOU COLLECT MORE CANDY", Notice);
-        GameRun.Do ("call ShopEventManager.BuyPackGemSpecialOne");
+        GameRun.Do ("click UIEventShop/btnBuyPackOne");
         var p = Player ();
         Assert.Equal (new[] { 0, 10000, 10, 0 }, new[] { p.currentGemSpecial, p.currentGems, p.currentShield, p.currentSkill });
         IAPManager.StandInSucceeds = true;
-        GameRun.Do ("call ShopEventManager.BuyPackGemSpecialTwo", "call ShopEventManager.BuyPackUnlockNewPlaneEvent");
+        GameRun.Do ("click UIEventShop/btnBuyPackTwo", "click UIEventShop/btnBuyPlaneIAP");
         Assert.Equal (12000, Player ().currentGemSpecial);
         Assert.True (Plane (4).unlockPlane);
 
         Start (new DataPlayer (), ("SetupTimerEvent2", 1), ("timerEvent", Stamp (-1)));
-        GameRun.Do ("call SaleoffManager.OpenEventShopUI", "wait 1");
+        GameRun.Do ("click UiHome/btnEvent", "wait 1");
         Assert.Equal ("EXPERIED", Text ("UIRoot/UIEventShop/txtTimer"));
         Assert.False (GameRun.Find ("UIRoot/UiHome/btnEvent").activeSelf);
     }

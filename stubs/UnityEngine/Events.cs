@@ -23,17 +23,19 @@ namespace UnityEngine.Events {
         }
     }
 
-    // A public method of a component on target, called with arg (none when null).
+    // A public method of a component on target, called with arg or objectArg (none when both are null).
     [Serializable]
     public class PersistentCall {
         public GameObject target;
         public string method, arg;
+        public Object objectArg;
 
         internal void Run () {
+            bool none = arg == null && objectArg == null;
             foreach (var c in target.GetComponents<Component> ()) {
-                var m = Array.Find (c.GetType ().GetMethods (), x => x.Name == method && x.GetParameters ().Length == (arg == null ? 0 : 1));
+                var m = Array.Find (c.GetType ().GetMethods (), x => x.Name == method && x.GetParameters ().Length == (none ? 0 : 1));
                 if (m == null) continue;
-                m.Invoke (c, arg == null ? null : new[] { Convert.ChangeType (arg, m.GetParameters ()[0].ParameterType, CultureInfo.InvariantCulture) });
+                m.Invoke (c, none ? null : new[] { objectArg ?? Convert.ChangeType (arg, m.GetParameters ()[0].ParameterType, CultureInfo.InvariantCulture) });
                 return;
             }
             Debug.LogWarning ("no method " + method + " on " + target.name);
