@@ -21,7 +21,7 @@ public class BossEventTests {
             PlayerPrefs.SetString ("unbisedTimeLeftNumber", DateTime.Now.AddHours (1).ToBinary ().ToString ());
             WaveDesign.nameWave = null;
         });
-        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1", "call SelectModeManager.SpendLeftToPlay", "wait 3");
+        GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1", "click Buttons/btnFighter", "wait 3");
     }
 
     [Fact]

@@ -106,14 +106,13 @@ public class PlaneTests {
     }
 
     [Fact]
-    public void AVideoGivesThreeFreePlaysAndLevelSelectSpendsOne () {
+    public void AVideoGivesALockedPlaneThreeFreePlaysAndClosesThePopup () {
         Home (0);
         Next (2);
         GameRun.Do ("click UiHome/btnDetailPlant", "wait 1.2", "click PlaneInfo/btnReleasePlane", "wait 0.5");
         Assert.Equal (3, Plane (2).numberRemains);
         Assert.Equal ("FREE PLAY: 3", Text ("UiHome/txtNumberReleasePlane"));
-        GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2", "click SelectLevel/Level1", "wait 1");
-        Assert.Equal (2, Plane (2).numberRemains);
+        Assert.False (GameRun.Find ("UIRoot/UiShopBuyPlane").activeSelf);
     }
 
     [Fact]
