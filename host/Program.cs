@@ -77,9 +77,8 @@ public static class Program {
 
     // A button's onClick.
     static void Click (string path) {
-        var go = Find (path);
-        var button = go.GetComponents<Button> ().FirstOrDefault ();
-        if (button == null) throw new Exception (path + " has nothing to click");
+        var button = Find (path).GetComponents<Button> ().FirstOrDefault ();
+        if (button == null) throw new Exception (path + " has no button");
         if (!button.interactable) throw new Exception (path + " is not interactable");
         button.onClick.Invoke ();
     }

@@ -54,7 +54,7 @@ public class SceneryTests {
     public void CreditsScrollDownFromTopAndHoldWhileTouched () {
         Menu ();
         GameRun.Do ("click BoxButton/ButtonSettings", "click Panel/btnCreate", "wait 1");
-        var bar = GameRun.Find ("SettingsManager/PanelCredit/Scrollbar").GetComponent<Scrollbar> ();
+        var bar = GameRun.Find ("UiSettings/PanelCredit/Scrollbar").GetComponent<Scrollbar> ();
         float v = bar.value;
         Assert.InRange (v, 0.93f, 0.98f);
         GameRun.Do ("drag 0 0", "wait 1");
