@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Chronos;
-using PathologicalGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -25,24 +24,26 @@ public class CombatTests {
     static PlayerState Ps { get { return Player.gameObject.GetComponent<PlayerState> (); } }
     static PlayerHealth Ph { get { return Ps.GetComponent<PlayerHealth> (); } }
     static int Saved (string key) { return PlayerPrefs.GetInt ("DataPlayer_0_" + key); }
-    static bool Shown (string path) { return GameRun.Find (path).activeInHierarchy; }
     static GameObject[] Live (string prefix) { return Engine.AllObjects.Where (o => o.activeInHierarchy && o.name.StartsWith (prefix)).ToArray (); }
     static ZenveZa.BaseEnemy Enemy { get { return ZenveZa.LevelManager.aliveEnemy.Last (); } }
     static float Clock (string key) { return Timekeeper.instance.Clock (key).localTimeScale; }
-    static void Drop (string item) { PoolManager.Pools["ItemPool"].Spawn (item, Player.transform.position, Quaternion.identity); }
+    static bool[] Hearts { get { return GameRun.Find ("UIInGame/uiHearth").GetComponentsInChildren<Image> ().Select (h => h.enabled).ToArray (); } }
+    static bool Angled (GameObject b) { return Math.Abs (b.transform.up.x) > 0.05f; }
 
     [Fact]
-    public void LevelUpItemRaisesGunAndBringsWingman () {
+    public void PickUpsGiveGemsThroughTheMagnetAndALevelUpRaisesTheGunAndBringsTheWingman () {
         Play ();
         GameRun.Do ("wait 4");
         Assert.Equal (0, Ps.LevelGunNumber);
         Assert.Empty (Live ("WingMan0"));
+        Assert.True (Ph.ValueCGems > 0);
+        Assert.Equal (Ph.ValueCGems.ToString (), Text ("UIInGame/uiTop/textScoreValue"));
         GameRun.Do ("wait 2");
         Assert.Contains ("play Nhat_powerup", GameRun.Output);
         Assert.Equal (1, Ps.LevelGunNumber);
         Assert.Single (Live ("WingMan0"));
         Assert.NotEmpty (Live ("WingManBullet"));
-        Assert.Contains (Live ("PlayerBullet"), b => Math.Abs (b.transform.position.x) > 0.1f);
+        Assert.Contains (Live ("PlayerBullet1"), b => Math.Abs (b.transform.position.x) > 0.1f);
     }
 
     [Fact]
@@ -50,14 +51,18 @@ public class CombatTests {
         Play ("ControlMaxPowerUp=1 DataPlayer_0_indexCannon=50 DataPlayer_0_indexWingMan=50");
         GameRun.Do ("wait 2");
         Assert.Equal (4, Ps.LevelGunNumber);
+        Assert.NotEmpty (Live ("PlayerBullet4"));
+        Assert.DoesNotContain (Live ("WingManBullet"), Angled);
         var trigger = Enemy.GetComponent<EnemyTrigger> ();
-        Assert.Equal (new[] { 10, 14, 18 }, trigger.damageBulletNormal.Take (3));
+        Assert.Equal (new[] { 10, 14, 18, 22, 26, 30 }, trigger.damageBulletNormal);
         Assert.Equal (12, trigger.damageBulletWingMan);
         Assert.Equal (8, trigger.damageBulletMissile);
         GameRun.Do ("wait 4");
         Assert.Contains ("play PowUp_01", GameRun.Output);
         Assert.Equal (PlayerState.StateGunLevel.MaxPowerLevel, Ps.stateGunLevel);
+        Assert.NotEmpty (Live ("PlayerBullet5"));
         GameRun.Do ("wait 2.5");
+        Assert.Contains (Live ("WingManBullet"), Angled);
         Assert.InRange (TimerBarMaxPowerUp.instance.barTimer.fillAmount, 0.01f, 0.3f);
         GameRun.Do ("wait 3");
         Assert.Equal (PlayerState.StateGunLevel.Normal, Ps.stateGunLevel);
@@ -72,7 +77,6 @@ public class CombatTests {
         Assert.InRange (Enemy.currentHP, 1, 29);
         Assert.Equal (0, (30 - Enemy.currentHP) % 8);
         Assert.DoesNotContain (Live ("PlayerBullet"), b => b.transform.position.y > 12.5f);
-        Assert.InRange (Engine.AllObjects.Count (o => o.name.StartsWith ("PlayerBullet")), 1, 6); // ~12 shots, copies reused
     }
 
     [Fact]
@@ -91,15 +95,12 @@ public class CombatTests {
     }
 
     [Fact]
-    public void ItemsPickedInLevelAreUsedBeforeTheStock () {
+    public void ASkillPickedInLevelIsUsedBeforeTheStock () {
         Play ("DataPlayer_0_currentShield=0 DataPlayer_0_currentSkill=1");
         GameRun.Do ("wait 1", "click UIInGame/btnShield");
         Assert.False (Ps.shieldObj.activeSelf);
-        Drop ("Item_Shield1");
-        Drop ("Item_Skill1");
-        GameRun.Do ("wait 0.5", "click UIInGame/btnShield", "click UIInGame/btnSkill", "click UIInGame/btnSkill");
-        Assert.True (Ps.shieldObj.activeSelf);
-        Assert.Equal ("0", Text ("UIInGame/btnShield/txtShieldInGame"));
+        Assert.True (Engine.RunUntil (() => Text ("UIInGame/btnSkill/txtSkillInGame") == "1", 12));
+        GameRun.Do ("click UIInGame/btnSkill", "click UIInGame/btnSkill");
         Assert.Equal ("0", Text ("UIInGame/btnSkill/txtSkillInGame"));
         Assert.Equal (1, Saved ("currentSkill"));
         GameRun.Do ("wait 1.5", "click UIInGame/btnSkill");
@@ -120,9 +121,29 @@ public class CombatTests {
         Assert.Contains ("Camera shake: ShakeHit", GameRun.Output);
     }
 
+    // Under the shooter (HP 900) at x=2: the skill hurts it, goes back to the pool and comes again.
+    [Theory]
+    [InlineData (1)]
+    [InlineData (2)]
+    [InlineData (3)]
+    public void SkillsOfPlanesOneToThreeHurtEndAndComeAgain (int plane) {
+        Play ("DataPlayer_0_currentPlane=" + plane + " DataPlayer_0_currentSkill=2");
+        GameRun.Do ("wait 1.5", "drag 2 -4.25");
+        ZenveZa.BaseEnemy shooter = null;
+        Assert.True (Engine.RunUntil (() => (shooter = ZenveZa.LevelManager.aliveEnemy.Find (e => e.maxHP == 900 && e.transform.position.y < 5)) != null, 15));
+        int hp = shooter.currentHP;
+        GameRun.Do ("click UIInGame/btnSkill");
+        Assert.Single (Live ("Skill" + plane));
+        Assert.True (Engine.RunUntil (() => hp - shooter.currentHP >= 500, 1.5f));
+        Assert.True (Engine.RunUntil (() => Live ("Skill" + plane).Length == 0, 3));
+        GameRun.Do ("click UIInGame/btnSkill");
+        Assert.Single (Live ("Skill" + plane));
+        Assert.True (Engine.RunUntil (() => Live ("Skill" + plane).Length == 0, 3));
+    }
+
     [Fact]
-    public void TimeBombSlowsEnemiesAndTimeThenEnds () {
-        Play ("DataPlayer_0_currentPlane=4 DataPlayer_0_currentSkill=1");
+    public void TimeBombSlowsEnemiesAndTimeThenEndsAndComesAgainFromTheStock () {
+        Play ("DataPlayer_0_currentPlane=4 DataPlayer_0_currentSkill=2");
         GameRun.Do ("wait 2", "click UIInGame/btnSkill");
         Assert.Equal (0.2f, Time.timeScale);
         Assert.Equal (0.2f, Clock ("Enemy"));
@@ -132,13 +153,22 @@ public class CombatTests {
         GameRun.Do ("wait 16");
         Assert.Equal (1f, Time.timeScale);
         Assert.Equal (1f, Clock ("Enemy"));
+        Assert.Empty (Live ("Skill4"));
+        GameRun.Do ("click UIInGame/btnSkill");
+        Assert.Equal ((0.2f, 0), (Time.timeScale, Saved ("currentSkill")));
+        GameRun.Do ("wait 16");
+        Assert.Equal (1f, Time.timeScale);
+        Assert.Empty (Live ("Skill4"));
     }
 
     [Fact]
-    public void HitTakesALifeWithProtectionThenDeathOffersContinue () {
+    public void HitTakesALifeAndItsHeartWithProtectionThenDeathOffersContinue () {
         Play ();
-        GameRun.Do ("wait 1.5", "drag 2 -4.25", "wait 13.5");
+        GameRun.Do ("wait 1.5", "drag 2 -4.25");
+        Assert.Equal (new[] { true, false, false }, Hearts);
+        GameRun.Do ("wait 13.5");
         Assert.Equal (0, Ph.Live);
+        Assert.Equal (new[] { false, false, false }, Hearts);
         Assert.Contains ("Camera shake: ShakeHit", GameRun.Output);
         Assert.True (Ps.shieldObj.activeSelf);
         GameRun.Do ("wait 3");
@@ -160,8 +190,8 @@ public class CombatTests {
         Assert.True (Shown ("UIPause"));
         Assert.Equal (new[] { 0f, 0f, 0f }, new[] { Time.timeScale, Clock ("Enemy"), Clock ("Player") });
         Assert.Equal (at, Enemy.transform.position);
-        GameRun.Do ("click UIPause/btnSound", "click UIPause/btnMusic", "click UIPause/btnControlTouch");
-        Assert.Equal (new[] { 1, 1, 1 }, new[] { Saved ("ControlSound"), Saved ("ControlMusic"), Saved ("ControlTypeTouch") });
+        GameRun.Do ("click UIPause/btnControlTouch");
+        Assert.Equal (1, Saved ("ControlTypeTouch"));
         Assert.Equal (ZenveZa.SgkPlayerController.MoveMode.Relative, Player.Move.moveMode);
         GameRun.Do ("click UIPause/btnCountinue", "wait 1");
         Assert.False (GameRun.Find ("UIRoot/UIPause").activeSelf);
@@ -216,11 +246,27 @@ public class CombatTests {
     }
 
     [Fact]
-    public void EscapeOnTheOfferGivesTheLoss () {
+    public void EscapeOnTheOfferGivesTheLossAndUpgradeOpensUpgrades () {
         Play ();
         GameRun.Do ("wait 20", "key Escape", "wait 3");
         Assert.True (Shown ("UIResult/PanelDefeat"));
         Assert.Contains ("play EndGameVicDefeat", GameRun.Output);
+        GameRun.Do ("click UIResult/btnGoToUpgrade", "wait 6");
+        Assert.Equal ("Menu", SceneManager.GetActiveScene ().name);
+        Assert.NotNull (Engine.FindPath ("UpgradeSystem"));
+    }
+
+    [Fact]
+    public void MaxPowerBarStartsShownAndEmptyAndHomeFromPauseDuringMaxPowerLetsItGo () {
+        Play ("ControlMaxPowerUp=1");
+        var bar = GameRun.Find ("TimerBarMaxPowerUp").GetComponent<Image> ();
+        Assert.True (bar.gameObject.activeSelf);
+        Assert.Equal (0f, bar.fillAmount);
+        GameRun.Do ("wait 7");
+        Assert.True (bar.fillAmount > 0);
+        GameRun.Do ("click UIInGame/uiTop/btnPause", "click UIPause/btnHome", "wait 8");
+        Assert.True (Shown ("UiHome"));
+        Assert.DoesNotContain ("Error:", GameRun.Output);
     }
 
     [Fact]

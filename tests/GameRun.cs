@@ -54,4 +54,6 @@ public static class GameRun {
     public static DataPlayer Player () { return Load (new DataPlayer ()); }
 
     public static DataReleasePlane Plane (int n) { return Load (new DataReleasePlane { number = n }); }
+
+    public static bool Shown (string path) { return Find (path).activeInHierarchy; }
 }

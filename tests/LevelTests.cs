@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Assets.Plugins.EntityToPlayerPrefs;
-using PathologicalGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -30,9 +29,7 @@ public class LevelTests {
 
     static void Select () { GameRun.Do ("click UiHome/BoxButton/btnMission", "wait 2"); }
     static void Shop (string level = "Level1") { Select (); GameRun.Do ("click SelectLevel/" + level, "wait 6"); }
-    static bool Shown (string path) { return GameRun.Find (path).activeInHierarchy; }
     static string Scene { get { return SceneManager.GetActiveScene ().name; } }
-    static DataPlayer Saved () { var p = new DataPlayer (); PlayerPrefsMapper.Load (p); return p; }
     static int Count (string tag) { return Engine.AllObjects.Count (o => o.activeInHierarchy && o.CompareTag (tag)); }
 
     [Fact]
@@ -53,9 +50,7 @@ public class LevelTests {
         Assert.Equal ("YOUR PLANE NOT UNLOCK!", MenuManager.Instance.contentNotifyMenu.text);
         GameRun.Restart (() => PlayerPrefsMapper.Save (new DataReleasePlane { number = 1, numberRemains = 2 }));
         Shop ();
-        var plane = new DataReleasePlane { number = 1 };
-        PlayerPrefsMapper.Load (plane);
-        Assert.Equal (("Level1", 1), (Scene, plane.numberRemains));
+        Assert.Equal (("Level1", 1), (Scene, Plane (1).numberRemains));
     }
 
     [Fact]
@@ -67,7 +62,7 @@ public class LevelTests {
         Assert.True (Shown ("SelectLevel/Level1/unlock") && !Shown ("SelectLevel/Level2/lock") && Shown ("SelectLevel/Level3/lock"));
         GameRun.Do ("click SelectLevel/btnHard", "wait 1");
         Assert.Equal ("GET 20 STARS UNLOCK HARD MODE", Text ("SelectLevel/PanelNotify/txtContent"));
-        Assert.Equal (0, Saved ().ControlModeCompain);
+        Assert.Equal (0, GameRun.Player ().ControlModeCompain);
         GameRun.Do ("key Escape", "wait 1", "key Escape", "wait 1");
         Assert.Null (Engine.FindPath ("SelectLevel"));
         Assert.True (Shown ("UIRoot/UiHome"));
@@ -82,13 +77,13 @@ public class LevelTests {
         GameRun.Do ("click SelectLevel/btnCrazy", "wait 1");
         Assert.Equal ("GET 35 STARS UNLOCK CRAZY MODE", Text ("SelectLevel/PanelNotify/txtContent"));
         GameRun.Do ("click SelectLevel/btnHard");
-        Assert.Equal (1, Saved ().ControlModeCompain);
+        Assert.Equal (1, GameRun.Player ().ControlModeCompain);
         Assert.True (Shown ("SelectLevel/Level2/unlock") && !Shown ("SelectLevel/Level3/lock") && Shown ("SelectLevel/Level4/lock"));
         stars[1] = stars[2] = stars[3] = new[] { 3, 3, 3 };
         GameRun.Restart (save);
         Select ();
         GameRun.Do ("click SelectLevel/btnCrazy");
-        Assert.Equal (2, Saved ().ControlModeCompain);
+        Assert.Equal (2, GameRun.Player ().ControlModeCompain);
     }
 
     [Fact]
@@ -107,7 +102,7 @@ public class LevelTests {
         Shop ();
         Assert.Equal (-4.25f, Player.transform.position.y, 2);
         GameRun.Do ("click PanelBuyItem/buyShield", "click PanelBuyItem/buySkill", "click PanelBuyItem/buySkill");
-        var p = Saved ();
+        var p = GameRun.Player ();
         Assert.Equal (new[] { 500, 4, 4 }, new[] { p.currentGems, p.currentShield, p.currentSkill });
         Assert.Equal ("500", Text ("PanelBuyItem/txtGemsShop"));
         Assert.True (Player.Move.LockMove);
@@ -148,24 +143,10 @@ public class LevelTests {
     }
 
     [Fact]
-    public void PickUpsGiveGemsThroughTheMagnetAndLevelUpShieldAndSkill () {
-        Home ();
+    public void ClearingTheLastWaveWinsSavesStarsAndGemsRatesOnTheThirdWinDoublesByVideoAndNextLoadsLevel2 () {
+        Home (() => PlayerPrefs.SetInt ("CountVictory", 2));
         Shop ();
-        GameRun.Do ("tap", "wait 3");
-        var ph = SetupDataLevel.Instance.ph;
-        foreach (var item in new[] { "Item_LevelUp1", "Item_Shield1", "Item_Skill1" })
-            PoolManager.Pools["ItemPool"].Spawn (item, Player.transform.position, Quaternion.identity);
-        GameRun.Do ("wait 0.2");
-        Assert.Equal (new[] { 1, 1, 1 }, new[] { ph.playerS.LevelGunNumber, ph.ValueNumberShieldInGame, ph.ValueNumberSkillInGame });
-        Assert.Equal ("1", Text ("UIInGame/btnShield/txtShieldInGame"));
-        Assert.True (Engine.RunUntil (() => ph.ValueCGems > 0, 20));
-        Assert.Equal (ph.ValueCGems.ToString (), Text ("UIRoot/UIInGame/uiTop/textScoreValue"));
-    }
-
-    [Fact]
-    public void ClearingTheLastWaveWinsTurnsEnemyBulletsToGemsAndShowsResults () {
-        Home ();
-        Shop ();
+        GameRun.Do ("click PanelBuyItem/buyShield");
         GameRun.Do (Win.Take (6).ToArray ());
         Assert.True (Engine.RunUntil (() => LevelManager.enemySpawned.Values.Sum () == 5 && LevelManager.aliveEnemy.Count == 0, 5));
         int bullets = Count ("EnemyBullet");
@@ -174,35 +155,26 @@ public class LevelTests {
         Assert.Equal (SetupDataLevel.StateGame.WinGame, SetupDataLevel.Instance.stateGame);
         Assert.Equal (0, Count ("EnemyBullet"));
         Assert.True (Engine.AllObjects.Count (o => o.activeInHierarchy && o.name.StartsWith ("ItemGems2")) >= bullets);
-        GameRun.Do ("wait 6");
+        GameRun.Do ("release", "wait 12");
         Assert.Contains ("EndGameVicDefeat", GameRun.Output);
         Assert.False (Player.gameObject.activeInHierarchy);
-        Assert.True (Shown ("UIRoot/UIResult"));
-    }
-
-    [Fact]
-    public void WinSavesStarsAndGemsRatesOnTheThirdWinDoublesByVideoAndNextLoadsLevel2 () {
-        Home (() => PlayerPrefs.SetInt ("CountVictory", 2));
-        Shop ();
-        GameRun.Do ("click PanelBuyItem/buyShield");
-        GameRun.Do (Win);
         var l = new DataLevel ();
         PlayerPrefsMapper.Load (l);
         Assert.True (l.ratingStar == 3 && l.missionOnePass && l.missionTwoPass && l.missionThreePass);
         Assert.Equal (("5 / 5", "300"), (Text ("PanelVictory/txtRsKill"), Text ("PanelVictory/txtRsBonusGem")));
         int total = int.Parse (Text ("PanelVictory/txtRsTotalGem"));
         Assert.Equal (int.Parse (Text ("PanelVictory/txtRsGems")) + 300, total);
-        Assert.Equal (1500 + total, Saved ().currentGems);
+        Assert.Equal (1500 + total, GameRun.Player ().currentGems);
         Assert.NotNull (Engine.FindPath ("UIRoot/PanelRating(Clone)"));
         GameRun.Do ("click UIResult/btnDoubleGemAds", "wait 1");
-        Assert.Equal ((1500 + 2 * total, (2 * total).ToString ()), (Saved ().currentGems, Text ("PanelVictory/txtRsTotalGem")));
+        Assert.Equal ((1500 + 2 * total, (2 * total).ToString ()), (GameRun.Player ().currentGems, Text ("PanelVictory/txtRsTotalGem")));
         GameRun.Do ("click UIResult/btnNext", "wait 3");
         Assert.Equal ("Level2", Scene);
         Assert.DoesNotContain ("Error:", GameRun.Output);
     }
 
     [Fact]
-    public void VictoryHidesReplayHomeReopensLevelSelectWithLevel2AndUpgradeOpensUpgrades () {
+    public void VictoryHidesReplayAndHomeReopensLevelSelectWithLevel2 () {
         Home ();
         Shop ();
         GameRun.Do (Win);
@@ -210,10 +182,33 @@ public class LevelTests {
         GameRun.Do ("click UIResult/btnHome", "wait 6");
         Assert.Equal ("Menu", Scene);
         Assert.True (Shown ("SelectLevel/Level1/unlock") && !Shown ("SelectLevel/Level2/lock"));
-        GameRun.Do ("click SelectLevel/Level1", "wait 6");
-        GameRun.Do (Win);
-        GameRun.Do ("click UIResult/btnGoToUpgrade", "wait 6");
-        Assert.Equal ("Menu", Scene);
-        Assert.NotNull (Engine.FindPath ("UpgradeSystem"));
+    }
+
+    // Gun level 3 from the buff won in the menu (still running): its own bullets, 11 a hit.
+    [Fact]
+    public void TheBuffsGunLevel3FiresItsOwnBulletsForItsOwnDamage () {
+        Home (() => {
+            PlayerPrefs.SetInt ("KeyStatusBuff", 2);
+            PlayerPrefs.SetInt ("KeyBuff", 1);
+            PlayerPrefs.SetString ("timerBuff", DateTime.Now.AddHours (1).ToBinary ().ToString ());
+        });
+        Shop ();
+        GameRun.Do ("tap", "wait 2");
+        Assert.Equal (3, SetupDataLevel.Instance.ps.GetComponent<PlayerState> ().LevelGunNumber);
+        Assert.All (Engine.AllObjects.Where (o => o.activeInHierarchy && o.name.StartsWith ("PlayerBullet")), b => Assert.StartsWith ("PlayerBullet3", b.name));
+        Assert.True (Engine.RunUntil (() => LevelManager.aliveEnemy.Any (e => e.maxHP - e.currentHP == 11), 10));
+    }
+
+    // No shipped level has ten enemies at once, so the streak is brought to 9 after the first kill.
+    [Fact]
+    public void TheTenthKillInAStreakShowsThePraise () {
+        Home ();
+        Shop ();
+        GameRun.Do ("tap");
+        Assert.True (Engine.RunUntil (() => LevelManager.Score == 100, 10));
+        PlayerAttribute.ValueEnemyProgressTimer = 9;
+        Assert.True (Engine.RunUntil (() => LevelManager.Score == 200, 5));
+        Assert.Contains (Engine.AllObjects, o => o.activeInHierarchy && o.name.StartsWith ("Praise10"));
+        Assert.DoesNotContain ("Error:", GameRun.Output);
     }
 }

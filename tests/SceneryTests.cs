@@ -100,12 +100,11 @@ public class SceneryTests {
     [Fact]
     public void PathPoolIsFilledFromItsPathsAndOnThemSnakeTailsTrailAndTheTurretAimsSpinsAndBlinks () {
         Level ("Level4");
+        // 15 of each path of PathData wait in the pool, despawned; the enemies take theirs from them.
         var pool = GameRun.Find ("PathPool").GetComponent<PathologicalGames.SpawnPool> ();
-        // The Inspector button that fills the pool, pressed twice: no duplicates.
-        for (int i = 0; i < 2; i++) typeof (PathPoolingManager).GetMethod ("GeneratePool", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke (pool.GetComponent<PathPoolingManager> (), null);
-        Assert.Equal (new[] { "PathZigzag 15", "PathStraight 15" }, pool._perPrefabPoolOptions.ConvertAll (o => o.prefab.name + " " + o.preloadAmount));
+        Assert.Equal ((30, 0), (pool.transform.childCount, pool.GetComponentsInChildren<SWS.PathManager> ().Length));
         GameRun.Do ("tap", "wait 2.5");
-        Assert.Equal (2, pool.transform.childCount);
+        Assert.Equal ((30, 2), (pool.transform.childCount, pool.GetComponentsInChildren<SWS.PathManager> ().Length));
         var tail = GameRun.Find ("TurnSnake/Tail1").transform;
         var head = tail.GetComponent<TailMovment> ().tailTargetObj;
         Assert.Same (head.parent, tail.parent);
@@ -131,16 +130,5 @@ public class SceneryTests {
         alpha = spr.color.a;
         GameRun.Do ("wait 0.1");
         Assert.Equal (alpha, spr.color.a);
-    }
-
-    [Fact]
-    public void MaxPowerBarStartsShownAndEmptyAndLetsGoWithTheLevel () {
-        Level ("Level1");
-        var bar = TimerBarMaxPowerUp.instance.barTimer;
-        Assert.Same (GameRun.Find ("TimerBarMaxPowerUp").GetComponent<Image> (), bar);
-        Assert.True (bar.gameObject.activeSelf);
-        Assert.Equal (0f, bar.fillAmount);
-        GameRun.Do ("call SetupDataLevel.GoBackMenu", "wait 3");
-        Assert.Null (TimerBarMaxPowerUp.instance);
     }
 }

@@ -100,20 +100,25 @@ namespace DG.Tweening {
             else { k = (int)(t / duration); p = t / duration - k; }
             Apply(loopType == LoopType.Yoyo && k % 2 == 1 ? 1 - p : p, loopType == LoopType.Incremental ? k : 0);
             int c = t >= Full ? max : k;
-            onUpdate?.Invoke();
-            for (; done < c; done++) onStepComplete?.Invoke();
+            Safe(onUpdate);
+            for (; done < c; done++) Safe(onStepComplete);
             done = c;
             if (t < Full) complete = false;
             else if (!complete && !backwards) {
                 complete = true;
                 if (!nested) playing = false;
-                onComplete?.Invoke();
+                Safe(onComplete);
                 if (!nested && autoKill) Stop(false);
             }
             if (backwards && t <= 0 && !nested) playing = false;
         }
 
         internal abstract void Apply (float p, int loop);
+
+        // Safe mode, on by default: an error in a callback is logged as a warning and the tweens go on.
+        static void Safe (TweenCallback callback) {
+            try { callback?.Invoke(); } catch (Exception e) { Debug.LogWarning("DOTween safe mode: a tween callback failed: " + e.GetBaseException().Message); }
+        }
 
         // Plays forwards; a finished tween that was kept (a DOTweenAnimation's) plays again from the start.
         internal void Resume () {

@@ -67,4 +67,9 @@ namespace DG.Tweening {
 
         void OnDestroy () { tween.Kill(); }
     }
+
+    // DOTween Pro's manager of the object's DOTweenAnimation, set to restart it each time the object is enabled (a pooled copy spawned again).
+    public class DOTweenVisualManager : MonoBehaviour {
+        void OnEnable () { GetComponent<DOTweenAnimation>().DOPlay(); }
+    }
 }

@@ -60,8 +60,14 @@ namespace PathologicalGames {
         void Awake () {
             if (string.IsNullOrEmpty(poolName)) poolName = name;
             PoolManager.Pools.Add(this);
-            foreach (PrefabPool p in _perPrefabPoolOptions)
-                if (p.prefab != null) prefabs.Add(p.prefab);
+            // Each prefab's preloaded copies wait in the pool, despawned.
+            foreach (PrefabPool p in _perPrefabPoolOptions) {
+                if (p.prefab == null) continue;
+                prefabs.Add(p.prefab);
+                var copies = new List<Transform>();
+                for (int i = 0; i < p.preloadAmount; i++) copies.Add(Spawn(p.prefab, Vector3.zero, Quaternion.identity));
+                copies.ForEach(t => Despawn(t));
+            }
         }
 
         public Transform Spawn (Transform prefab, Vector3 pos, Quaternion rot, Transform parent = null) {
