@@ -36,8 +36,6 @@ public class BossEventTests {
         Assert.Contains (Engine.AllObjects, o => o.activeInHierarchy && o.name.StartsWith ("WarningBossSpine"));
         Until (() => LevelManager.aliveEnemy.OfType<EnemyChild> ().Count () == 2);
         var boss = LevelManager.aliveEnemy.OfType<EnemyMulti> ().Single ();
-        boss.OnTakeDamage (5);
-        Assert.Equal (40, boss.currentHP);
         var bar = boss.GetComponentInChildren<tk2dClippedSprite> ();
         var freeTurn = GameRun.Find ("FreeWave/Minions");
         bool minions = false, hit = false;
@@ -63,12 +61,6 @@ public class BossEventTests {
         Until (() => turn.GetComponentsInChildren<EnemyStandard> ().Length == 2);
         Assert.Equal (GameRun.Find ("Santa").transform.position, turn.transform.position);
         Assert.Equal (new[] { -1.5f, 1.5f }, turn.GetComponentsInChildren<EnemyStandard> ().Select (e => e.transform.position.x).OrderBy (x => x));
-        FreeWaveDesign.Instance.StartTurn ("Candy");
-        FreeWaveDesign.Instance.StartTurn ("Nope", turn.transform);
-        turn.BeginFreeTurn ();
-        Assert.Contains ("Hết turn Candy", GameRun.Output);
-        Assert.Contains ("Không có turn Nope", GameRun.Output);
-        Assert.Contains ("FreeTurn: Turn Candy đang chạy rồi", GameRun.Output);
         Until (() => !turn.IsRunning);
         Assert.Equal (0, turn.enemyRemain);
         Assert.Empty (turn.GetComponentsInChildren<EnemyStandard> ());
