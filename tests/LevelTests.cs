@@ -184,19 +184,23 @@ public class LevelTests {
         Assert.True (Shown ("SelectLevel/Level1/unlock") && !Shown ("SelectLevel/Level2/lock"));
     }
 
-    // Gun level 3 from the buff won in the menu (still running): its own bullets, 11 a hit.
-    [Fact]
-    public void TheBuffsGunLevel3FiresItsOwnBulletsForItsOwnDamage () {
+    // Gun level 3 from the buff won in the menu (still running), 4 from the max-power offer that
+    // goes before it: each fires its own bullets for its own damage.
+    [Theory]
+    [InlineData (3, 11)]
+    [InlineData (4, 13)]
+    public void TheGunLevelAtTheStartFiresItsOwnBulletsForItsOwnDamage (int level, int damage) {
         Home (() => {
             PlayerPrefs.SetInt ("KeyStatusBuff", 2);
             PlayerPrefs.SetInt ("KeyBuff", 1);
             PlayerPrefs.SetString ("timerBuff", DateTime.Now.AddHours (1).ToBinary ().ToString ());
+            PlayerPrefs.SetInt ("ControlMaxPowerUp", level - 3);
         });
         Shop ();
         GameRun.Do ("tap", "wait 2");
-        Assert.Equal (3, SetupDataLevel.Instance.ps.GetComponent<PlayerState> ().LevelGunNumber);
-        Assert.All (Engine.AllObjects.Where (o => o.activeInHierarchy && o.name.StartsWith ("PlayerBullet")), b => Assert.StartsWith ("PlayerBullet3", b.name));
-        Assert.True (Engine.RunUntil (() => LevelManager.aliveEnemy.Any (e => e.maxHP - e.currentHP == 11), 10));
+        Assert.Equal (level, SetupDataLevel.Instance.ps.GetComponent<PlayerState> ().LevelGunNumber);
+        Assert.All (Engine.AllObjects.Where (o => o.activeInHierarchy && o.name.StartsWith ("PlayerBullet")), b => Assert.StartsWith ("PlayerBullet" + level, b.name));
+        Assert.True (Engine.RunUntil (() => LevelManager.aliveEnemy.Any (e => e.maxHP - e.currentHP == damage), 10));
     }
 
     // No shipped level has ten enemies at once, so the streak is brought to 9 after the first kill.
