@@ -23,17 +23,24 @@ public class PlaneTests {
         for (int i = 0; i < times; i++) GameRun.Do ("click btnNextPlane", "wait 0.2");
     }
 
+    // Opens the plane detail popup and presses its buttons.
+    static void Popup (params string[] buttons) {
+        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1");
+        foreach (var b in buttons) GameRun.Do ("click UiShopBuyPlane/" + b, "wait 0.5");
+    }
+
     [Fact]
     public void BrowsingWrapsShowsThePlaneItsLockFreePlaysAndPriceAndSavesIt () {
         Home (0, 0, () => PlayerPrefsMapper.Save (new DataReleasePlane { number = 3, numberRemains = 2 }));
         var home = HomeManager.Instance;
-        var buy = BuyPlaneManager.Instance;
         GameRun.Do ("click btnPrevPlane", "wait 0.3");
         Assert.Equal ("FROZEN ACE", Text ("UiHome/namePlane"));
         Assert.Equal (4, Player ().currentPlane);
+        Popup ();
+        var buy = BuyPlaneManager.Instance;
         Assert.True (home.lockPlaneObject.activeSelf && buy.priceSnowNoel.gameObject.activeSelf && buy.buttonReleasePlane.activeSelf);
         Assert.False (buy.priceCrytalInGame.gameObject.activeSelf);
-        GameRun.Do ("click btnPrevPlane", "wait 0.3");
+        GameRun.Do ("click UiShopBuyPlane/BACK", "wait 1", "click btnPrevPlane", "wait 0.3");
         Assert.Equal ("FREE PLAY: 2", Text ("UiHome/txtNumberReleasePlane"));
         Assert.Equal (0.85f, home.valueBarDamage.fillAmount, 3);
         Assert.True (buy.priceCrytalInGame.gameObject.activeSelf && buy.buttonGetFreeGem.activeSelf);
@@ -64,11 +71,16 @@ public class PlaneTests {
     public void BuyingWithGemsTakesThePriceUnlocksAndSelectsThePlane () {
         Home (90000);
         Next (1);
-        GameRun.Do ("click BuyPlane/btnGem");
+        Popup ("btnBuy/btnGem");
         Assert.Equal (1, PlayerPrefs.GetInt ("BuyedStarterPack"));
-        Next (1);
-        GameRun.Do ("click BuyPlane/btnGem", "show");
-        Assert.Contains ("UiHome/txtGem: 10,000", GameRun.Output);
+        Popup ();
+        Assert.False (GameRun.Find ("UIRoot/UiShopBuyPlane/btnBuy/btnGem").activeInHierarchy);
+        GameRun.Do ("key Space", "wait 0.3");
+        Assert.True (GameRun.Find ("UIRoot/UiShopBuyPlane/btnBuy/btnGem").activeInHierarchy);
+        GameRun.Do ("click UiShopBuyPlane/btnBuy/btnGem", "wait 0.5");
+        Popup ();
+        GameRun.Do ("show");
+        Assert.Contains ("UiShopBuyPlane/txtGem: 10,000", GameRun.Output);
         Assert.True (Plane (1).unlockPlane && Plane (2).unlockPlane);
         Assert.Equal (new[] { 10000, 2 }, new[] { Player ().currentGems, Player ().currentPlane });
     }
@@ -77,7 +89,7 @@ public class PlaneTests {
     public void BuyingWithCandyTakesTheSpecialGems () {
         Home (0, 7800);
         Next (2);
-        GameRun.Do ("click BuyPlane/btnCandy");
+        Popup ("btnBuy/btnCandy");
         Assert.True (Plane (2).unlockPlane);
         Assert.Equal (new[] { 0, 2 }, new[] { Player ().currentGemSpecial, Player ().currentPlane });
     }
@@ -86,7 +98,7 @@ public class PlaneTests {
     public void TooFewGemsChangeNothingAndTooFewCandyShowsTheNotice () {
         Home (49999, 7799);
         Next (2);
-        GameRun.Do ("click BuyPlane/btnGem", "click BuyPlane/btnCandy", "wait 0.5");
+        Popup ("btnBuy/btnGem", "btnBuy/btnCandy");
         Assert.False (Plane (2).unlockPlane);
         Assert.Equal (new[] { 49999, 7999 }, new[] { Player ().currentGems, Player ().currentGemSpecial });
         Assert.Equal ("YOU COLLECT MORE CANDY", Text ("Notice/contentNotifyMenu"));
@@ -96,11 +108,11 @@ public class PlaneTests {
     public void TheUnpaidStoreLeavesThePlaneLockedAndASucceedingStoreUnlocksIt () {
         Home (0);
         Next (2);
-        GameRun.Do ("click BuyPlane/btnIAP");
+        Popup ("btnBuy/btnIAP");
         Assert.Contains ("purchase failed (unpaid) RaidenAlpha", GameRun.Output);
         Assert.False (Plane (2).unlockPlane);
         IAPManager.StandInSucceeds = true;
-        GameRun.Do ("click BuyPlane/btnIAP");
+        GameRun.Do ("click UiShopBuyPlane/btnBuy/btnIAP");
         Assert.True (Plane (2).unlockPlane);
         Assert.Equal (2, Player ().currentPlane);
     }
@@ -109,7 +121,7 @@ public class PlaneTests {
     public void AVideoGivesALockedPlaneThreeFreePlaysAndClosesThePopup () {
         Home (0);
         Next (2);
-        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1.2", "click PlaneInfo/btnReleasePlane", "wait 0.5");
+        Popup ("btnReleasePlane");
         Assert.Equal (3, Plane (2).numberRemains);
         Assert.Equal ("FREE PLAY: 3", Text ("UiHome/txtNumberReleasePlane"));
         Assert.False (GameRun.Find ("UIRoot/UiShopBuyPlane").activeSelf);
@@ -185,7 +197,7 @@ public class PlaneTests {
         Assert.Same (fx.sprSpriteUpgradeReady, fx.btnUpgrade.sprite);
         GameRun.Do ("click UiHome/BoxButton/btnShop", "wait 0.5", "key Escape", "wait 1.5", "click BoxButton/btnAchievement", "wait 0.5", "key Escape", "wait 1.5");
         Next (1);
-        GameRun.Do ("click BuyPlane/btnGem", "wait 0.5");
+        Popup ("btnBuy/btnGem");
         Assert.Equal (3, MenuManager.Instance.listTextGemPlayer.Count);
         Assert.All (MenuManager.Instance.listTextGemPlayer, t => Assert.Equal ("2,050", t.text));
     }

@@ -19,10 +19,9 @@ public class RewardTests {
         GameRun.Do ("click BoxButton/btnGetFreeGem", "wait 1");
         Assert.Equal (500, Player ().currentGems);
         Assert.Equal ("RECEIVED FREE 500 GEMS", Text ("contentNotifyMenu"));
-        Assert.Equal ("500", Text ("UiHome/txtGem"));
-        GameRun.Do ("click Notice/btnClosed", "wait 1", "click UiHome/btnDetailPlant", "wait 1", "click PlaneInfo/btnGetFreeGem", "wait 1");
+        GameRun.Do ("click Notice/btnClosed", "wait 1", "click UiHome/btnDetailPlant", "wait 1", "click UiShopBuyPlane/btnGetFreeGem", "wait 1");
         Assert.Equal (1000, Player ().currentGems);
-        Assert.Equal ("1,000", Text ("UiHome/txtGem"));
+        Assert.Equal ("1,000", Text ("UiShopBuyPlane/txtGem"));
     }
 
     [Fact]
@@ -98,8 +97,6 @@ public class RewardTests {
         Assert.Equal ("45/60", Text ("UiAchievement/A3/Progress"));
         Assert.Equal ("50", Text ("UiAchievement/txtGem"));
         Assert.False (GameRun.Find ("UiAchievement/A3").GetComponent<Button> ().interactable);
-        GameRun.Do ("click UiAchievement/BACK", "wait 2");
-        Assert.Equal ("50", Text ("UiHome/txtGem"));
     }
 
     [Fact]

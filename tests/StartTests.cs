@@ -29,8 +29,8 @@ public class StartTests {
             p.currentGems = 1500;
             PlayerPrefsMapper.Save (p);
         });
-        GameRun.Do ("show");
-        Assert.Contains ("UIRoot/UiHome/txtGem: 1,500", GameRun.Output);
+        GameRun.Do ("click UiHome/btnDetailPlant", "wait 1", "show");
+        Assert.Contains ("UIRoot/UiShopBuyPlane/txtGem: 1,500", GameRun.Output);
         Assert.Equal (3, Player ().currentShield);
         Assert.Equal (1, PlayerPrefs.GetInt ("DaysCount"));
         Assert.Equal (1, PlayerPrefs.GetInt ("SpecialOfferSaleOff"));

@@ -48,6 +48,8 @@ namespace UnityEngine {
         static bool dirLoaded;
         readonly List<GameObject> roots = new List<GameObject> ();
         readonly List<(object target, JObject fields)> pending = new List<(object, JObject)> ();
+        // Fields the data sets to null, which the Editor leaves empty.
+        readonly HashSet<(object, string)> nulls = new HashSet<(object, string)> ();
         GameObject prefab;
         bool assetOnly;
 
@@ -165,6 +167,7 @@ namespace UnityEngine {
         void SetFields (object target, JObject fields) {
             var type = target.GetType ();
             foreach (var p in fields.Properties ()) {
+                if (p.Value.Type == JTokenType.Null) nulls.Add ((target, p.Name));
                 try {
                     var f = Cloner.Fields (type, true).FirstOrDefault (x => x.Name == p.Name);
                     var pr = f == null ? type.GetProperty (p.Name) : null;
@@ -239,7 +242,7 @@ namespace UnityEngine {
                 var v = f.GetValue (target);
                 if (typeof (Object).IsAssignableFrom (ft)) {
                     // A field hidden from the Inspector is one the Editor never fills.
-                    if (v == null && !f.IsDefined (typeof (HideInInspector)) && (v = Blank (ft, f.Name, queue)) != null) f.SetValue (target, v);
+                    if (v == null && !f.IsDefined (typeof (HideInInspector)) && !nulls.Contains ((target, f.Name)) && (v = Blank (ft, f.Name, queue)) != null) f.SetValue (target, v);
                 } else if (ft.IsArray || Cloner.IsList (ft)) {
                     if (v == null) f.SetValue (target, ft.IsArray ? Array.CreateInstance (ft.GetElementType (), 0) : Activator.CreateInstance (ft));
                     else if (depth < 5) foreach (var x in (IList)v) if (x != null && Cloner.Plain (x.GetType ())) Fill (x, queue, depth + 1);
