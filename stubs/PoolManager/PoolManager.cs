@@ -60,32 +60,43 @@ namespace PathologicalGames {
         void Awake () {
             if (string.IsNullOrEmpty(poolName)) poolName = name;
             PoolManager.Pools.Add(this);
-            // Each prefab's preloaded copies wait in the pool, despawned.
+            // Each prefab's preloaded copies wait in the pool, made but never spawned (no OnSpawned/OnDespawned).
             foreach (PrefabPool p in _perPrefabPoolOptions) {
                 if (p.prefab == null) continue;
-                prefabs.Add(p.prefab);
-                var copies = new List<Transform>();
-                for (int i = 0; i < p.preloadAmount; i++) copies.Add(Spawn(p.prefab, Vector3.zero, Quaternion.identity));
-                copies.ForEach(t => Despawn(t));
+                List<Transform> list = FreeOf(p.prefab);
+                for (int i = 0; i < p.preloadAmount; i++) {
+                    Transform t = Copy(p.prefab, Vector3.zero, Quaternion.identity);
+                    t.gameObject.SetActive(false);
+                    t.SetParent(transform);
+                    list.Add(t);
+                }
             }
         }
 
-        public Transform Spawn (Transform prefab, Vector3 pos, Quaternion rot, Transform parent = null) {
+        List<Transform> FreeOf (Transform prefab) {
             List<Transform> list;
             if (!free.TryGetValue(prefab, out list)) {
                 free[prefab] = list = new List<Transform>();
                 prefabs.Add(prefab);
             }
+            return list;
+        }
+
+        Transform Copy (Transform prefab, Vector3 pos, Quaternion rot) {
+            Transform t = Instantiate(prefab.gameObject, pos, rot).transform;
+            t.name = prefab.name + (prefabOf.Count + 1).ToString("000");
+            prefabOf[t] = prefab;
+            return t;
+        }
+
+        public Transform Spawn (Transform prefab, Vector3 pos, Quaternion rot, Transform parent = null) {
+            List<Transform> list = FreeOf(prefab);
             Transform t = null;
             while (t == null && list.Count > 0) {
                 t = list[list.Count - 1];
                 list.RemoveAt(list.Count - 1);
             }
-            if (t == null) {
-                t = Instantiate(prefab.gameObject, pos, rot).transform;
-                t.name = prefab.name + (prefabOf.Count + 1).ToString("000");
-                prefabOf[t] = prefab;
-            }
+            if (t == null) t = Copy(prefab, pos, rot);
             t.SetParent(parent != null ? parent : transform);
             t.position = pos;
             t.rotation = rot;
