@@ -80,6 +80,7 @@ public static class Program {
         var button = Find (path).GetComponents<Button> ().FirstOrDefault ();
         if (button == null) throw new Exception (path + " has no button");
         if (!button.interactable) throw new Exception (path + " is not interactable");
+        if (!button.gameObject.activeInHierarchy) throw new Exception (path + " is not shown");
         button.onClick.Invoke ();
     }
 

@@ -444,11 +444,11 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
     }
     /// <summary>
     /// The Escape tween "BACK_SELECT_LEVEL" plays only while no popup or sub-screen has cleared
-    /// backEscape.
+    /// backEscape or isSelectLevel.
     /// </summary>
     private void Update()
     {
-        if (backEscape)
+        if (backEscape && isSelectLevel)
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             {

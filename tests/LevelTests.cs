@@ -63,7 +63,9 @@ public class LevelTests {
         GameRun.Do ("click SelectLevel/btnHard", "wait 1");
         Assert.Equal ("GET 20 STARS UNLOCK HARD MODE", Text ("SelectLevel/PanelNotify/txtContent"));
         Assert.Equal (0, GameRun.Player ().ControlModeCompain);
-        GameRun.Do ("key Escape", "wait 1", "key Escape", "wait 1");
+        GameRun.Do ("key Escape", "wait 1", "click SelectLevel/MissionManager", "wait 1", "key Escape", "wait 2");
+        Assert.True (Shown ("SelectLevel/PanelMission"));
+        GameRun.Do ("click PanelMission/btnClose", "wait 1", "key Escape", "wait 1");
         Assert.Null (Engine.FindPath ("SelectLevel"));
         Assert.True (Shown ("UIRoot/UiHome"));
     }

@@ -38,12 +38,13 @@ public class PlaneTests {
         Assert.Equal (4, Player ().currentPlane);
         Popup ();
         var buy = BuyPlaneManager.Instance;
-        Assert.True (home.lockPlaneObject.activeSelf && buy.priceSnowNoel.gameObject.activeSelf && buy.buttonReleasePlane.activeSelf);
-        Assert.False (buy.priceCrytalInGame.gameObject.activeSelf);
+        // The limited plane sells for candy only, the others for gems only.
+        Assert.True (home.lockPlaneObject.activeSelf && Shown ("UIRoot/UiShopBuyPlane/btnBuy/btnCandy") && buy.buttonReleasePlane.activeSelf);
+        Assert.False (Shown ("UIRoot/UiShopBuyPlane/btnBuy/btnGem"));
         GameRun.Do ("click UiShopBuyPlane/BACK", "wait 1", "click btnPrevPlane", "wait 0.3");
         Assert.Equal ("FREE PLAY: 2", Text ("UiHome/txtNumberReleasePlane"));
         Assert.Equal (0.85f, home.valueBarDamage.fillAmount, 3);
-        Assert.True (buy.priceCrytalInGame.gameObject.activeSelf && buy.buttonGetFreeGem.activeSelf);
+        Assert.True (buy.priceCrytalInGame.gameObject.activeSelf && buy.buttonGetFreeGem.activeSelf && !buy.priceSnowNoel.gameObject.activeSelf);
         Assert.False (home.lockPlaneObject.activeSelf || buy.buttonReleasePlane.activeSelf);
         GameRun.Do ("key Space", "wait 0.3", "key Space", "wait 0.3");
         Assert.Equal ("STRIKER", Text ("UiHome/namePlane"));
@@ -87,20 +88,22 @@ public class PlaneTests {
 
     [Fact]
     public void BuyingWithCandyTakesTheSpecialGems () {
-        Home (0, 7800);
-        Next (2);
+        Home (0, 11800);
+        GameRun.Do ("click btnPrevPlane", "wait 0.3");
         Popup ("btnBuy/btnCandy");
-        Assert.True (Plane (2).unlockPlane);
-        Assert.Equal (new[] { 0, 2 }, new[] { Player ().currentGemSpecial, Player ().currentPlane });
+        Assert.True (Plane (4).unlockPlane);
+        Assert.Equal (new[] { 0, 4 }, new[] { Player ().currentGemSpecial, Player ().currentPlane });
     }
 
     [Fact]
     public void TooFewGemsChangeNothingAndTooFewCandyShowsTheNotice () {
-        Home (49999, 7799);
+        Home (49999, 11799);
         Next (2);
-        Popup ("btnBuy/btnGem", "btnBuy/btnCandy");
-        Assert.False (Plane (2).unlockPlane);
-        Assert.Equal (new[] { 49999, 7999 }, new[] { Player ().currentGems, Player ().currentGemSpecial });
+        Popup ("btnBuy/btnGem", "BACK");
+        GameRun.Do ("wait 1", "click btnPrevPlane", "wait 0.3", "click btnPrevPlane", "wait 0.3", "click btnPrevPlane", "wait 0.3");
+        Popup ("btnBuy/btnCandy");
+        Assert.False (Plane (2).unlockPlane || Plane (4).unlockPlane);
+        Assert.Equal (new[] { 49999, 11999 }, new[] { Player ().currentGems, Player ().currentGemSpecial });
         Assert.Equal ("YOU COLLECT MORE CANDY", Text ("Notice/contentNotifyMenu"));
     }
 
