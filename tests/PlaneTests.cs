@@ -100,7 +100,8 @@ public class PlaneTests {
         Home (49999, 11799);
         Next (2);
         Popup ("btnBuy/btnGem", "BACK");
-        GameRun.Do ("wait 1", "click btnPrevPlane", "wait 0.3", "click btnPrevPlane", "wait 0.3", "click btnPrevPlane", "wait 0.3");
+        GameRun.Do ("wait 1");
+        Next (2);
         Popup ("btnBuy/btnCandy");
         Assert.False (Plane (2).unlockPlane || Plane (4).unlockPlane);
         Assert.Equal (new[] { 49999, 11999 }, new[] { Player ().currentGems, Player ().currentGemSpecial });
