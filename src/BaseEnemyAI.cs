@@ -448,10 +448,11 @@ public class BaseEnemyAI : BaseEnemy
     }
 
     /// <summary>
-    /// Called by PoolManager on reuse; hides a marker left from the previous life.
+    /// Called by PoolManager on reuse; clears a marker left from the previous life.
     /// </summary>
     private void OnSpawned()
     {
+        storeItem = false;
         if (itemFocus != null && itemFocus.activeInHierarchy)
         {
             itemFocus.SetActive(false);

@@ -34,8 +34,8 @@ public class CheckRatioCanvas : MonoBehaviour
                 cameraPlane.transform.position = new Vector3(0, 4f, -10);
             }
         }
-        //18.5:9 to 19.5:9
-        else if(Camera.main.aspect >= 0.46f && Camera.main.aspect < 0.5f)
+        //18.5:9 and taller
+        else if(Camera.main.aspect < 0.5f)
         {
             scaler.matchWidthOrHeight = 0;
 

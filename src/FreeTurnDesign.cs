@@ -81,8 +81,8 @@ public class FreeTurnDesign : TurnManager
             Debug.LogError("FreeTurn: Turn " + name + " đang chạy rồi, gọi ít thôi");
             return;
         }
-        // Only a warning: with spawnInTarget or followTarget a null target still matters, and
-        // spawnInTarget reads target.position.
+        // Only a warning: with no target, spawnInTarget spawns around this turn and followTarget
+        // stays put.
         if (target == null)
         {
             Debug.LogWarning("FreeTurn: No targer");
@@ -102,7 +102,7 @@ public class FreeTurnDesign : TurnManager
         this.DoActionEveryTime(timeToNextEnemy, totalEnemy, () =>
         {
             Transform tSpawned;
-            if (spawnInTarget)
+            if (spawnInTarget && target != null)
             {
                 tSpawned = PoolManager.Pools["EnemyPool"].Spawn(listMiniTurn[j].enemyPrefab, target.position + (Vector3)listMiniTurn[j].startPosition[0], target.rotation, transform);
 

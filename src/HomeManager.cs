@@ -98,7 +98,7 @@ public class HomeManager : Singleton<HomeManager> {
     private Transform currentTPlane;
     private DG.Tweening.Tweener tw;
     public void StartRunFirstHomeManager () {
-        StartCoroutine (_R ());
+        Timing.RunCoroutine (_R ().CancelWith (gameObject));
     }
 
     /// <summary>

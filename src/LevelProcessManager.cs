@@ -28,7 +28,10 @@ public class LevelProcessManager : Singleton<LevelProcessManager>
         if (tipLoading == null)
         {
             tipLoading = GameObject.Find("TipLoading");
-            tipLoading.SetActive(true);
+            if (tipLoading != null)
+            {
+                tipLoading.SetActive(true);
+            }
         }
     }
 

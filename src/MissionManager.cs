@@ -127,8 +127,10 @@ public class MissionManager : Singleton<MissionManager>
         if (statusMission == StatusMission.SelectMission)
         {
             // Retries random picks until it finds an incomplete mission. numberMissionComplete
-            // counts complete hits, repeats included, so seven such hits end the loop even if
-            // incomplete missions remain.
+            // counts the distinct complete missions hit in this pick, so the loop ends only once
+            // all seven are complete.
+            numberMissionComplete = 0;
+            keyMission.Clear();
             while (true)
             {
                 // The range comes from dataMission.missionDailys.Count while arrayMission holds
@@ -136,7 +138,11 @@ public class MissionManager : Singleton<MissionManager>
                 int randomMission = Random.Range(0, dataMission.missionDailys.Count);
                 if (arrayMission[randomMission].complete == true)
                 {
-                    numberMissionComplete += 1;
+                    if (!keyMission.Contains(randomMission))
+                    {
+                        keyMission.Add(randomMission);
+                        numberMissionComplete += 1;
+                    }
                     if (numberMissionComplete >= 7)
                     {
                         gameObject.SetActive(false);

@@ -34,7 +34,7 @@ public class OffsetScroller : MonoBehaviour
     [Sirenix.OdinInspector.Button(Sirenix.OdinInspector.ButtonSizes.Small)]
     void SetToPixelPerfect()
     {
-        Texture texture = myRenderer.material.mainTexture;
+        Texture texture = myRenderer.sharedMaterial.mainTexture;
         // Converts screen pixels to world units. For example, with a 1920-pixel screen and
         // orthographic size 8, 1920/2/8 gives 120 pixels per unit, so a 1200-pixel texture scales
         // to 10.

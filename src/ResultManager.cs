@@ -135,14 +135,6 @@ public class ResultManager : Singleton<ResultManager>
 
     IEnumerator<float> _CalculateRatingStar()
     {
-        if (resultGame == ResultGame.Victory)
-        {
-            // Started before resultGame is reassigned below, so this reads the serialized value.
-            // The achievement coroutine waits one frame and reads star, which may still be partly
-            // counted while the kill loop is yielding.
-            Timing.RunCoroutine(this._CheckAchievemntGatherStar().CancelWith(this.gameObject));
-        }
-
         keyMission = PlayerPrefs.GetInt("KeyMission");
 
         if (HudManager.gameState == HudManager.GameState.Victory)
@@ -334,6 +326,9 @@ public class ResultManager : Singleton<ResultManager>
 
                     dataLevel.ratingStar3 = star;
                 }
+                // Started once the stars are counted and before the save, so the achievement check
+                // reads this run's star and the rating stored before it.
+                Timing.RunCoroutine(this._CheckAchievemntGatherStar().CancelWith(this.gameObject));
                 // Save runs for every non-endless victory, including a mode outside 0 to 2, where
                 // the record is saved back unchanged.
                 Assets.Plugins.EntityToPlayerPrefs.PlayerPrefsMapper.Save(dataLevel);
@@ -351,7 +346,6 @@ public class ResultManager : Singleton<ResultManager>
 
     IEnumerator<float> _CheckAchievemntGatherStar()
     {
-        yield return Timing.WaitForOneFrame;
         if (!Singleton<SetupDataLevel>.Instance.IsEndLess)
         {
             var controlMode = DataEntitySys.Instance.dataPlayer.ControlModeCompain;
@@ -384,6 +378,7 @@ public class ResultManager : Singleton<ResultManager>
                 }
             }
         }
+        yield break;
     }
 
     void StateResultGame()

@@ -284,7 +284,7 @@ public class SaleoffManager : Singleton<SaleoffManager>
 
     public void OpenPopupBestDeal()
     {
-        int RandomBestDeal = Random.Range(0, 6);
+        int RandomBestDeal = Random.Range(0, 3);
 
         if (RandomBestDeal == 0)
         {

@@ -76,6 +76,11 @@ public class SelectModeManager : Singleton<SelectModeManager>
             unbisedTimeLeftNumber = UnbiasedTime.Instance.Now().AddMinutes(10);
             WriteTimestamp("unbisedTimeLeftNumber", unbisedTimeLeftNumber);
         }
+        else if (numberLeftSelectNewMode < 3)
+        {
+            // A refill still pending from the last run keeps counting down.
+            runningTimerMode = true;
+        }
 
         CheckLeftNumber();
 
@@ -210,9 +215,8 @@ public class SelectModeManager : Singleton<SelectModeManager>
         numberLeftSelectNewMode--;
         PlayerPrefs.SetInt("NumberLeftSelectNewMode", numberLeftSelectNewMode);
         CheckLeftNumber();
-        // Uses the remaining time from the last check, so a timer that is already counting is not
-        // restarted.
-        if (numberLeftSelectNewMode < 3 && unbiasedRemaining.TotalSeconds <= 0)
+        // A timer that is already counting is not restarted.
+        if (numberLeftSelectNewMode < 3 && !runningTimerMode)
         {
             runningTimerMode = true;
             unbisedTimeLeftNumber = UnbiasedTime.Instance.Now().AddMinutes(10);

@@ -89,8 +89,8 @@ public class SumaryEventManager : Singleton<SumaryEventManager>
 
     public void ReplayLevel()
     {
-        // Guard keeps the stored counter from going negative; at zero this does nothing, including
-        // after an ad completes.
+        // Guard keeps the stored counter from going negative; at zero this does nothing, and an ad
+        // adds the replay it spends.
         if (numberLeftSelectNewMode > 0)
         {
             numberLeftSelectNewMode--;
@@ -115,6 +115,9 @@ public class SumaryEventManager : Singleton<SumaryEventManager>
     {
         // The ad event is global, so only an active summary screen acts on it.
         if(gameObject.activeInHierarchy)
+        {
+            numberLeftSelectNewMode++;
             ReplayLevel();
+        }
     }
 }

@@ -131,6 +131,8 @@ public class UICountinueReborn : TTUIPage
         {
             btnRPFreeAds.interactable = false;
         }
+        // Cancel comes back after an ad revive locked it.
+        transform.Find("btnCancel").GetComponent<Button>().interactable = true;
 
         // Listeners are replaced on each activation so a click triggers only one revive.
         btnRPGems.onClick.RemoveAllListeners();

@@ -26,8 +26,8 @@ public class UiDailyGift : TTUIPage
 		base.Active();
 		dailyCom.SetupDaily();
 		
-		// This listener is added on every activation, so after several openings one click claims
-		// the gift more than once.
+		// Replaces the listener of an earlier activation, so one click claims the gift once.
+		transform.Find("btnCountinue").GetComponent<DOTweenAnimation>().onComplete.RemoveAllListeners();
 		transform.Find("btnCountinue").GetComponent<DOTweenAnimation>().onComplete.AddListener(
 			() =>
 			{

@@ -305,7 +305,7 @@ public class UpgradeSystem : Singleton<UpgradeSystem>
 	#endregion
     private void CheckUpgradeFullIndex(int i)
     {
-        if (currentIndexLevel[i] == 110)
+        if (currentIndexLevel[i] >= 100)
         {
             // A zero-duration DOFade sets alpha instantly. It only dims the image, so
             // RunUpgradeData still re-checks gems on press.

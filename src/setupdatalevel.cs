@@ -426,10 +426,9 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
                             if (Input.GetKeyDown(KeyCode.Escape))
                             {
                                 Debug.Log("PAUSE GAME");
-                                // canPause flips on each Escape press, so the key alternates
-                                // between pausing and unpausing. Pausing through the app or a
-                                // button does not flip it.
-                                if (canPause)
+                                // Escape pauses a running game and unpauses a paused one,
+                                // however it was paused.
+                                if (stateGame == StateGame.RunningGame)
                                 {
                                     PauseGame();
                                     canPause = false;

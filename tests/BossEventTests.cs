@@ -95,6 +95,8 @@ public class BossEventTests {
         Assert.False (GameRun.Find ("SumaryEvent/PanelEvent/btnReplay").activeSelf);
         GameRun.Do ("click PanelEvent/btnFreeToPlay", "wait 1");
         Assert.Equal (0, PlayerPrefs.GetInt ("NumberLeftSelectNewMode"));
+        Assert.False (GameRun.Find ("SumaryEvent/PanelEvent/btnFreeToPlay").activeInHierarchy);
+        Until (() => GameRun.Find ("SumaryEvent/PanelEvent/btnFreeToPlay").activeInHierarchy);
         GameRun.Do ("click PanelEvent/btnHome", "wait 3");
         Assert.Equal ("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene ().name);
     }

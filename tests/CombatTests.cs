@@ -161,6 +161,19 @@ public class CombatTests {
         Assert.Empty (Live ("Skill4"));
     }
 
+    // No level holds a wheel: one beside the menu on the Enemy clock, whose spring and damper follow its scale.
+    [Fact]
+    public void AWheelsSuspensionFollowsItsClock () {
+        GameRun.Start (() => PlayerPrefs.SetInt ("FirstPlayGame", 1));
+        var wheel = new GameObject ("Wheel").AddComponent<WheelCollider> ();
+        wheel.suspensionSpring = new JointSpring { spring = 100f, damper = 10f, targetPosition = 0.5f };
+        wheel.gameObject.AddComponent<Timeline> ().globalClockKey = "Enemy";
+        Timekeeper.instance.Clock ("Enemy").localTimeScale = 0.5f;
+        Engine.Step ();
+        var s = wheel.suspensionSpring;
+        Assert.Equal ((50f, 5f, 0.5f), (s.spring, s.damper, s.targetPosition));
+    }
+
     [Fact]
     public void HitTakesALifeAndItsHeartWithProtectionThenDeathOffersContinue () {
         Play ();

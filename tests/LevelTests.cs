@@ -163,6 +163,8 @@ public class LevelTests {
         var l = new DataLevel ();
         PlayerPrefsMapper.Load (l);
         Assert.True (l.ratingStar == 3 && l.missionOnePass && l.missionTwoPass && l.missionThreePass);
+        // Achievements: three stars gathered, and the level's first three-star win.
+        Assert.Equal (new[] { 3, 1 }, new[] { 3, 2 }.Select (n => Load (new ProgressTargetAchievement { number = n }).valueProgressA));
         Assert.Equal (("5 / 5", "300"), (Text ("PanelVictory/txtRsKill"), Text ("PanelVictory/txtRsBonusGem")));
         int total = int.Parse (Text ("PanelVictory/txtRsTotalGem"));
         Assert.Equal (int.Parse (Text ("PanelVictory/txtRsGems")) + 300, total);

@@ -64,11 +64,11 @@ public class SceneryTests {
         Assert.InRange (bar.value, held - 0.16f, held - 0.14f);
     }
 
-    // Screen sizes: 16:9 (default), 18:9, 19.5:9.
+    // Screen sizes: 16:9 (default), 18:9, 20:9 (taller than 19.5:9).
     [Theory]
     [InlineData (1920, 1f, 0f, 3f)]
     [InlineData (2160, 0f, 0f, 4f)]
-    [InlineData (2340, 0f, -80f, 4f)]
+    [InlineData (2400, 0f, -80f, 4f)]
     public void CanvasAndCamerasFitTheScreenRatio (int height, float match, float top, float planeY) {
         Screen.height = height;
         try {

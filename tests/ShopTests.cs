@@ -103,12 +103,9 @@ public class ShopTests {
         Assert.False (Shown ("UIRoot/UiHome/PopupOffers"));
         Assert.False (Shown ("UIRoot/UiHome/btnSpecialOffers"));
         Assert.False (Shown ("UIRoot/UiHome/btnStarterPack"));
-        UnityEngine.Random.InitState (0); // draws 4: no deal
+        UnityEngine.Random.InitState (0); // draws the third of the three deals
         GameRun.Do ("click UiHome/btnBestDeal", "wait 1");
-        Assert.False (Shown ("UIRoot/UiHome/PopupOffers"));
-        UnityEngine.Random.InitState (1); // draws 1
-        GameRun.Do ("click UiHome/btnBestDeal", "wait 1");
-        Assert.True (Shown ("UIRoot/UiHome/PopupOffers/Offer4"));
+        Assert.True (Shown ("UIRoot/UiHome/PopupOffers/Offer5"));
 
         Start (new DataPlayer (), ("SpecialOfferSaleOff", 3), ("RunSpecialOfferTimer", 1), ("timerSpecialOffers", Stamp (-1)));
         Assert.False (Shown ("UIRoot/UiHome/btnSpecialOffers"));
@@ -168,7 +165,8 @@ public class ShopTests {
 
     [Fact]
     public void AfterAnEventLevelTheTimerBringsATicketBackInTenMinutes () {
-        Start (new DataPlayer (), ("NumberLeftSelectNewMode", 3));
+        // The refill stamp left by the timer that brought the third ticket is still ahead.
+        Start (new DataPlayer (), ("NumberLeftSelectNewMode", 3), ("unbisedTimeLeftNumber", Stamp (300)));
         GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1", "click Buttons/btnFighter", "wait 2");
         GameRun.Restart ();
         GameRun.Do ("click UiHome/BoxButton/btnSurvial", "wait 1");

@@ -57,6 +57,9 @@ namespace Chronos
 		public override void AdjustProperties(float timeScale)
 		{
 			JointSpring suspensionSpring = component.suspensionSpring;
+			suspensionSpring.spring = spring * timeScale;
+			suspensionSpring.damper = damper * timeScale;
+			suspensionSpring.targetPosition = targetPosition;
 			component.suspensionSpring = suspensionSpring;
 		}
 	}

@@ -134,8 +134,8 @@ namespace ZenveZa
             else if (type == PointAndAction.listType[3])
             {
                 // Hooks every x-th waypoint, never waypoint 0. With x = 3 and last index 10 it
-                // hooks 3, 6 and 9.
-                for (int i = 1; i * x <= lastPathIndex; i++)
+                // hooks 3, 6 and 9; a step of zero or less hooks none.
+                for (int i = 1; x > 0 && i * x <= lastPathIndex; i++)
                 {
                     M_SplineMove.events[i * x].AddListener(() =>
                     {
