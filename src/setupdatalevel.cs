@@ -55,7 +55,6 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
 
     IDisposable disEsc;
 
-    bool canPause = true;
     [SerializeField]
     int currentIndexPlane;
     Camera mainCamera;
@@ -431,13 +430,11 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
                                 if (stateGame == StateGame.RunningGame)
                                 {
                                     PauseGame();
-                                    canPause = false;
                                 }
                                 else
                                 {
 
                                     UnPauseGame();
-                                    canPause = true;
                                 }
                             }
                         }
