@@ -108,7 +108,7 @@ public class BaseEnemyAI : BaseEnemy
             PoolManager.Pools["PathPool"].Despawn(newPathTransform);
         }
 
-        StartCoroutine(PGTP());
+        StartCoroutine(ProcessGoToPoint());
     }
 
     /// <summary>
@@ -116,7 +116,7 @@ public class BaseEnemyAI : BaseEnemy
     /// passes). A negative value repeats it until the object goes inactive. Each waypoint gets its
     /// own Sequence, and the next waypoint waits for it.
     /// </summary>
-    private IEnumerator PGTP()
+    private IEnumerator ProcessGoToPoint()
     {
         if (loopGoToPoint >= 0)
         {
@@ -264,10 +264,10 @@ public class BaseEnemyAI : BaseEnemy
         {
             PoolManager.Pools["PathPool"].Despawn(newPathTransform);
         }
-        SNP(attrSetPath.delaySetPath);
+        ProcessNewPath(attrSetPath.delaySetPath);
     }
 
-    private void SNP(float t)
+    private void ProcessNewPath(float t)
     {
         // Only these two types override the spline ease. Other types keep the current ease.
         if (attrSetPath.setPathType == TypeSetPath.AddNewDefault || attrSetPath.setPathType == TypeSetPath.NewPathES)
@@ -295,12 +295,12 @@ public class BaseEnemyAI : BaseEnemy
         // A negative delaySetPath sets the path without adding waypoint actions.
         if (t >= 0)
         {
-            Timing.RunCoroutine(_SNPPartTwo(t).CancelWith(gameObject));
+            Timing.RunCoroutine(_AddActionsNewPath(t).CancelWith(gameObject));
         }
 
     }
 
-    private IEnumerator<float> _SNPPartTwo(float t)
+    private IEnumerator<float> _AddActionsNewPath(float t)
     {
         yield return Timing.WaitForSeconds(t);
 
@@ -436,7 +436,7 @@ public class BaseEnemyAI : BaseEnemy
                 SubcriberEventDead();
             }
             tweenGoTPointSeq.Kill();
-            // -1 ends a counted PGTP loop the next time its condition is checked.
+            // -1 ends a counted ProcessGoToPoint loop the next time its condition is checked.
             loopGoToPoint = -1;
             StopShotingGun();
 

@@ -28,7 +28,7 @@ using Assets.Plugins.EntityToPlayerPrefs;
 /// </summary>
 public class HomeManager : Singleton<HomeManager> {
     /// <summary>
-    /// 1 opens SelectLevel and 2 opens UpgradeSys the next time _R runs; any other value keeps the
+    /// 1 opens SelectLevel and 2 opens UpgradeSys the next time _RunFirstHomeManager runs; any other value keeps the
     /// home screen. It is reset to 0 after use.
     /// </summary>
     public static int keyAutoGoSelectLevel;
@@ -98,13 +98,13 @@ public class HomeManager : Singleton<HomeManager> {
     private Transform currentTPlane;
     private DG.Tweening.Tweener tw;
     public void StartRunFirstHomeManager () {
-        Timing.RunCoroutine (_R ().CancelWith (gameObject));
+        Timing.RunCoroutine (_RunFirstHomeManager ().CancelWith (gameObject));
     }
 
     /// <summary>
     /// Coroutine run through Timing; it yields Timing waits and returns IEnumerator&lt;float&gt;.
     /// </summary>
-    IEnumerator<float> _R () {
+    IEnumerator<float> _RunFirstHomeManager () {
         // Escape handling stays off until setup below finishes.
         UiHome.flagEsc = false;
 

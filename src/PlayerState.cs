@@ -341,10 +341,10 @@ public class PlayerState : MonoBehaviour
 		// shield early.
 		Timing.KillCoroutines(FLAG_SHIELD_ACTIVE);
 		Timing.KillCoroutines(FLAG_PROTECT_PLANE);
-		Timing.RunCoroutine(_RSA(durationShield).CancelWith(base.gameObject), FLAG_SHIELD_ACTIVE);
+		Timing.RunCoroutine(_RunShieldActive(durationShield).CancelWith(base.gameObject), FLAG_SHIELD_ACTIVE);
 	}
 
-	private IEnumerator<float> _RSA(float delay)
+	private IEnumerator<float> _RunShieldActive(float delay)
 	{
 		yield return Timing.WaitForSeconds(delay);
 		useShieldActive = false;
@@ -363,7 +363,7 @@ public class PlayerState : MonoBehaviour
 			PersistentSingleton<AchievementBuffRewarder>.Instance.ProcessAchievementsKey(6, 1);
 			HudManager.HasUseSkills = true;
 			HudManager.NumberHasUseSkills++;
-			_ASP();
+			SpawnSpecialSkill();
 			FirebaseLogger.LogButtonClick("InGame", "Skill_Active");
 		}
 		else if (playerH.Skill > 0)
@@ -374,7 +374,7 @@ public class PlayerState : MonoBehaviour
 			DataEntitySys.Instance.SaveEntityPlayer();
 			HudManager.HasUseSkills = true;
 			HudManager.NumberHasUseSkills++;
-			_ASP();
+			SpawnSpecialSkill();
 			FirebaseLogger.LogButtonClick("InGame", "Skill_Active");
 		}
 		else
@@ -383,7 +383,7 @@ public class PlayerState : MonoBehaviour
 		}
 	}
 
-	public void _ASP()
+	public void SpawnSpecialSkill()
 	{
 		Transform transform = PoolManager.Pools["PlayerPool"].Spawn(attributePlayer.specialSkill.transform, base.transform.position, Quaternion.identity);
 		transform.GetComponent<SkillCallSupport>().CallSkill();
@@ -398,10 +398,10 @@ public class PlayerState : MonoBehaviour
 		Timing.KillCoroutines(FLAG_SHIELD_ACTIVE);
 		Timing.KillCoroutines(FLAG_PROTECT_PLANE);
 		shieldObj.SetActive(true);
-		Timing.RunCoroutine(_PP().CancelWith(base.gameObject), FLAG_PROTECT_PLANE);
+		Timing.RunCoroutine(_ProtectedPlane().CancelWith(base.gameObject), FLAG_PROTECT_PLANE);
 	}
 
-	private IEnumerator<float> _PP()
+	private IEnumerator<float> _ProtectedPlane()
 	{
 		yield return Timing.WaitForSeconds(3f);
 		shieldObj.SetActive(false);

@@ -532,9 +532,9 @@ public class ResultManager : Singleton<ResultManager>
         var bonusGem = 0;
         // The bonus is paid only for missions first passed this run. Example: with rewardGemsStar
         // 20 and two new missions, the bonus is 40.
-        bonusGem += AddGemBonus() * numberBonusMission;
+        bonusGem += GetGemBonusMission() * numberBonusMission;
         totalEnemyWin = totalEnemy;
-        // Needs totalEnemyWin and numberEnemyKilled set above; CheckMissileComplete reads both.
+        // Needs totalEnemyWin and numberEnemyKilled set above; CheckMissionComplete reads both.
         ProcessDailyMission();
         yield return Timing.WaitForOneFrame;
 
@@ -594,7 +594,7 @@ public class ResultManager : Singleton<ResultManager>
             }
         );
     }
-    private int AddGemBonus()
+    private int GetGemBonusMission()
     {
         // The reward always reads level[0] of the mode table, whatever level was played. An
         // unknown mode gives no bonus.
@@ -711,7 +711,7 @@ public class ResultManager : Singleton<ResultManager>
     {
         if (!Singleton<SetupDataLevel>.Instance.IsEndLess)
         {
-            if (CheckMissileComplete())
+            if (CheckMissionComplete())
             {
                 PlayerPrefs.SetInt("KeyStatusMission", 2);
             }
@@ -723,7 +723,7 @@ public class ResultManager : Singleton<ResultManager>
     /// effect: if the player was never shot down, achievement 1 is granted before keyMission is
     /// checked, so it fires whatever mission is active.
     /// </summary>
-    private bool CheckMissileComplete()
+    private bool CheckMissionComplete()
     {
         //do 3 cap
         if (keyMission == 0 && (star == 3))

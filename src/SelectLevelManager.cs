@@ -123,10 +123,10 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
         base.Awake();
         // InitLevel must run before the mode is chosen, because SelectModeCampain reads the
         // totalStar sum built there.
-        TimerSelectLevel();
+        InitSelectLevel();
     }
 
-    void TimerSelectLevel()
+    void InitSelectLevel()
     {
         InitLevel();
         SelectModeCampain(PersistentSingleton<DataEntitySys>.Instance.dataPlayer.ControlModeCompain);

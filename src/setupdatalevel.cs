@@ -858,7 +858,7 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
         // This method only resets the counter and never increments it.
         if (controlAdsCountPlay < 8)
         {
-            CPADS();
+            ReloadScene();
         }
         else
         {
@@ -873,12 +873,12 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
                 }
                 else
                 {
-                    CPADS();
+                    ReloadScene();
                 }
             }
             else
             {
-                CPADS();
+                ReloadScene();
             }
         }
         LevelManager.OnGameStateChange -= EndLevel;
@@ -887,7 +887,7 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
     }
     void CheckReplay()
     {
-        CPADS();
+        ReloadScene();
     }
 
     /// <summary>
@@ -895,7 +895,7 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
     /// interstitial from triggering another reload, and a new interstitial is loaded for the next
     /// time.
     /// </summary>
-    void CPADS()
+    void ReloadScene()
     {
         if (disEsc != null)
         {
