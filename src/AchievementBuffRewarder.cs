@@ -20,7 +20,7 @@ public class AchievementBuffRewarder : PersistentSingleton<AchievementBuffReward
     
     public DataBuff dataBuff;
 
-    int getBonusGemViewAds = 1000;
+    int bonusGemViewAds = 1000;
 
     public int keyFreeVideoReward = -1;
     private bool acceptRewardedVideo = false;
@@ -163,13 +163,13 @@ public class AchievementBuffRewarder : PersistentSingleton<AchievementBuffReward
         {
             // The initial 1000 is always replaced by the remote-config value here, before it is
             // used.
-            getBonusGemViewAds = PersistentSingleton<RemoteConfigManager>.Instance.numberGemBonusViewAds;
-            Singleton<MenuManager>.Instance.ShowNotifyMenuSmall("RECEIVED FREE " + getBonusGemViewAds + " GEMS");
-            PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems += getBonusGemViewAds;
+            bonusGemViewAds = PersistentSingleton<RemoteConfigManager>.Instance.numberGemBonusViewAds;
+            Singleton<MenuManager>.Instance.ShowNotifyMenuSmall("RECEIVED FREE " + bonusGemViewAds + " GEMS");
+            PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems += bonusGemViewAds;
             PersistentSingleton<DataEntitySys>.Instance.SaveEntityPlayer();
             Singleton<MenuManager>.Instance.UpdateTextGem();
             FirebaseLogger.LogVideoComplete(0, "Admob", "Menu", "Get_Free_Gem");
-            FirebaseLogger.LogCoinChange("Gem", getBonusGemViewAds, PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems, FirebaseLogger.COIN_CHANGE_TYPE_VIEW_VIDEO);
+            FirebaseLogger.LogCoinChange("Gem", bonusGemViewAds, PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems, FirebaseLogger.COIN_CHANGE_TYPE_VIEW_VIDEO);
         }
         else if (keyFreeVideoReward == 1)
         {

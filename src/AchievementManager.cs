@@ -73,25 +73,25 @@ public class AchievementManager : Singleton<AchievementManager>
     /// Index 7 is the Endless score entry. It shows only the target and the reward, with no bar
     /// value or progress count.
     /// </summary>
-    void ShowInfoAchievement(int i, int a, int b)
+    void ShowInfoAchievement(int i, int progress, int target)
     {
         if (i != 7)
         {
             // Progress past the target is clamped, so the bar stays full. For example, 45/30 = 1.5
             // becomes 1.
-            float currentValueTracking = (float)a / (float)b;
+            float currentValueTracking = (float)progress / (float)target;
             if (currentValueTracking > 1)
             {
                 currentValueTracking = 1;
             }
             uiAchievements[i].barProgress.Value = currentValueTracking;
             uiAchievements[i].uiTxtNameA.text = uiAchievements[i].nameA;
-            uiAchievements[i].uiTxtProgressA.text = a + "/" + b;
+            uiAchievements[i].uiTxtProgressA.text = progress + "/" + target;
             uiAchievements[i].uiTxtRewardA.text = "+" + listProgressA[i].rewardTargetAchievement;
         }
         else
         {
-            uiAchievements[i].uiTxtNameA.text = "Reach " + b + " points Endless";
+            uiAchievements[i].uiTxtNameA.text = "Reach " + target + " points Endless";
             uiAchievements[i].uiTxtProgressA.text = string.Empty;
             uiAchievements[i].uiTxtRewardA.text = "+" + listProgressA[i].rewardTargetAchievement;
 
@@ -125,13 +125,13 @@ public class AchievementManager : Singleton<AchievementManager>
 
         // The level is raised only after the gems are added and saved.
         listProgressA[key].levelAchievement++;
-        int statusIntA = listProgressA[key].levelAchievement;
+        int levelAchievement = listProgressA[key].levelAchievement;
         // The target grows by the initial target per level. For example, an initial target of 10
         // at level 2 gives 10 + 2*10 = 30.
-        listProgressA[key].targetAchievement = data.dataAchievements[key].initTargetAchievement + (statusIntA * data.dataAchievements[key].initTargetAchievement);
+        listProgressA[key].targetAchievement = data.dataAchievements[key].initTargetAchievement + (levelAchievement * data.dataAchievements[key].initTargetAchievement);
         // Example: an initial reward of 50 plus 3 levels at 20 each gives 110. Any result above
         // 300 is set to 350.
-        listProgressA[key].rewardTargetAchievement = data.dataAchievements[key].initRewardAchivement + (statusIntA * data.dataAchievements[key].increaseRewardAchievement);
+        listProgressA[key].rewardTargetAchievement = data.dataAchievements[key].initRewardAchivement + (levelAchievement * data.dataAchievements[key].increaseRewardAchievement);
         if (listProgressA[key].rewardTargetAchievement > 300)
         {
             listProgressA[key].rewardTargetAchievement = 350;

@@ -28,7 +28,7 @@ public class BaseEnemyAI : BaseEnemy
     public Sequence tweenGoTPointSeq;
     public List<UbhShotCtrl> ubhShotCtrl;
 
-    private Vector2 processQRotate;
+    private Vector2 lookDirection;
     private float rot_z;
     private Vector3 axis = Vector3.forward;
     [BoxGroup("CAMERA SHAKE", true, true, 00)]
@@ -148,8 +148,8 @@ public class BaseEnemyAI : BaseEnemy
 
                                     if (distanceLookAhead > check)
                                     {
-                                        processQRotate = (t.position - (Vector2)transform.position).normalized;
-                                        rot_z = (Mathf.Atan2(processQRotate.y, processQRotate.x)) * Mathf.Rad2Deg;
+                                        lookDirection = (t.position - (Vector2)transform.position).normalized;
+                                        rot_z = (Mathf.Atan2(lookDirection.y, lookDirection.x)) * Mathf.Rad2Deg;
                                         Quaternion target = Quaternion.AngleAxis(rot_z, axis);
                                         transform.rotation = Quaternion.Slerp(transform.rotation, target, t.speedLook);
                                     }
@@ -212,8 +212,8 @@ public class BaseEnemyAI : BaseEnemy
 
                                     if (distanceLookAhead > check)
                                     {
-                                        processQRotate = (t.position - (Vector2)transform.position).normalized;
-                                        rot_z = (Mathf.Atan2(processQRotate.y, processQRotate.x)) * Mathf.Rad2Deg;
+                                        lookDirection = (t.position - (Vector2)transform.position).normalized;
+                                        rot_z = (Mathf.Atan2(lookDirection.y, lookDirection.x)) * Mathf.Rad2Deg;
                                         Quaternion target = Quaternion.AngleAxis(rot_z, axis);
                                         transform.rotation = Quaternion.Slerp(transform.rotation, target, t.speedLook);
                                     }
@@ -276,8 +276,8 @@ public class BaseEnemyAI : BaseEnemy
         }
 
         // The path spawns at the enemy's position and uses the prefab's own rotation.
-        Transform currentPathTransform = PoolManager.Pools["PathPool"].prefabs[attrSetPath.newPath.name];
-        newPathTransform = PoolManager.Pools["PathPool"].Spawn(attrSetPath.newPath.transform, this.transform.position, currentPathTransform.rotation);
+        Transform pathPrefab = PoolManager.Pools["PathPool"].prefabs[attrSetPath.newPath.name];
+        newPathTransform = PoolManager.Pools["PathPool"].Spawn(attrSetPath.newPath.transform, this.transform.position, pathPrefab.rotation);
         var bP = newPathTransform.GetComponent<BezierPathManager>();
         // A Bezier path must be calculated before it is assigned. Any other path is taken as a
         // plain PathManager.
@@ -513,12 +513,12 @@ public class BaseEnemyAI : BaseEnemy
 
     private void PoolItemWhileDie()
     {
-        foreach (var q in itemRequire)
+        foreach (var require in itemRequire)
         {
-            if (q != null)
+            if (require != null)
             {
-                string poolName = q.gemRequire.ToString();
-                int numberItem = q.number;
+                string poolName = require.gemRequire.ToString();
+                int numberItem = require.number;
                 while (numberItem > 0)
                 {
                     numberItem--;

@@ -23,8 +23,8 @@ public class BehaviorMissile : MonoBehaviour
     private bool acceptRot = true;
     private Quaternion wantedRotationMissile;
     private Vector3 zoneMissileNonTarget;
-    private Vector3 at = Vector3.zero;
-    private Vector3 oldnat = Vector3.zero;
+    private Vector3 curvePoint = Vector3.zero;
+    private Vector3 moveDelta = Vector3.zero;
     private Vector3 zeroVt = Vector3.zero;
     /// <summary>
     /// Setting this value restarts the curve and clears the trail so no line is drawn from the old
@@ -61,16 +61,16 @@ public class BehaviorMissile : MonoBehaviour
             // t goes from 0 to 1 over the curve's duration. For example, with duration 1.1 and
             // 0.55 s elapsed, t is 0.5.
             t = currentDuration / duration;
-            at = CalculateBezierPoint(t, tempStartPos, zoneMissileNonTarget, setDirectMotion);
-            oldnat = at - transform.position;
+            curvePoint = CalculateBezierPoint(t, tempStartPos, zoneMissileNonTarget, setDirectMotion);
+            moveDelta = curvePoint - transform.position;
             // When the position has not changed, LookRotation would get a zero vector, so rotation
             // is skipped.
-            if (oldnat != zeroVt)
+            if (moveDelta != zeroVt)
             {
-                wantedRotationMissile = Quaternion.LookRotation(oldnat * Time.deltaTime);
+                wantedRotationMissile = Quaternion.LookRotation(moveDelta * Time.deltaTime);
                 transform.rotation = wantedRotationMissile;
             }
-            transform.position = at;
+            transform.position = curvePoint;
             currentDuration += Time.deltaTime;
             // A missile that is seeking a target leaves the curve halfway through and is launched
             // forward.
@@ -96,9 +96,9 @@ public class BehaviorMissile : MonoBehaviour
 
         return point;
     }
-    public void SetupSpeedAndDuration(float speedFire, float durationBezier, Vector3 pos, Vector3 dir, Vector3 distanceEnd)
+    public void SetupSpeedAndDuration(float speedFire, float durationBezier, Vector3 pos, Vector3 dir, Vector3 endPosition)
     {
-        zoneMissileNonTarget = distanceEnd;
+        zoneMissileNonTarget = endPosition;
         speedMovement = speedFire;
         duration = durationBezier;
 

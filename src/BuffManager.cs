@@ -46,18 +46,18 @@ public class BuffManager : Singleton<BuffManager>
         txtNumberGemBonus.text = "+" + ValueBonus;
 
         //First Run =======
-        int keyValueWhenBuffiHave = PlayerPrefs.GetInt("KeyStatusBuff");
+        int statusBuff = PlayerPrefs.GetInt("KeyStatusBuff");
 
         // With no saved timestamp the end is one second ahead, so the timer finishes almost at
         // once.
         unbiasedTimerEndTimestamp = ReadTimestamp("timerBuff", UnbiasedTime.Instance.Now().AddSeconds(1));
 
         // Any other stored value leaves statusB as it was in the Inspector.
-        if (keyValueWhenBuffiHave == 0)
+        if (statusBuff == 0)
         {
             statusB = StatusBuff.Ready;
         }
-        else if (keyValueWhenBuffiHave == 2)
+        else if (statusBuff == 2)
         {
             int buffCurrentKey = PlayerPrefs.GetInt("KeyBuff");
             // Shows the icon of the buff already running, without the popup text.
@@ -66,7 +66,7 @@ public class BuffManager : Singleton<BuffManager>
             //Timer
             statusB = StatusBuff.Active;
         }
-        else if (keyValueWhenBuffiHave == 3)
+        else if (statusBuff == 3)
         {
             statusB = StatusBuff.Wait;
         }
@@ -187,9 +187,9 @@ public class BuffManager : Singleton<BuffManager>
         statusB = StatusBuff.Active;
     }
 
-    private void ProcessRandomBuffIcon(int i, bool showtext = false)
+    private void ProcessRandomBuffIcon(int buffKey, bool showtext = false)
     {
-        switch (i)
+        switch (buffKey)
         {
             case 0:
                 if (showtext == true)

@@ -19,9 +19,9 @@ public class ChangeIconItemGem : Singleton<ChangeIconItemGem>
     /// <summary>
     /// Key 0 shows the gem icon; any other value shows the candy icon.
     /// </summary>
-    public void ChangeIcon(int k)
+    public void ChangeIcon(int key)
     {
-        if (k == 0)
+        if (key == 0)
         {
             img.sprite = iconGem;
         }

@@ -94,8 +94,8 @@ public class ChildTrigger : MonoBehaviour
 		damageBulletMissile = data.damageMissile + (int)(data.damageMissile * PersistentSingleton<DataEntitySys>.Instance.damageMissile);
 		damageBulletWingMan = data.damageGunWingMan + (int)(data.damageGunWingMan * PersistentSingleton<DataEntitySys>.Instance.damageWingMan);
 		foreach (LevelGunStandard item in data.levelGun) {
-			int dm = item.damageGunStandard + (int)(item.damageGunStandard * PersistentSingleton<DataEntitySys>.Instance.damageGunStandard);
-			damageBulletNormal.Add (dm);			
+			int damage = item.damageGunStandard + (int)(item.damageGunStandard * PersistentSingleton<DataEntitySys>.Instance.damageGunStandard);
+			damageBulletNormal.Add (damage);			
 		}
 		if (idPlane.Equals (1)) {
 			damageBulletSkillSpecial = (int)(PersistentSingleton<DataEntitySys>.Instance.damageSkill [1]);

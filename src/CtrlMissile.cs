@@ -20,9 +20,9 @@ public class CtrlMissile : UbhBaseShot
             bullet.transform.rotation = transform.rotation;
             // The bullet prefab must have a MissileHommingCtrl component, or this call fails on
             // null.
-            var sc = bullet.GetComponent<MissileHommingCtrl>();
+            var homing = bullet.GetComponent<MissileHommingCtrl>();
 
-            sc.FindTarget();
+            homing.FindTarget();
         }
     }
 }

@@ -172,34 +172,34 @@ public class DailyReward : MonoBehaviour
         TTUIPage.ClosePage<UiDailyGift>();
     }
 
-    private void RewardGift(int k, int c)
+    private void RewardGift(int amount, int index)
     {
         // The reward type comes from the entry at the current DaysCount. Types other than Gem,
         // Shield and Skill grant nothing.
-        switch (dataDaily.dataR[DaysCount].dataRewards[c].typeReward)
+        switch (dataDaily.dataR[DaysCount].dataRewards[index].typeReward)
         {
             case "Gem":
                 {
-                    DataEntitySys.Instance.dataPlayer.currentGems += k;
+                    DataEntitySys.Instance.dataPlayer.currentGems += amount;
                     break;
                 }
             case "Shield":
                 {
-                    DataEntitySys.Instance.dataPlayer.currentShield += k;
+                    DataEntitySys.Instance.dataPlayer.currentShield += amount;
                     break;
                 }
             case "Skill":
                 {
-                    DataEntitySys.Instance.dataPlayer.currentSkill += k;
+                    DataEntitySys.Instance.dataPlayer.currentSkill += amount;
                     break;
                 }
         }
     }
 
-    private void RewardGemEveryDayForPlayer(int d)
+    private void RewardGemEveryDayForPlayer(int day)
     {
         // Entries with exactly two rewards grant both. Any other count grants only the first.
-        if (dataDaily.dataR[d].dataRewards.Count == 2)
+        if (dataDaily.dataR[day].dataRewards.Count == 2)
         {
             RewardGift(firstRewardAmount, 0);
             RewardGift(secondRewardAmount, 1);

@@ -113,8 +113,8 @@ public class EnemyChild : BaseEnemyAI
 
 	public void StopShottingNoDelay ()
 	{
-		foreach (UbhShotCtrl sd in ubhShotCtrl) {
-			sd.StopShotRoutine ();
+		foreach (UbhShotCtrl shotCtrl in ubhShotCtrl) {
+			shotCtrl.StopShotRoutine ();
 		}
 	}
 
@@ -134,12 +134,12 @@ public class EnemyChild : BaseEnemyAI
 	IEnumerator<float> _RunLaserShot ()
 	{
 		if (notifyLaserReadyGun != null && notifyLaserReadyGun.Count > 0) {
-			foreach (GameObject nt in notifyLaserReadyGun) {
-				nt.SetActive (true);
+			foreach (GameObject notify in notifyLaserReadyGun) {
+				notify.SetActive (true);
 			}
 			yield return Timing.WaitForSeconds (delayWarningLaser);
-			foreach (GameObject nt in notifyLaserReadyGun) {
-				nt.SetActive (false);
+			foreach (GameObject notify in notifyLaserReadyGun) {
+				notify.SetActive (false);
 			}
 		}
 		foreach (TwoDLaserPack.SpriteBasedLaser laser in listLaser) {

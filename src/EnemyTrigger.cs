@@ -61,8 +61,8 @@ public class EnemyTrigger : MonoBehaviour
 		damageBulletWingMan = data.damageGunWingMan + (int)(data.damageGunWingMan * PersistentSingleton<DataEntitySys>.Instance.damageWingMan);
 		foreach (LevelGunStandard item in data.levelGun) {
 			if (item != null) {
-				int dm = item.damageGunStandard + (int)(item.damageGunStandard * PersistentSingleton<DataEntitySys>.Instance.damageGunStandard);
-				damageBulletNormal.Add (dm);
+				int damage = item.damageGunStandard + (int)(item.damageGunStandard * PersistentSingleton<DataEntitySys>.Instance.damageGunStandard);
+				damageBulletNormal.Add (damage);
 			}
 		}
 		if (idPlane.Equals (1)) {

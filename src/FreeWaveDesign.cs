@@ -14,8 +14,8 @@ public class FreeWaveDesign : SgkSingleton<FreeWaveDesign>
     {
         base.Awake();
         // Children sharing a name go into one list, so several copies of a turn can run at once.
-        FreeTurnDesign[] tmp = GetComponentsInChildren<FreeTurnDesign>();
-        foreach (FreeTurnDesign f in tmp)
+        FreeTurnDesign[] turns = GetComponentsInChildren<FreeTurnDesign>();
+        foreach (FreeTurnDesign f in turns)
         {
             if (allTurn.ContainsKey(f.name))
             {

@@ -27,10 +27,10 @@ public class GunManager : MonoBehaviour
                     // Only the last shot in the list gets the fire-rate delay, because it sets the
                     // pause before the sequence repeats. Every shot gets the bullet speed. An
                     // empty m_shotList would fail on index -1.
-                    var shotMain = shotCtrl.m_shotList.Count;
+                    var shotCount = shotCtrl.m_shotList.Count;
                     // levelGun indexes attributePlayer.levelGun and must be in range.
-                    shotCtrl.m_shotList[shotMain - 1].m_afterDelay = playerState.attributePlayer.levelGun[levelGun].rateGunStandard;
-                    for (int i = 0; i < shotMain; i++)
+                    shotCtrl.m_shotList[shotCount - 1].m_afterDelay = playerState.attributePlayer.levelGun[levelGun].rateGunStandard;
+                    for (int i = 0; i < shotCount; i++)
                     {
 
                         shotCtrl.m_shotList[i].m_shotObj.m_bulletSpeed = playerState.attributePlayer.levelGun[levelGun].speedGunStandard;
@@ -38,9 +38,9 @@ public class GunManager : MonoBehaviour
                 }
                 else if (gunType == GunType.GunWingManSupport)
                 {
-                    var shotMain = shotCtrl.m_shotList.Count;
-                    shotCtrl.m_shotList[shotMain - 1].m_afterDelay = playerState.attributePlayer.rateWingMan;
-                    for (int i = 0; i < shotMain; i++)
+                    var shotCount = shotCtrl.m_shotList.Count;
+                    shotCtrl.m_shotList[shotCount - 1].m_afterDelay = playerState.attributePlayer.rateWingMan;
+                    for (int i = 0; i < shotCount; i++)
                     {
                         shotCtrl.m_shotList[i].m_shotObj.m_bulletSpeed = playerState.attributePlayer.speedGunWingMan;
                     }

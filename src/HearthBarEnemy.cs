@@ -5,7 +5,7 @@ public class HearthBarEnemy : MonoBehaviour
 public tk2dClippedSprite clip;
 public Transform baseEnemyTransIns;
 public Transform parentHpTrans;
-private Quaternion q = new Quaternion (0, 0, 0, 0);
+private Quaternion mirroredRotation = new Quaternion (0, 0, 0, 0);
 
  [SerializeField,Range(0f,1f)]
 	private float m_value = 1f;
@@ -19,11 +19,11 @@ private Quaternion q = new Quaternion (0, 0, 0, 0);
 
     private void Update()
     {
-        q.x = baseEnemyTransIns.localRotation.x;
-        q.y = baseEnemyTransIns.localRotation.y;
-        q.z = -baseEnemyTransIns.localRotation.z;
-        q.w = baseEnemyTransIns.localRotation.w;
-        parentHpTrans.localRotation = q;
+        mirroredRotation.x = baseEnemyTransIns.localRotation.x;
+        mirroredRotation.y = baseEnemyTransIns.localRotation.y;
+        mirroredRotation.z = -baseEnemyTransIns.localRotation.z;
+        mirroredRotation.w = baseEnemyTransIns.localRotation.w;
+        parentHpTrans.localRotation = mirroredRotation;
     }
 
     public void SetValue (float value, float maxValue) 

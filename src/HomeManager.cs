@@ -61,7 +61,7 @@ public class HomeManager : Singleton<HomeManager> {
     /// Static, so the first-entry delay and NextWave call happen only once per app run, not each
     /// time the home scene loads.
     /// </summary>
-    static bool lag = true;
+    static bool firstEntry = true;
     public static bool initOpenShop = false;
     bool switchPlaneRun;
     protected override void Awake () {
@@ -116,11 +116,11 @@ public class HomeManager : Singleton<HomeManager> {
         LockImageProcess ();
         ShowInfoPlane ();
 
-        if (lag) {
+        if (firstEntry) {
             FirebaseLogger.LogButtonClick ("Menu", "Home");
             yield return Timing.WaitForSeconds (0.25f);
             LevelManagerCore.Instance.NextWave ();
-            lag = false;
+            firstEntry = false;
         }
         yield return Timing.WaitForSeconds (0.05f);
         yield return Timing.WaitForOneFrame;

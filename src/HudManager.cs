@@ -137,9 +137,9 @@ public class HudManager : Singleton<HudManager>
         ph.ChangeGem -= ShowGem;
     }
 
-    public void ShowGem(int a)
+    public void ShowGem(int gems)
     {
-        txtGems.text = a.ToString();
+        txtGems.text = gems.ToString();
     }
 
     public void ShowLive(int numberHearth)

@@ -8,12 +8,12 @@ public class LookAtToPlayer : MonoBehaviour
 
 	string targetLook = "Player";
 	Transform transTarget;
-	Quaternion rotationTemp;
+	Quaternion startRotation;
 
 	// Use this for initialization
 	void Start ()
 	{
-		rotationTemp = transform.rotation;
+		startRotation = transform.rotation;
 	}
 	
 	// Update is called once per frame
@@ -29,7 +29,7 @@ public class LookAtToPlayer : MonoBehaviour
 
 	void OnEnable ()
 	{
-		transform.rotation = rotationTemp;
+		transform.rotation = startRotation;
 	}
 
 	void OnDisable ()

@@ -71,9 +71,9 @@ public class MapLevel : MonoBehaviour
 
     #region Set Active & Count Star from each level
 
-    public void ActiveModeStar(int a)
+    public void ActiveModeStar(int mode)
     {
-        if (a.Equals(0))
+        if (mode.Equals(0))
         {
             if (unlockNormal)
             {
@@ -82,7 +82,7 @@ public class MapLevel : MonoBehaviour
             InitOnceLevel();
             rateStar.GetComponent<Image>().sprite = GetSprRatingStar(numberStar);
         }
-        else if (a.Equals(1))
+        else if (mode.Equals(1))
         {
             if (numberStar2 != 0)
             {
@@ -95,7 +95,7 @@ public class MapLevel : MonoBehaviour
             InitOnceLevel();
             rateStar.GetComponent<Image>().sprite = GetSprRatingStar(numberStar2);
         }
-        else if (a.Equals(2))
+        else if (mode.Equals(2))
         {
             if (numberStar3 != 0)
             {

@@ -201,12 +201,12 @@ public class MenuManager : Singleton<MenuManager> {
                 PlayerPrefsMapper.Save(dataa);
             }
         }
-        DataReleasePlane dta = new DataReleasePlane
+        DataReleasePlane firstPlane = new DataReleasePlane
         {
             number = 0,
             unlockPlane = true
         };
-        PlayerPrefsMapper.Save(dta);
+        PlayerPrefsMapper.Save(firstPlane);
     }
 
     bool CheckConditionLevel () {

@@ -102,13 +102,13 @@ public class MissionManager : Singleton<MissionManager>
     }
     private int numberMissionComplete = 0;
     private Vector3 vt3BgMission = new Vector3(1, 0, 1);
-    private MissionDataEntity mde = new MissionDataEntity();
+    private MissionDataEntity missionEntity = new MissionDataEntity();
     private MissionDataEntity[] arrayMission = new MissionDataEntity[7];
-    private List<int> keyMission = new List<int>();
+    private List<int> completedMissions = new List<int>();
     void Start()
     {
-        mde.CreateEntity();
-        arrayMission = mde.LoadEntity(7);
+        missionEntity.CreateEntity();
+        arrayMission = missionEntity.LoadEntity(7);
         // Process counter starts at -1 on every entry to the screen, before any mission is picked.
         valueProcessMission = -1;
 
@@ -130,7 +130,7 @@ public class MissionManager : Singleton<MissionManager>
             // counts the distinct complete missions hit in this pick, so the loop ends only once
             // all seven are complete.
             numberMissionComplete = 0;
-            keyMission.Clear();
+            completedMissions.Clear();
             while (true)
             {
                 // The range comes from dataMission.missionDailys.Count while arrayMission holds
@@ -138,9 +138,9 @@ public class MissionManager : Singleton<MissionManager>
                 int randomMission = Random.Range(0, dataMission.missionDailys.Count);
                 if (arrayMission[randomMission].complete == true)
                 {
-                    if (!keyMission.Contains(randomMission))
+                    if (!completedMissions.Contains(randomMission))
                     {
-                        keyMission.Add(randomMission);
+                        completedMissions.Add(randomMission);
                         numberMissionComplete += 1;
                     }
                     if (numberMissionComplete >= 7)
@@ -199,7 +199,7 @@ public class MissionManager : Singleton<MissionManager>
         {
             int currentKeyMission = PlayerPrefs.GetInt("KeyMission");
             arrayMission[currentKeyMission].complete = true;
-            mde.SaveEntity(arrayMission[currentKeyMission]);
+            missionEntity.SaveEntity(arrayMission[currentKeyMission]);
             PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems += dataMission.missionDailys[currentKeyMission].rewardMission;
             PersistentSingleton<DataEntitySys>.Instance.SaveEntityPlayer();
             // The gem label lives on the level-select screen, so it is refreshed here directly.
@@ -216,7 +216,7 @@ public class MissionManager : Singleton<MissionManager>
     public void AnimationMission()
     {
         int currentKeyMission = PlayerPrefs.GetInt("KeyMission");
-        string desM = dataMission.missionDailys[currentKeyMission].contentMission;
+        string contentMission = dataMission.missionDailys[currentKeyMission].contentMission;
         // Blocks the level-select back handling while the popup is open; ResetUI turns it back on.
         Singleton<SelectLevelManager>.Instance.isSelectLevel = false; //disable back esc
         panelNotify.SetActive(true);
@@ -227,7 +227,7 @@ public class MissionManager : Singleton<MissionManager>
         LeanTween.delayedCall(0.42f, () =>
         {
             iconRewardMission.SetActive(true);
-            txtContentMission.text = desM;
+            txtContentMission.text = contentMission;
             if(statusMission == StatusMission.CompleteMission)
             {
                 btnGetReward.gameObject.SetActive(true);

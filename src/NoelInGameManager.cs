@@ -28,10 +28,10 @@ public class NoelInGameManager : Singleton<NoelInGameManager>
     /// </summary>
     IEnumerator<float> _TimerStartEventNoel()
     {
-        foreach (var a in dataNoel)
+        foreach (var wave in dataNoel)
         {
-            FreeWaveDesign.Instance.StartTurn(a.nameTurn, this.transform);
-            yield return Timing.WaitForSeconds(a.delayNextTurn);
+            FreeWaveDesign.Instance.StartTurn(wave.nameTurn, this.transform);
+            yield return Timing.WaitForSeconds(wave.delayNextTurn);
         }
     }
 

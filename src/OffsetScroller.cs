@@ -38,9 +38,9 @@ public class OffsetScroller : MonoBehaviour
         // Converts screen pixels to world units. For example, with a 1920-pixel screen and
         // orthographic size 8, 1920/2/8 gives 120 pixels per unit, so a 1200-pixel texture scales
         // to 10.
-        double height = Screen.height / 2d / Camera.main.orthographicSize;
-        float x = (float)((float)texture.width / height) * multipleX;
-        float y = (float)((float)texture.height / height) * multipleY;
+        double pixelsPerUnit = Screen.height / 2d / Camera.main.orthographicSize;
+        float x = (float)((float)texture.width / pixelsPerUnit) * multipleX;
+        float y = (float)((float)texture.height / pixelsPerUnit) * multipleY;
 
         transform.localScale = new Vector3(x, y, 1);
     }

@@ -22,10 +22,10 @@ public class PathPoolingManager : MonoBehaviour
         pool._perPrefabPoolOptions.Clear();
         for (int i = 0; i < pathData.listPath.Count; i++)
         {
-            PrefabPool preEnemi = new PrefabPool();
-            preEnemi.prefab = pathData.listPath[i];
-            preEnemi.preloadAmount = 15;
-            pool._perPrefabPoolOptions.Add(preEnemi);
+            PrefabPool pathPrefabPool = new PrefabPool();
+            pathPrefabPool.prefab = pathData.listPath[i];
+            pathPrefabPool.preloadAmount = 15;
+            pool._perPrefabPoolOptions.Add(pathPrefabPool);
         }
     }
 }

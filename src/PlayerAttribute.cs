@@ -67,11 +67,11 @@ public class PlayerAttribute : MonoBehaviour
 	/// </summary>
 	private void CalRewardTimerEnemyDie(int n)
 	{
-		int num = numberEnemyProgressTimer - n;
-		if (num < 0)
+		int remaining = numberEnemyProgressTimer - n;
+		if (remaining < 0)
 		{
-			num = 0;
+			remaining = 0;
 		}
-		numberEnemyProgressTimer = num;
+		numberEnemyProgressTimer = remaining;
 	}
 }

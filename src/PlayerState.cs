@@ -385,8 +385,8 @@ public class PlayerState : MonoBehaviour
 
 	public void SpawnSpecialSkill()
 	{
-		Transform transform = PoolManager.Pools["PlayerPool"].Spawn(attributePlayer.specialSkill.transform, base.transform.position, Quaternion.identity);
-		transform.GetComponent<SkillCallSupport>().CallSkill();
+		Transform skill = PoolManager.Pools["PlayerPool"].Spawn(attributePlayer.specialSkill.transform, base.transform.position, Quaternion.identity);
+		skill.GetComponent<SkillCallSupport>().CallSkill();
 	}
 
 	/// <summary>
@@ -416,10 +416,10 @@ public class PlayerState : MonoBehaviour
 			{
 				playerH.SubtractHealth();
 			}
-			WwBullet component = c.GetComponent<WwBullet>();
-			if (component != null)
+			WwBullet bullet = c.GetComponent<WwBullet>();
+			if (bullet != null)
 			{
-				component.DespawnBullet();
+				bullet.DespawnBullet();
 			}
 		}
 		else if (c.CompareTag(TAG_Enemy) && PlayerHealth.playerCanDead)

@@ -149,12 +149,12 @@ public class ResultManager : Singleton<ResultManager>
 
         // Each key in enemyKilled costs one frame here. Entries under "NOT_SCORE" are excluded
         // from both the kill count and the spawn total.
-        int c = 0;
+        int killed = 0;
         foreach (KeyValuePair<string, int> item in LevelManager.enemyKilled)
         {
             if (!item.Key.Equals("NOT_SCORE"))
             {
-                c += item.Value;
+                killed += item.Value;
             }
 
             yield return Timing.WaitForOneFrame;
@@ -163,9 +163,9 @@ public class ResultManager : Singleton<ResultManager>
 
         // Kill counts can add up below zero; clamp so the display and the all-killed comparison
         // never see a negative value.
-        if (c < 0)
+        if (killed < 0)
         {
-            c = 0;
+            killed = 0;
         }
 
         int totalEnemy = 0;
@@ -212,7 +212,7 @@ public class ResultManager : Singleton<ResultManager>
 
                     if (!dataLevel.missionTwoPass)
                     {
-                        if (c.Equals(totalEnemy))
+                        if (killed.Equals(totalEnemy))
                         {
                             numberBonusMission++;
                             star++;
@@ -255,7 +255,7 @@ public class ResultManager : Singleton<ResultManager>
 
                     if (!dataLevel.missionTwoPass2)
                     {
-                        if (c.Equals(totalEnemy))
+                        if (killed.Equals(totalEnemy))
                         {
                             numberBonusMission++;
                             star++;
@@ -298,7 +298,7 @@ public class ResultManager : Singleton<ResultManager>
 
                     if (!dataLevel.missionTwoPass3)
                     {
-                        if (c.Equals(totalEnemy))
+                        if (killed.Equals(totalEnemy))
                         {
                             numberBonusMission++;
                             star++;
@@ -464,21 +464,21 @@ public class ResultManager : Singleton<ResultManager>
 
     IEnumerator<float> _ScoreForVictory()
     {
-        int c = 0;
+        int killed = 0;
         foreach (KeyValuePair<string, int> item in LevelManager.enemyKilled)
         {
             if (!item.Key.Equals("NOT_SCORE"))
             {
-                c += item.Value;
+                killed += item.Value;
             }
 
             yield return Timing.WaitForOneFrame;
         }
 
 
-        if (c < 0)
+        if (killed < 0)
         {
-            c = 0;
+            killed = 0;
         }
 
         int totalEnemy = 0;
@@ -491,7 +491,7 @@ public class ResultManager : Singleton<ResultManager>
             totalEnemy += e.Value;
         }
 
-        numberEnemyKilled = c;
+        numberEnemyKilled = killed;
 
 
         yield return Timing.WaitForOneFrame;
@@ -509,7 +509,7 @@ public class ResultManager : Singleton<ResultManager>
         // starRating is computed but not read afterwards. The stored value comes from
         // _CalculateRatingStar.
         var starRating = 1;
-        if (c.Equals(totalEnemy))
+        if (killed.Equals(totalEnemy))
         {
             starRating++;
         }
@@ -526,7 +526,7 @@ public class ResultManager : Singleton<ResultManager>
         rateStarScript.CalculateRatingBonusMission();
         rateStarScript.CalculateStar();
         
-        PersistentSingleton<AchievementBuffRewarder>.Instance.ProcessAchievementsKey(5, c);
+        PersistentSingleton<AchievementBuffRewarder>.Instance.ProcessAchievementsKey(5, killed);
 
         var totalGem = HudManager.GemsReceived;
         var bonusGem = 0;
@@ -620,21 +620,21 @@ public class ResultManager : Singleton<ResultManager>
     /// </summary>
     IEnumerator<float> _ScoreForDefeat()
     {
-        int c = 0;
+        int killed = 0;
         foreach (KeyValuePair<string, int> item in LevelManager.enemyKilled)
         {
             if (!item.Key.Equals("NOT_SCORE"))
             {
-                c += item.Value;
+                killed += item.Value;
             }
 
             yield return Timing.WaitForOneFrame;
         }
 
 
-        if (c < 0)
+        if (killed < 0)
         {
-            c = 0;
+            killed = 0;
         }
 
         defeatD.panelDefeat.SetActive(true);
@@ -656,7 +656,7 @@ public class ResultManager : Singleton<ResultManager>
             totalEnemy += e.Value;
         }
 
-        defeatD.txtRsKill.DOTextInt(0, c, .5f, x => $"{x} / {totalEnemy}");
+        defeatD.txtRsKill.DOTextInt(0, killed, .5f, x => $"{x} / {totalEnemy}");
         defeatD.txtRsGem.DOTextInt(0, totalGem, .5f);
         defeatD.txtRsScore.DOTextInt(0, ZenveZa.LevelManager.Score, .5f);
         // Called while the counters are still tweening, so the gems are credited before the

@@ -10,7 +10,7 @@ public class ScrollImageUI : MonoBehaviour
     /// This ID names the texture whose offset is set; UV offset wraps only if the texture uses
     /// repeat wrap mode.
     /// </summary>
-    private static readonly int nameOffset = Shader.PropertyToID("_MainTex");
+    private static readonly int mainTexId = Shader.PropertyToID("_MainTex");
 
     public Image imgScroll;
     public float tX, tY;
@@ -35,7 +35,7 @@ public class ScrollImageUI : MonoBehaviour
         offset.y = y;
         // Setting the material from an Image edits the shared material, so every image using it
         // scrolls together.
-        imgScroll.material.SetTextureOffset(nameOffset, offset);
+        imgScroll.material.SetTextureOffset(mainTexId, offset);
     }
 
 }

@@ -283,7 +283,7 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
         // Read back from saved data so the rest of the method uses the mode actually in force, not
         // the requested one.
         int valueMode = PersistentSingleton<DataEntitySys>.Instance.dataPlayer.ControlModeCompain;
-        bool videntify = false;
+        bool foundOpenLevel = false;
         MapLevel currentLevel;
         int currentKeyLevel = 0;
 
@@ -298,9 +298,9 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
 
             if (valueMode.Equals(1))
             {
-                if (map.numberStar2.Equals(0) && !videntify)
+                if (map.numberStar2.Equals(0) && !foundOpenLevel)
                 {
-                    videntify = true;
+                    foundOpenLevel = true;
                     currentLevel = map;
                     currentLevel.ForceUnlock();
                     currentLevel.InitOnceLevel();
@@ -309,9 +309,9 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
             }
             else if (valueMode.Equals(2))
             {
-                if (map.numberStar3.Equals(0) && !videntify)
+                if (map.numberStar3.Equals(0) && !foundOpenLevel)
                 {
-                    videntify = true;
+                    foundOpenLevel = true;
                     currentLevel = map;
                     currentLevel.ForceUnlock();
                     currentLevel.InitOnceLevel();
@@ -320,9 +320,9 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
             }
             else if (valueMode.Equals(0))
             {
-                if (map.numberStar.Equals(0) && !videntify)
+                if (map.numberStar.Equals(0) && !foundOpenLevel)
                 {
-                    videntify = true;
+                    foundOpenLevel = true;
                     currentLevel = map;
                     currentLevel.ForceUnlock();
                     currentLevel.InitOnceLevel();
@@ -358,14 +358,14 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
         }
 
         //scroll auto start level
-        int currentKeyl = 0;
+        int targetIndex = 0;
         // index is 1-based; 0 means every level has stars, and the view falls back to the first
         // level.
         if (currentKeyLevel != 0)
         {
-            currentKeyl = currentKeyLevel - 1;
+            targetIndex = currentKeyLevel - 1;
         }
-        RectTransform targetLevel = MapLevels[currentKeyl].GetComponent<RectTransform>();
+        RectTransform targetLevel = MapLevels[targetIndex].GetComponent<RectTransform>();
         // Height above level 0 over 3324 gives the normalized scroll, minus offsetScroll and
         // clamped. For example, 1662 / 3324 = 0.5, then 0.4 with the default 0.1 offset.
         float valueScrollCurrent = targetLevel.anchoredPosition.y - MapLevels[0].GetComponent<RectTransform>().anchoredPosition.y;
@@ -377,11 +377,11 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
         nextLevelAnim.GetComponent<RectTransform>().anchoredPosition = new Vector2(targetLevel.anchoredPosition.x, targetLevel.anchoredPosition.y - 30f);
 
         //check boss ?
-        if (MapLevels[currentKeyl].isBossHere)
+        if (MapLevels[targetIndex].isBossHere)
         {
-            MapLevels[currentKeyl].avatarUnlockBoss.SetActive(true);
+            MapLevels[targetIndex].avatarUnlockBoss.SetActive(true);
         }
-        MapLevels[currentKeyl].imgLevelUnlock.SetActive(false);
+        MapLevels[targetIndex].imgLevelUnlock.SetActive(false);
     }
 
     void InitStateLevel()

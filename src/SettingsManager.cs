@@ -147,12 +147,12 @@ public class SettingsManager : Singleton<SettingsManager>
     }
 
     /// <summary>
-    /// k selects the setting: 0 is sound and any other value is music; a stored 0 means on and
+    /// setting 0 is sound and any other value is music; a stored 0 means on and
     /// unmuted.
     /// </summary>
-    private void ShowImgSoundMusic(int k)
+    private void ShowImgSoundMusic(int setting)
     {
-        if (k == 0)
+        if (setting == 0)
         {
             if (PersistentSingleton<DataEntitySys>.Instance.dataPlayer.ControlSound == 0)
             {

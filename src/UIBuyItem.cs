@@ -30,13 +30,13 @@ public class UIBuyItem : TTUIPage
             BuyItemReadyGameShieldAndSkill(0);
         });
         // The current plane index selects the skill icon; it must be within sprItemBuyInGame.
-        int i = PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentPlane;
+        int planeIndex = PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentPlane;
         transform.Find("PanelBuyItem/buySkill").GetComponent<DOTweenAnimation>().onComplete.AddListener(() =>
         {
             BuyItemReadyGameShieldAndSkill(1);
         });
         transform.Find("PanelBuyItem/imgSkill").GetComponent<Image>().sprite =
-            PersistentSingleton<DataEntitySys>.Instance.sprItemBuyInGame[i];
+            PersistentSingleton<DataEntitySys>.Instance.sprItemBuyInGame[planeIndex];
         txtCurrentGem = transform.Find("PanelBuyItem/txtGemsShop").GetComponent<Text>();
         txtNumberCurrentShield = transform.Find("PanelBuyItem/imgShield/txtShieldB").GetComponent<Text>();
         txtNumberCurrentSkill = transform.Find("PanelBuyItem/imgSkill/txtSkillB").GetComponent<Text>();
@@ -103,22 +103,22 @@ public class UIBuyItem : TTUIPage
     private void UpdateTextUI()
     {
         txtCurrentGem.text = FeatureScripts.XLPriceText(PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems);
-        int a = PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentShield;
-        int b = PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentSkill;
+        int shieldCount = PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentShield;
+        int skillCount = PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentSkill;
 
         // Counts above 99 display as "99+" to fit the label.
-        if (a <= 99)
+        if (shieldCount <= 99)
         {
-            txtNumberCurrentShield.text = a.ToString();
+            txtNumberCurrentShield.text = shieldCount.ToString();
         }
         else
         {
             txtNumberCurrentShield.text = "99+";
         }
 
-        if (b <= 99)
+        if (skillCount <= 99)
         {
-            txtNumberCurrentSkill.text = b.ToString();
+            txtNumberCurrentSkill.text = skillCount.ToString();
         }
         else
         {

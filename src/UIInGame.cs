@@ -57,11 +57,11 @@ public class UIInGame : TTUIPage
         Singleton<HudManager>.Instance.fillbarCooldownShield = transform.Find("btnShield/cooldownShield").GetComponent<Image>();
         // Every child of uiHearth is taken as a heart Image, in child order. Running Awake again
         // would add the same hearts a second time.
-        Transform getListHeart = transform.Find("uiHearth");
-        int countHeart = getListHeart.childCount;
+        Transform heartRoot = transform.Find("uiHearth");
+        int countHeart = heartRoot.childCount;
         for (int i = 0; i < countHeart; i++)
         {
-            Singleton<HudManager>.Instance.heart.Add(getListHeart.GetChild(i).GetComponent<Image>());
+            Singleton<HudManager>.Instance.heart.Add(heartRoot.GetChild(i).GetComponent<Image>());
         }
     }
 

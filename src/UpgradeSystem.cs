@@ -107,7 +107,7 @@ public class UpgradeSystem : Singleton<UpgradeSystem>
         currentIndexLevel = PersistentSingleton<DataEntitySys>.Instance.listId.ToArray();
     }
 
-	#region lol
+	#region Upgrade
     public void SwitchInfoUpgradeImage(int key)
     {
         infoUpgradeImage.sprite = listInfoUpgradeImageSwitch[key];
@@ -161,11 +161,11 @@ public class UpgradeSystem : Singleton<UpgradeSystem>
         return initPrice[currentIndex] + (initPrice[currentIndex] * keyUpgrade);
     }
 
-    private void ChangeUIUpgrade(int[] a)
+    private void ChangeUIUpgrade(int[] levels)
     {
         for (int index = 0; index < listUI.Count; index++)
         {
-            int price = GetPriceUpgradeComponent(index, a[index]);
+            int price = GetPriceUpgradeComponent(index, levels[index]);
             if (price != 0)
             {
                 listUI[index].txtPrice.text = FeatureScripts.XLPriceText(price);
@@ -175,27 +175,27 @@ public class UpgradeSystem : Singleton<UpgradeSystem>
                 listUI[index].txtPrice.text = string.Empty;
             }
             CheckUpgradeFullIndex(index);
-            Image[] temp = listUI[index].imgBarItems;
+            Image[] barItems = listUI[index].imgBarItems;
 
             int number = 0;
             // The bar shows progress within the current tier of 10. Level 23 lights 3 segments,
             // level 30 lights all 10, and level 0 lights none.
-            var t = a[index] % 10;
-            if (t == 0 && CheckUpLevelUpgrade(a[index], arrayCheckUpLevel))
+            var t = levels[index] % 10;
+            if (t == 0 && CheckUpLevelUpgrade(levels[index], arrayCheckUpLevel))
             {
                 t = 10;
             }
 
             // Segments are lit from the last child Image backwards.
-            for (int i = temp.Length - 1; i >= 0; i--)
+            for (int i = barItems.Length - 1; i >= 0; i--)
             {
                 if (number < t)
                 {
-                    temp[i].enabled = true;
+                    barItems[i].enabled = true;
                 }
                 else
                 {
-                    temp[i].enabled = false;
+                    barItems[i].enabled = false;
                 }
                 number++;
             }
@@ -205,11 +205,11 @@ public class UpgradeSystem : Singleton<UpgradeSystem>
     /// Redraws only the upgrade just bought, but re-checks every button, because the gem total has
     /// dropped for all of them.
     /// </summary>
-    private void ChangeUIUpgradeActive(int[] a)
+    private void ChangeUIUpgradeActive(int[] levels)
     {
         int key = keyUpgradeBtn;
 
-        float price = GetPriceUpgradeComponent(key, a[key]);
+        float price = GetPriceUpgradeComponent(key, levels[key]);
         if (price != 0)
         {
             listUI[key].txtPrice.text = FeatureScripts.XLPriceText(price);
@@ -224,31 +224,31 @@ public class UpgradeSystem : Singleton<UpgradeSystem>
             CheckUpgradeFullIndex(i);
         }
         //UI
-        Image[] temp = listUI[key].imgBarItems;
+        Image[] barItems = listUI[key].imgBarItems;
 
         int number = 0;
-        var t = a[key] % 10;
-        if (t == 0 && CheckUpLevelUpgrade(a[key], arrayCheckUpLevel))
+        var t = levels[key] % 10;
+        if (t == 0 && CheckUpLevelUpgrade(levels[key], arrayCheckUpLevel))
         {
             t = 10;
         }
 
-        for (int i = temp.Length - 1; i >= 0; i--)
+        for (int i = barItems.Length - 1; i >= 0; i--)
         {
             if (number < t)
             {
-                temp[i].enabled = true;
+                barItems[i].enabled = true;
             }
             else
             {
-                temp[i].enabled = false;
+                barItems[i].enabled = false;
             }
             // The newest lit segment blinks. Six yoyo loops of 0.15 s (0.9 s) end back on its
             // starting colour.
             if (number == t - 1)
             {
                 int j = i;
-                temp[j].DOColor(transparent, 0.15f).SetLoops(6, LoopType.Yoyo).OnComplete(() =>
+                barItems[j].DOColor(transparent, 0.15f).SetLoops(6, LoopType.Yoyo).OnComplete(() =>
                 {
                     // This is the only place that releases the lock after a successful purchase.
                     lockUpgrade = false;
@@ -367,15 +367,15 @@ public class UpgradeSystem : Singleton<UpgradeSystem>
     }
     private void UpdateLevelTextUpgrade(int key)
     {
-        int temp = currentIndexLevel[key] / 10;
+        int tier = currentIndexLevel[key] / 10;
         // The label shows the tier, so level 30 reads "3" with a full bar.
-        listUI[key].txtLevelUpgrade.text = temp + string.Empty;
+        listUI[key].txtLevelUpgrade.text = tier + string.Empty;
     }
-    private bool CheckUpLevelUpgrade(int a, int[] b)
+    private bool CheckUpLevelUpgrade(int level, int[] fullLevels)
     {
-        for (int index = 0; index < b.Length; index++)
+        for (int index = 0; index < fullLevels.Length; index++)
         {
-            if (a.Equals(b[index]))
+            if (level.Equals(fullLevels[index]))
             {
                 return true;
             }

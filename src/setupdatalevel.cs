@@ -653,16 +653,16 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
         string nameItem = "ItemGems2";
         string nameBullet = "EnemyBullet";
 
-        GameObject[] BulletNotDele = GameObject.FindGameObjectsWithTag(nameBullet);
+        GameObject[] enemyBullets = GameObject.FindGameObjectsWithTag(nameBullet);
 
-        int Length = BulletNotDele.Length;
+        int Length = enemyBullets.Length;
 
         // Each enemy bullet still left on screen is turned into a gem pickup at its position
         // before the bullet is despawned.
         for (int i = Length - 1; i >= 0; i--)
         {
-            PoolManager.Pools["ItemPool"].Spawn(nameItem, BulletNotDele[i].transform.position, Quaternion.identity);
-            BulletNotDele[i].GetComponent<WwBullet>().DespawnBullet();
+            PoolManager.Pools["ItemPool"].Spawn(nameItem, enemyBullets[i].transform.position, Quaternion.identity);
+            enemyBullets[i].GetComponent<WwBullet>().DespawnBullet();
         }
         FirebaseLogger.LogLevelComplete(MapLevel.levelIDSave, DataEntitySys.Instance.dataPlayer.ControlModeCompain);
 

@@ -38,7 +38,7 @@ namespace ZenveZa
         public List<EnemyAction> m_Action = new List<EnemyAction>();
 
         [HideInInspector] public bool isRemoved;
-        private splineMove smtmp;
+        private splineMove splineMoveCache;
 
         [HideInInspector]
         public float[] properties;
@@ -47,13 +47,13 @@ namespace ZenveZa
         #region API FOR TURN
         public string[] GetListActionName()
         {
-            string[] tmp = new string[m_Action.Count];
+            string[] names = new string[m_Action.Count];
             for (int i = 0; i < m_Action.Count; i++)
             {
-                tmp[i] = m_Action[i].displayName;
+                names[i] = m_Action[i].displayName;
             }
 
-            return tmp;
+            return names;
         }
 
         /// <summary>
@@ -183,14 +183,14 @@ namespace ZenveZa
         {
             get
             {
-                if (smtmp == null)
+                if (splineMoveCache == null)
                 {
-                    smtmp = GetComponent<splineMove>();
+                    splineMoveCache = GetComponent<splineMove>();
                 }
 
-                return smtmp;
+                return splineMoveCache;
             }
-            set { smtmp = value; }
+            set { splineMoveCache = value; }
         }
         #endregion
 

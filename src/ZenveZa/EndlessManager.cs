@@ -9,19 +9,19 @@ namespace ZenveZa
     {
         public EndlessLevelManager[] Levels { get; private set; }
         public int CountLevel { get; private set; }
-        private int[] randomInt;
+        private int[] shuffledIndex;
         /// <summary>
         /// Every level starts inactive. CountLevel begins at -1, so the first NextLevel picks
-        /// randomInt[0] and sets the count to 0.
+        /// shuffledIndex[0] and sets the count to 0.
         /// </summary>
         protected override void Awake()
         {
             base.Awake();
             Levels = GetComponentsInChildren<EndlessLevelManager>();
-            randomInt = Fu.BuildShuffledIndexArray(Levels.Length);
-            foreach (var tmp in Levels)
+            shuffledIndex = Fu.BuildShuffledIndexArray(Levels.Length);
+            foreach (var level in Levels)
             {
-                tmp.gameObject.SetActive(false);
+                level.gameObject.SetActive(false);
             }
 
             CountLevel = -1;
@@ -32,8 +32,8 @@ namespace ZenveZa
 
         public virtual EndlessLevelManager NextLevel()
         {
-            // The modulo wraps past the last level. Count 3 with 3 levels reads randomInt[0].
-            EndlessLevelManager random = Levels[randomInt[(CountLevel + 1) % randomInt.Length]];
+            // The modulo wraps past the last level. Count 3 with 3 levels reads shuffledIndex[0].
+            EndlessLevelManager random = Levels[shuffledIndex[(CountLevel + 1) % shuffledIndex.Length]];
             CountLevel++;
             random.gameObject.SetActive(true);
             return random;
