@@ -217,8 +217,7 @@ public class AchievementBuffRewarder : PersistentSingleton<AchievementBuffReward
         int key = PlayerPrefs.GetInt("KeyStatusBuff");
         if (key == (int)KEY_BUFF_VALUE.Activated_Free)
         {
-            int keyBuffReturn = PlayerPrefs.GetInt("KeyBuff");
-            return keyBuffReturn;
+            return PlayerPrefs.GetInt("KeyBuff");
         }
         return -1;
 

@@ -79,7 +79,7 @@ public class AchievementManager : Singleton<AchievementManager>
         {
             // Progress past the target is clamped, so the bar stays full. For example, 45/30 = 1.5
             // becomes 1.
-            float currentValueTracking = (float)progress / (float)target;
+            float currentValueTracking = (float)progress / target;
             if (currentValueTracking > 1)
             {
                 currentValueTracking = 1;

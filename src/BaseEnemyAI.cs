@@ -309,8 +309,7 @@ public class BaseEnemyAI : BaseEnemy
         {
             for (int i = 0; i < attrSetPath.dataAction.Length; i++)
             {
-                var index = i;
-                DataActionSetPath data = attrSetPath.dataAction[index];
+                DataActionSetPath data = attrSetPath.dataAction[i];
                 // data.point indexes the spline's waypoint events. dataSpeed is (new speed,
                 // delay). delayPauseMove is (pause length, shot delay), and a negative delay skips
                 // that action.

@@ -47,8 +47,7 @@ public class MovingPatrolSys
     /// </summary>
     public Vector3 GetPosition()
     {
-        int keyPosition = GetKeyPosition();
-        return positionDebug[keyPosition];
+        return positionDebug[GetKeyPosition()];
     }
 
     private int GetKeyPosition()

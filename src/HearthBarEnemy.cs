@@ -41,7 +41,7 @@ private Quaternion mirroredRotation = new Quaternion (0, 0, 0, 0);
 	{
 		if(maxValue != 0)
 		{
-		SetValue((float)value / (float)maxValue);
+		SetValue((float)value / maxValue);
 		}else
 		{
 		SetValue(0);	

@@ -116,8 +116,7 @@ public class MenuManager : Singleton<MenuManager> {
     public void UpdateTextGem () {
         foreach (Text txtGem in listTextGemPlayer) {
             if (txtGem != null) {
-                string gem = FeatureScripts.XLPriceText(PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems);
-                txtGem.text = gem;
+                txtGem.text = FeatureScripts.XLPriceText(PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems);
             }
         }
     }
@@ -185,10 +184,8 @@ public class MenuManager : Singleton<MenuManager> {
             {
                 number = i
             };
-            DataReleasePlane data = temp;
-            // temp and data are the same object, so data sees the loaded values.
             PlayerPrefsMapper.Load(temp);
-            if (data.unlockPlane)
+            if (temp.unlockPlane)
             {
                 temp = new DataReleasePlane
                 {
@@ -197,8 +194,7 @@ public class MenuManager : Singleton<MenuManager> {
                     numberRemains = 0
 
                 };
-                DataReleasePlane dataa = temp;
-                PlayerPrefsMapper.Save(dataa);
+                PlayerPrefsMapper.Save(temp);
             }
         }
         DataReleasePlane firstPlane = new DataReleasePlane
@@ -222,9 +218,8 @@ public class MenuManager : Singleton<MenuManager> {
     /// </summary>
     private void SetupAttrLevelFromData () {
         for (int i = 0; i < 40; i++) {
-            int temp = i;
             DataLevel data = new DataLevel {
-                Number = temp,
+                Number = i,
                 ratingStar = 0,
                 unlock = false
             };
@@ -264,8 +259,8 @@ public class MenuManager : Singleton<MenuManager> {
         if (loading) {
             // The extra 0.1 lets the bar reach full, since with activation held off Unity reports
             // load progress of at most 0.9.
-            float temp = synSceneSelectLevel.progress + 0.1f;
-            lerpValue = Mathf.Lerp (lerpValue, temp, Time.deltaTime + speedLoading);
+            float targetProgress = synSceneSelectLevel.progress + 0.1f;
+            lerpValue = Mathf.Lerp (lerpValue, targetProgress, Time.deltaTime + speedLoading);
             progressCircle.fillAmount = lerpValue;
             // Activation is allowed once the bar looks full, even if the load is still going.
             if (synSceneSelectLevel.isDone || lerpValue > .99f) {

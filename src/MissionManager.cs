@@ -167,8 +167,7 @@ public class MissionManager : Singleton<MissionManager>
         int currentKeyMission = PlayerPrefs.GetInt("KeyMission");
         if (currentKeyMission != -1)
         {
-            string contentMission = dataMission.missionDailys[currentKeyMission].contentMission;
-            descriptionMission = contentMission;
+            descriptionMission = dataMission.missionDailys[currentKeyMission].contentMission;
             if (statusMission == StatusMission.ProgressMission)
             {
                 imgStatusMission.sprite = dataMission.sprIconMissionInComplete;

@@ -39,8 +39,8 @@ public class OffsetScroller : MonoBehaviour
         // orthographic size 8, 1920/2/8 gives 120 pixels per unit, so a 1200-pixel texture scales
         // to 10.
         double pixelsPerUnit = Screen.height / 2d / Camera.main.orthographicSize;
-        float x = (float)((float)texture.width / pixelsPerUnit) * multipleX;
-        float y = (float)((float)texture.height / pixelsPerUnit) * multipleY;
+        float x = (float)(texture.width / pixelsPerUnit) * multipleX;
+        float y = (float)(texture.height / pixelsPerUnit) * multipleY;
 
         transform.localScale = new Vector3(x, y, 1);
     }

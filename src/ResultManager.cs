@@ -529,10 +529,9 @@ public class ResultManager : Singleton<ResultManager>
         PersistentSingleton<AchievementBuffRewarder>.Instance.ProcessAchievementsKey(5, killed);
 
         var totalGem = HudManager.GemsReceived;
-        var bonusGem = 0;
         // The bonus is paid only for missions first passed this run. Example: with rewardGemsStar
         // 20 and two new missions, the bonus is 40.
-        bonusGem += GetGemBonusMission() * numberBonusMission;
+        var bonusGem = GetGemBonusMission() * numberBonusMission;
         totalEnemyWin = totalEnemy;
         // Needs totalEnemyWin and numberEnemyKilled set above; CheckMissionComplete reads both.
         ProcessDailyMission();

@@ -284,7 +284,6 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
         // the requested one.
         int valueMode = PersistentSingleton<DataEntitySys>.Instance.dataPlayer.ControlModeCompain;
         bool foundOpenLevel = false;
-        MapLevel currentLevel;
         int currentKeyLevel = 0;
 
         int index = 0;
@@ -301,9 +300,8 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
                 if (map.numberStar2.Equals(0) && !foundOpenLevel)
                 {
                     foundOpenLevel = true;
-                    currentLevel = map;
-                    currentLevel.ForceUnlock();
-                    currentLevel.InitOnceLevel();
+                    map.ForceUnlock();
+                    map.InitOnceLevel();
                     currentKeyLevel = index;
                 }
             }
@@ -312,9 +310,8 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
                 if (map.numberStar3.Equals(0) && !foundOpenLevel)
                 {
                     foundOpenLevel = true;
-                    currentLevel = map;
-                    currentLevel.ForceUnlock();
-                    currentLevel.InitOnceLevel();
+                    map.ForceUnlock();
+                    map.InitOnceLevel();
                     currentKeyLevel = index;
                 }
             }
@@ -323,9 +320,8 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
                 if (map.numberStar.Equals(0) && !foundOpenLevel)
                 {
                     foundOpenLevel = true;
-                    currentLevel = map;
-                    currentLevel.ForceUnlock();
-                    currentLevel.InitOnceLevel();
+                    map.ForceUnlock();
+                    map.InitOnceLevel();
                     currentKeyLevel = index;
                 }
             }
@@ -386,11 +382,8 @@ public class SelectLevelManager : Singleton<SelectLevelManager>
 
     void InitStateLevel()
     {
-        int incrementNum = MapLevels.Count;
-        for (int i = 0; i < incrementNum; i++)
+        for (int index = 0; index < MapLevels.Count; index++)
         {
-            int index = i;
-
             DataLevel dataLevel = new DataLevel()
             {
                 Number = index

@@ -59,7 +59,7 @@ public class SelectModeManager : Singleton<SelectModeManager>
 
         // With no stored timestamp the refill time defaults to now, so the remaining time is zero
         // or less and a first launch grants a ticket at once.
-        unbisedTimeLeftNumber = ReadTimestamp("unbisedTimeLeftNumber", UnbiasedTime.Instance.Now().AddSeconds(0));
+        unbisedTimeLeftNumber = ReadTimestamp("unbisedTimeLeftNumber", UnbiasedTime.Instance.Now());
         unbiasedRemaining = unbisedTimeLeftNumber - UnbiasedTime.Instance.Now();
         // Grants only one ticket on start, however long the app was closed; further tickets come
         // from the running timer.

@@ -44,10 +44,6 @@ public class SettingsManager : Singleton<SettingsManager>
     public GameObject panelShowCredit;
     public SkeletonGraphic ske;
 
-    public SettingsManager()
-    {
-    }
-
     public void SettingInGameOpen()
     {
         // Level name and difficulty are shown only outside endless mode; the level number is shown

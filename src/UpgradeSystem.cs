@@ -209,7 +209,7 @@ public class UpgradeSystem : Singleton<UpgradeSystem>
     {
         int key = keyUpgradeBtn;
 
-        float price = GetPriceUpgradeComponent(key, levels[key]);
+        int price = GetPriceUpgradeComponent(key, levels[key]);
         if (price != 0)
         {
             listUI[key].txtPrice.text = FeatureScripts.XLPriceText(price);
@@ -247,8 +247,7 @@ public class UpgradeSystem : Singleton<UpgradeSystem>
             // starting colour.
             if (number == t - 1)
             {
-                int j = i;
-                barItems[j].DOColor(transparent, 0.15f).SetLoops(6, LoopType.Yoyo).OnComplete(() =>
+                barItems[i].DOColor(transparent, 0.15f).SetLoops(6, LoopType.Yoyo).OnComplete(() =>
                 {
                     // This is the only place that releases the lock after a successful purchase.
                     lockUpgrade = false;

@@ -655,11 +655,9 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
 
         GameObject[] enemyBullets = GameObject.FindGameObjectsWithTag(nameBullet);
 
-        int Length = enemyBullets.Length;
-
         // Each enemy bullet still left on screen is turned into a gem pickup at its position
         // before the bullet is despawned.
-        for (int i = Length - 1; i >= 0; i--)
+        for (int i = enemyBullets.Length - 1; i >= 0; i--)
         {
             PoolManager.Pools["ItemPool"].Spawn(nameItem, enemyBullets[i].transform.position, Quaternion.identity);
             enemyBullets[i].GetComponent<WwBullet>().DespawnBullet();

@@ -289,8 +289,7 @@ namespace ZenveZa
             }
             else
             {
-                PathManager tmpPath = newPathTransform.GetComponent<PathManager>();
-                M_SplineMove.SetPath(tmpPath);
+                M_SplineMove.SetPath(newPathTransform.GetComponent<PathManager>());
             }
 
             StartCoroutine(PauseAndResumeMoveAfterFrame(M_SplineMove.speed, framePauseAfterSetPath));
