@@ -31,9 +31,9 @@ public class BaseEnemyAI : BaseEnemy
     private Vector2 lookDirection;
     private float rot_z;
     private Vector3 axis = Vector3.forward;
-    [BoxGroup("CAMERA SHAKE", true, true, 00)]
+    [BoxGroup("CAMERA SHAKE", true, true, 0)]
     public bool shakeItCameraNormal;
-    [BoxGroup("CAMERA SHAKE", true, false, 00)]
+    [BoxGroup("CAMERA SHAKE", true, false, 0)]
     public bool shakeItCameraBoss;
 
     #region Spawn item when enemy die

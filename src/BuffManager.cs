@@ -53,11 +53,11 @@ public class BuffManager : Singleton<BuffManager>
         unbiasedTimerEndTimestamp = ReadTimestamp("timerBuff", UnbiasedTime.Instance.Now().AddSeconds(1));
 
         // Any other stored value leaves statusB as it was in the Inspector.
-        if (statusBuff == 0)
+        if (statusBuff == (int)StatusBuff.Ready)
         {
             statusB = StatusBuff.Ready;
         }
-        else if (statusBuff == 2)
+        else if (statusBuff == (int)StatusBuff.Active)
         {
             int buffCurrentKey = PlayerPrefs.GetInt("KeyBuff");
             // Shows the icon of the buff already running, without the popup text.
@@ -66,7 +66,7 @@ public class BuffManager : Singleton<BuffManager>
             //Timer
             statusB = StatusBuff.Active;
         }
-        else if (statusBuff == 3)
+        else if (statusBuff == (int)StatusBuff.Wait)
         {
             statusB = StatusBuff.Wait;
         }
@@ -101,7 +101,7 @@ public class BuffManager : Singleton<BuffManager>
                     ShowStatusBuffButton();
 
                     //Processed Buff Done ->>>
-                    PlayerPrefs.SetInt("KeyStatusBuff", 3);
+                    PlayerPrefs.SetInt("KeyStatusBuff", (int)StatusBuff.Wait);
                     statusB = StatusBuff.Wait;
                 }
             }
@@ -122,7 +122,7 @@ public class BuffManager : Singleton<BuffManager>
                     timer.text = string.Empty;
                     ShowStatusBuffButton();
 
-                    PlayerPrefs.SetInt("KeyStatusBuff", 0);
+                    PlayerPrefs.SetInt("KeyStatusBuff", (int)StatusBuff.Ready);
                     statusB = StatusBuff.Ready;
                 }
             }
@@ -183,7 +183,7 @@ public class BuffManager : Singleton<BuffManager>
         ProcessRandomBuffIcon(randomKeyBuff, true);
         ShowStatusBuffButton();
 
-        PlayerPrefs.SetInt("KeyStatusBuff", 2);
+        PlayerPrefs.SetInt("KeyStatusBuff", (int)StatusBuff.Active);
         statusB = StatusBuff.Active;
     }
 

@@ -22,7 +22,7 @@ public class EnvScrollMap : Singleton<EnvScrollMap>
         {
             // The key must be set before the video opens, because the close callback reads it to
             // pick the reward. Key 0 means free gems.
-            AchievementBuffRewarder.Instance.GetFreeGemWithVideoReward(0);
+            AchievementBuffRewarder.Instance.GetFreeGemWithVideoReward(KeyPlaneToWatch.FreeGem);
             IronSource.Agent.showRewardedVideo();
             FirebaseLogger.LogVideoShowStart(0, "Admob", "Menu", "Get_Free_Gem");
         }

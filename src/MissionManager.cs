@@ -149,7 +149,7 @@ public class MissionManager : Singleton<MissionManager>
                         // -1 marks "no mission left"; the block below reads it to show "COMPLETE"
                         // instead of indexing missionDailys.
                         PlayerPrefs.SetInt("KeyMission", -1);
-                        PlayerPrefs.SetInt("KeyStatusMission", 0);
+                        PlayerPrefs.SetInt("KeyStatusMission", (int)StatusMission.SelectMission);
                         break;
                     }
                     continue;
@@ -157,7 +157,7 @@ public class MissionManager : Singleton<MissionManager>
                 else
                 {
                     PlayerPrefs.SetInt("KeyMission", randomMission);
-                    PlayerPrefs.SetInt("KeyStatusMission", 1);
+                    PlayerPrefs.SetInt("KeyStatusMission", (int)StatusMission.ProgressMission);
                     statusMission = StatusMission.ProgressMission;
                     break;
                 }
@@ -205,7 +205,7 @@ public class MissionManager : Singleton<MissionManager>
             Singleton<SelectLevelManager>.Instance.txtCurrentGems.text = FeatureScripts.XLPriceText(PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems);
 
             btnGetReward.gameObject.SetActive(false);
-            PlayerPrefs.SetInt("KeyStatusMission", 0);
+            PlayerPrefs.SetInt("KeyStatusMission", (int)StatusMission.SelectMission);
             statusMission = StatusMission.SelectMission;
             ResetUI();
         }

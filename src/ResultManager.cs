@@ -712,7 +712,7 @@ public class ResultManager : Singleton<ResultManager>
         {
             if (CheckMissionComplete())
             {
-                PlayerPrefs.SetInt("KeyStatusMission", 2);
+                PlayerPrefs.SetInt("KeyStatusMission", (int)MissionManager.StatusMission.CompleteMission);
             }
         }
     }

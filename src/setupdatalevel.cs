@@ -213,9 +213,9 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
         if (stateGame == StateGame.ReadyGame)
         {
             idLevel = levelProcessScript.IDLevel;
-            // This waits 5.0 / 100.0 = 0.05 s of real time before the first state switch is
+            // This waits 0.05 s of real time before the first state switch is
             // applied.
-            yield return Observable.Timer(TimeSpan.FromSeconds((5.0 / 100.0))).ToYieldInstruction();
+            yield return Observable.Timer(TimeSpan.FromSeconds(0.05)).ToYieldInstruction();
         }
 
         StateGameSwitched(stateGame);
@@ -685,7 +685,7 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
 
         a.DOMoveY(-3f, 0.7f).SetRelative().OnComplete(() =>
         {
-            HudManager.gameState = 2;
+            HudManager.gameState = HudManager.GameState.Victory;
             GetResultEndLevel();
             // The target is this manager's own y plus 10, not the plane's y, so the plane flies
             // off screen before it is despawned.
