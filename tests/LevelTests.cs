@@ -9,7 +9,7 @@ using static GameRun;
 using ZenveZa;
 using Player = ZenveZa.QuickAccess.Player;
 
-// Level select, a level played to victory, and the results (issue 14).
+// Level select, a level played to victory, and the results.
 public class LevelTests {
     // From the tap on the pre-level shop to the full result page of Level1, moving under the second wave.
     static readonly string[] Win = { "tap", "wait 5", "drag 0 0", "drag -2.5 0", "wait 2.5", "drag 2.5 0", "wait 3", "release", "wait 12" };

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameRun;
 
-// Issue 11: browsing and buying planes, free plays, upgrades, gem labels and the upgrade badge.
+// Browsing and buying planes, free plays, upgrades, gem labels and the upgrade badge.
 public class PlaneTests {
 
     // Home on a save with these gems and candy (the first start adds 200 candy); more saves what else the test needs.

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameRun;
 
-// Menu jobs of issue 13: video rewards, buff, achievements, daily missions, settings, quit.
+// Menu jobs: video rewards, buff, achievements, daily missions, settings, quit.
 public class RewardTests {
 
     static ProgressTargetAchievement Row (int n) { return Load (new ProgressTargetAchievement { number = n }); }

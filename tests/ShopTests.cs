@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameRun;
 
-// Issue 12: gem shop, home offers, the automatic promo popup, event mode and the event shop.
+// Gem shop, home offers, the automatic promo popup, event mode and the event shop.
 public class ShopTests {
 
     // Home on a save of a played game (no gift due today) with the given player record and saved values.
