@@ -48,14 +48,14 @@ public class SelectModeManager : Singleton<SelectModeManager>
     private void OnDestroy()
     {
         disEsc.Dispose();
-        AdManager.RewardedAdCompleted -= ViewAdsCompleteToPlay;
+        Advertising.RewardedAdCompleted -= ViewAdsCompleteToPlay;
 
     }
 
     void Start()
     {
-        AdManager.RewardedAdCompleted -= ViewAdsCompleteToPlay;
-        AdManager.RewardedAdCompleted += ViewAdsCompleteToPlay;
+        Advertising.RewardedAdCompleted -= ViewAdsCompleteToPlay;
+        Advertising.RewardedAdCompleted += ViewAdsCompleteToPlay;
 
         // With no stored timestamp the refill time defaults to now, so the remaining time is zero
         // or less and a first launch grants a ticket at once.
@@ -256,7 +256,7 @@ public class SelectModeManager : Singleton<SelectModeManager>
 
     public void ViewAdsToPlay()
     {
-        AdManager.ShowRewardedAd();
+        Advertising.ShowRewardedAd();
     }
 
     /// <summary>

@@ -33,13 +33,13 @@ public class SumaryEventManager : Singleton<SumaryEventManager>
     {
         // Unsubscribing first keeps the handler attached only once if Start runs again on the same
         // object.
-        AdManager.RewardedAdCompleted -= CompleteViewAdsFreeToPlay;
-        AdManager.RewardedAdCompleted += CompleteViewAdsFreeToPlay;
+        Advertising.RewardedAdCompleted -= CompleteViewAdsFreeToPlay;
+        Advertising.RewardedAdCompleted += CompleteViewAdsFreeToPlay;
     }
 
     private void OnDestroy()
     {
-        AdManager.RewardedAdCompleted -= CompleteViewAdsFreeToPlay;
+        Advertising.RewardedAdCompleted -= CompleteViewAdsFreeToPlay;
     }
 
     public void RunAnimation(int gemSpecialCollect)
@@ -108,7 +108,7 @@ public class SumaryEventManager : Singleton<SumaryEventManager>
 
     public void ViewAdsFreeToPlayEvent()
     {
-        AdManager.ShowRewardedAd();
+        Advertising.ShowRewardedAd();
     }
 
     private void CompleteViewAdsFreeToPlay(RewardedAdNetwork arg1, AdLocation arg2)

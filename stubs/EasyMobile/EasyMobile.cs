@@ -54,10 +54,10 @@ namespace EasyMobile {
         public static readonly AdLocation Default = new AdLocation();
     }
 
-    public static class AdManager {
+    public static class Advertising {
         public static event Action<RewardedAdNetwork, AdLocation> RewardedAdCompleted;
 
-        static AdManager () {
+        static Advertising () {
             Engine.OnReset += () => RewardedAdCompleted = null;
         }
 
