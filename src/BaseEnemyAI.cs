@@ -344,9 +344,9 @@ public class BaseEnemyAI : BaseEnemy
     private void ForceSpawnItem()
     {
         // Values outside 0..3 spawn nothing.
-        int k = DataEntitySys.Instance.GetRandomItemXS();
+        int itemKind = DataEntitySys.Instance.GetRandomItemXS();
         //--0: exp, 1:gem, 2:shield, 3:skill
-        switch (k)
+        switch (itemKind)
         {
             case 0:
                 {

@@ -15,7 +15,7 @@ public class BehaviorMissile : MonoBehaviour
     [Tooltip("True - TOP, False - DOWN")]
     public bool zoneMissileTop = false;
 
-    private Vector3 tempStartPos = Vector3.zero;
+    private Vector3 startPos = Vector3.zero;
     private Vector2 _directMotion;
     private Rigidbody2D rg2d;
 
@@ -61,7 +61,7 @@ public class BehaviorMissile : MonoBehaviour
             // t goes from 0 to 1 over the curve's duration. For example, with duration 1.1 and
             // 0.55 s elapsed, t is 0.5.
             t = currentDuration / duration;
-            curvePoint = CalculateBezierPoint(t, tempStartPos, zoneMissileNonTarget, setDirectMotion);
+            curvePoint = CalculateBezierPoint(t, startPos, zoneMissileNonTarget, setDirectMotion);
             moveDelta = curvePoint - transform.position;
             // When the position has not changed, LookRotation would get a zero vector, so rotation
             // is skipped.
@@ -102,7 +102,7 @@ public class BehaviorMissile : MonoBehaviour
         speedMovement = speedFire;
         duration = durationBezier;
 
-        tempStartPos = pos;
+        startPos = pos;
         setDirectMotion = dir;
     }
     public void AcceptSeekTarget()

@@ -84,13 +84,13 @@ public class EffectButtonHome : Singleton<EffectButtonHome>
     {
         for (int i=0; i < upgradeLevels.Length; i++)
         {
-            float temp = GetPriceUpgradeComponent(i, upgradeLevels[i]);
+            int price = GetPriceUpgradeComponent(i, upgradeLevels[i]);
             // A price of zero is skipped and never changes the sprite.
-            if (temp!=0)
+            if (price!=0)
             {
                 // Needs strictly more gems than the price, so having exactly the price still shows
                 // spriteNone.
-                if (PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems > temp)
+                if (PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentGems > price)
                 {
                     btnUpgrade.sprite = sprSpriteUpgradeReady;
                     break;
@@ -117,9 +117,9 @@ public class EffectButtonHome : Singleton<EffectButtonHome>
         // LoadAchievementData is called again on every check and every field read.
         for (int i = 0; i < PersistentSingleton<AchievementBuffRewarder>.Instance.LoadAchievementData().Length; i++)
         {
-            int temp = PersistentSingleton<AchievementBuffRewarder>.Instance.LoadAchievementData()[i].valueProgressA;
+            int progress = PersistentSingleton<AchievementBuffRewarder>.Instance.LoadAchievementData()[i].valueProgressA;
             int target = PersistentSingleton<AchievementBuffRewarder>.Instance.LoadAchievementData()[i].targetAchievement;
-            if (temp >= target)
+            if (progress >= target)
             {
                 btnAchievemnt.sprite = sprAchievementReady;
                 break;

@@ -41,7 +41,6 @@ public class LevelProcessManager : Singleton<LevelProcessManager>
         {
             IDLevel = -1;
             nameLevel = MapLevel.nameLevel;
-            int currentSelectPlane = PersistentSingleton<DataEntitySys>.Instance.dataPlayer.currentPlane;
         }
         else if (SetupDataLevel.Instance.stateGame == SetupDataLevel.StateGame.ReadyGame)
         {

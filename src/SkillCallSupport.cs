@@ -164,20 +164,20 @@ public class SkillCallSupport : MonoBehaviour
 		yield return Timing.WaitForSeconds(0.12f);
 		// ToList copies the list because damage can kill enemies and remove them from aliveEnemy
 		// during the loop.
-		foreach (ZenveZa.BaseEnemy item in ZenveZa.LevelManager.aliveEnemy.ToList())
+		foreach (ZenveZa.BaseEnemy enemy in ZenveZa.LevelManager.aliveEnemy.ToList())
 		{
 			// Damage lands in two halves; integer division drops one point for odd values, so 101
 			// deals 50 + 50.
-			item.OnTakeDamage(damage / 2);
+			enemy.OnTakeDamage(damage / 2);
 		}
 		yield return Timing.WaitForSeconds(0.25f);
 		ProCamera2DShake.Instance.Shake("ShakeHit");
 		PoolManager.Pools["PoolBullet"].DespawnAll();
 		particleSys.Play(true);
 		yield return Timing.WaitForSeconds(0.1f);
-		foreach (ZenveZa.BaseEnemy item2 in ZenveZa.LevelManager.aliveEnemy.ToList())
+		foreach (ZenveZa.BaseEnemy enemy in ZenveZa.LevelManager.aliveEnemy.ToList())
 		{
-			item2.OnTakeDamage(damage / 2);
+			enemy.OnTakeDamage(damage / 2);
 		}
 		yield return Timing.WaitForSeconds(0.8f);
 		if (PoolManager.Pools["PlayerPool"].IsSpawned(base.transform))
@@ -191,9 +191,9 @@ public class SkillCallSupport : MonoBehaviour
 		ProCamera2DShake.Instance.Shake("ShakeHit");
 		PoolManager.Pools["PoolBullet"].DespawnAll();
 		yield return Timing.WaitForSeconds(0.12f);
-		foreach (ZenveZa.BaseEnemy item in ZenveZa.LevelManager.aliveEnemy.ToList())
+		foreach (ZenveZa.BaseEnemy enemy in ZenveZa.LevelManager.aliveEnemy.ToList())
 		{
-			item.OnTakeDamage(damage);
+			enemy.OnTakeDamage(damage);
 		}
 		yield return Timing.WaitForSeconds(1.25f);
 		if (PoolManager.Pools["PlayerPool"].IsSpawned(base.transform))

@@ -38,9 +38,9 @@ public class UILoader : PersistentSingleton<UILoader>
     /// Keys are case-sensitive and mix the "Ui" and "UI" prefixes, so each caller must pass the
     /// exact spelling of its case. "UIContinueReborn" maps to the field uiCountineReborn.
     /// </summary>
-    public Object BindUI(string s)
+    public Object BindUI(string pageName)
     {
-        switch (s)
+        switch (pageName)
         {
             case "UiBlank":
                 {

@@ -33,10 +33,10 @@ namespace ZenveZa
         public virtual EndlessLevelManager NextLevel()
         {
             // The modulo wraps past the last level. Count 3 with 3 levels reads shuffledIndex[0].
-            EndlessLevelManager random = Levels[shuffledIndex[(CountLevel + 1) % shuffledIndex.Length]];
+            EndlessLevelManager nextLevel = Levels[shuffledIndex[(CountLevel + 1) % shuffledIndex.Length]];
             CountLevel++;
-            random.gameObject.SetActive(true);
-            return random;
+            nextLevel.gameObject.SetActive(true);
+            return nextLevel;
         }
 
     }

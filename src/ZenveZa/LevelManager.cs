@@ -93,10 +93,10 @@ namespace ZenveZa
         /// </summary>
         public override void NextWave()
         {
-            if (currentWave + 1 < mWM.Length)
+            if (currentWave + 1 < waves.Length)
             {
                 currentWave++;
-                mWM[currentWave].StartWave();
+                waves[currentWave].StartWave();
             }
             else
             {
@@ -154,16 +154,16 @@ namespace ZenveZa
 
         /// <summary>
         /// Before the first wave (currentWave -1) or past the last, this returns the first wave, so
-        /// mWM must not be empty.
+        /// waves must not be empty.
         /// </summary>
         public override IWaveManager GetCurrentWave()
         {
-            if (currentWave >= 0 && currentWave < mWM.Length)
+            if (currentWave >= 0 && currentWave < waves.Length)
             {
-                return mWM[currentWave];
+                return waves[currentWave];
             }
 
-            return mWM[0];
+            return waves[0];
         }
     }
 }

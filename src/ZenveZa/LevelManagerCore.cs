@@ -26,11 +26,11 @@ namespace ZenveZa
     /// </summary>
     public class LevelManagerCore : SgkSingleton<LevelManagerCore>
     {
-        protected IWaveManager[] mWM;
+        protected IWaveManager[] waves;
 
         protected virtual void Start()
         {
-            mWM = GetComponentsInChildren<WaveManager>();
+            waves = GetComponentsInChildren<WaveManager>();
         }
 
         public virtual void NextWave()
