@@ -39,7 +39,7 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
     public bool IsEventLevel = false;
 
     [HideInInspector]
-    public Transform a;
+    public Transform planePlayer;
 
 
     [HideInInspector]
@@ -108,7 +108,7 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
 
             StartCoroutine(CheckTimeBuffInLevel());
             LevelProcessManager.Instance.GetLevel();
-            a = PoolManager.Pools["PlayerPool"].Spawn(DataEntitySys.Instance.listAttrPlane[currentIndexPlane].avatarPlaneGO, new Vector3(0, -11f, 0), Quaternion.identity);
+            planePlayer = PoolManager.Pools["PlayerPool"].Spawn(DataEntitySys.Instance.listAttrPlane[currentIndexPlane].avatarPlaneGO, new Vector3(0, -11f, 0), Quaternion.identity);
             PlayerHealth.PlayerCanTakeItem = true;
             BaseEnemyAI.enemyTakeDamage = true;
             PlayerHealth.playerCanDead = true;
@@ -125,7 +125,7 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
             ph = ZenveZa.QuickAccess.Player.gameObject.GetComponentInChildren<PlayerHealth>();
 
 
-            a.gameObject.AddComponent<PlayerAttribute>();
+            planePlayer.gameObject.AddComponent<PlayerAttribute>();
 
             ZenveZa.QuickAccess.Player.Move.LockMove = true;
         }
@@ -363,12 +363,12 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
             DataEntitySys.Instance.menuIsHere = false;
 
             LevelProcessManager.Instance.GetLevel();
-            a = PoolManager.Pools["PlayerPool"].Spawn(DataEntitySys.Instance.listAttrPlane[currentIndexPlane].avatarPlaneGO, new Vector3(0, -1.5f, 0), Quaternion.identity);
+            planePlayer = PoolManager.Pools["PlayerPool"].Spawn(DataEntitySys.Instance.listAttrPlane[currentIndexPlane].avatarPlaneGO, new Vector3(0, -1.5f, 0), Quaternion.identity);
 
             pc = ZenveZa.QuickAccess.Player.gameObject.GetComponent<PlayerController>();
             ps = ZenveZa.QuickAccess.Player.gameObject.GetComponent<PlayerState>();
             ph = ZenveZa.QuickAccess.Player.gameObject.GetComponentInChildren<PlayerHealth>();
-            a.gameObject.AddComponent<PlayerAttribute>();
+            planePlayer.gameObject.AddComponent<PlayerAttribute>();
             HudManager.Instance.SubGemFromPlayer(ph);
 
             BaseEnemyAI.enemyTakeDamage = true;
@@ -410,7 +410,7 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
         }
 
 
-        a.DOMove(new Vector3(0, -4.25f, 0), 1.25f).OnComplete(() =>
+        planePlayer.DOMove(new Vector3(0, -4.25f, 0), 1.25f).OnComplete(() =>
         {
             TinyTeam.UI.TTUIPage.ShowPage<UIBuyItem>();
 
@@ -683,13 +683,13 @@ public class SetupDataLevel : MoreMountains.Tools.Singleton <SetupDataLevel>
         PoolManager.Pools["NotifyInGame"].Spawn(uiVictory, new Vector3(2f, 1.5f), Quaternion.identity);
         PersistentSingleton<TimeManager>.Instance.StopSlowMotion();
 
-        a.DOMoveY(-3f, 0.7f).SetRelative().OnComplete(() =>
+        planePlayer.DOMoveY(-3f, 0.7f).SetRelative().OnComplete(() =>
         {
             HudManager.gameState = HudManager.GameState.Victory;
             GetResultEndLevel();
             // The target is this manager's own y plus 10, not the plane's y, so the plane flies
             // off screen before it is despawned.
-            a.DOMoveY(transform.position.y + 10f, 0.7f).OnComplete(() =>
+            planePlayer.DOMoveY(transform.position.y + 10f, 0.7f).OnComplete(() =>
             {
                 PoolManager.Pools["PlayerPool"].DespawnAll();
                 TinyTeam.UI.TTUIPage.ShowPage<UIResultLevel>();
