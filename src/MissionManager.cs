@@ -100,7 +100,6 @@ public class MissionManager : Singleton<MissionManager>
         ProgressMission,
         CompleteMission
     }
-    private int numberMissionComplete = 0;
     private Vector3 vt3BgMission = new Vector3(1, 0, 1);
     private MissionDataEntity missionEntity = new MissionDataEntity();
     private MissionDataEntity[] arrayMission = new MissionDataEntity[7];
@@ -126,10 +125,9 @@ public class MissionManager : Singleton<MissionManager>
     {
         if (statusMission == StatusMission.SelectMission)
         {
-            // Retries random picks until it finds an incomplete mission. numberMissionComplete
-            // counts the distinct complete missions hit in this pick, so the loop ends only once
+            // Retries random picks until it finds an incomplete mission. completedMissions
+            // holds the distinct complete missions hit in this pick, so the loop ends only once
             // all seven are complete.
-            numberMissionComplete = 0;
             completedMissions.Clear();
             while (true)
             {
@@ -141,9 +139,8 @@ public class MissionManager : Singleton<MissionManager>
                     if (!completedMissions.Contains(randomMission))
                     {
                         completedMissions.Add(randomMission);
-                        numberMissionComplete += 1;
                     }
-                    if (numberMissionComplete >= 7)
+                    if (completedMissions.Count >= 7)
                     {
                         gameObject.SetActive(false);
                         // -1 marks "no mission left"; the block below reads it to show "COMPLETE"

@@ -27,8 +27,9 @@ public class UiDailyGift : TTUIPage
 		dailyCom.SetupDaily();
 		
 		// Replaces the listener of an earlier activation, so one click claims the gift once.
-		transform.Find("btnCountinue").GetComponent<DOTweenAnimation>().onComplete.RemoveAllListeners();
-		transform.Find("btnCountinue").GetComponent<DOTweenAnimation>().onComplete.AddListener(
+		var continueTween = transform.Find("btnCountinue").GetComponent<DOTweenAnimation>();
+		continueTween.onComplete.RemoveAllListeners();
+		continueTween.onComplete.AddListener(
 			() =>
 			{
 				MenuManager.Instance.PlaySoundClickButtonHome();
